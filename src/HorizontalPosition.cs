@@ -1,0 +1,7 @@
+/// <summary>
+/// Left is 0, Right is 1 and Center is 2.
+/// </summary>
+public enum HorizontalPosition
+{
+    Left, Right, Center
+}

@@ -1,0 +1,67 @@
+namespace Components.Prinoria.Models
+{
+    /// <summary>
+    /// Values follow declaration order, so inserting or reordering members changes the number of
+    /// every later icon. Any stored integers would then pick a different icon. none is 0, so an
+    /// unset value means no icon.
+    /// </summary>
+    public enum icons
+    {
+        none,
+        car,
+        hund,
+        katt,
+        vattenskoter,
+        snow,
+        drone,
+        mc,
+        motorbat,
+        segelbat,
+        atv,
+        comp,
+        trailer,
+        kommunolycksfall,
+        carHalv,
+        lagrisk,
+        tummenUp,
+        xlLarge,
+        trafik,
+        användare,
+        missing,
+        tips,
+        tipsvanster,
+        trafikforsäkring,
+        helförsäkring,
+        halvförsäkring,
+        forsakringar,
+        uppgifter,
+        fakturor,
+        fakturorvanster,
+        minasidor,
+        pratbubbla,
+        notera,
+        villkorblue,
+        villkorbilig,
+        loggainvanster,
+        bilhelförsäkring,
+        bilhalvförsäkring,
+        biltrafikforsäkring,
+        mchelförsäkringxl,
+        mchelförsäkring,
+        mchalvförsäkring,
+        mctrafikforsäkring,
+        atvhelförsäkring,
+        atvhalvförsäkring,
+        atvtrafikforsäkring,
+        snöskoterhelförsäkringxl,
+        snöskoterhelförsäkring,
+        snöskoterhalvförsäkring,
+        snöskotertrafikforsäkring,
+        släphelförsäkring,
+        släphalvförsäkring,
+        släptrafikforsäkring,
+        båthelförsäkringxxl,
+        båthelförsäkringxl,
+        båthelförsäkringl
+    }
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+namespace Components.Prinoria.Models.Umbraco.Forms
+{
+    /// <summary>
+    /// Holds one select option; AdditionalAttributes carries extra name/value pairs.
+    /// </summary>
+    public class UmbracoFormsOption
+    {
+        public string Value { get; set; }
+
+        public string Label { get; set; }
+
+        public string Text { get; set; }
+
+        public bool? Selected { get; set; }
+
+        public IEnumerable<KeyValuePair<string, object>> AdditionalAttributes { get; set; }
+    }
+}
