@@ -1,0 +1,19 @@
+// The library's JS functions that its components call through IJSRuntime, as plain window functions.
+
+// ---- area A: core components (issues 2 and 3) ----
+
+
+// ---- area B: CMS forms (issue 5) ----
+
+
+// ---- area C: product start (issue 6) ----
+
+
+// ---- area D: contact pages (issue 7) ----
+
+
+// ---- area E: navigation, search, reviews (issue 8) ----
+
+
+// ---- area F: content and article blocks (issue 4) ----
+
