@@ -1,4 +1,4 @@
-using Components.Prinoria.Component.UmbracoSiteSearch;
+using Components.Prinoria.Component;
 using Components.Prinoria.Models.Umbraco;
 using Components.Prinoria.Models.Umbraco.Forms;
 using System;

@@ -2,7 +2,7 @@ using Components.Prinoria.Models.Umbraco;
 using System.Collections.Generic;
 using System.Net.Http.Json;
 
-namespace Components.Prinoria.Component.UmbracoSiteSearch
+namespace Components.Prinoria.Component
 {
     /// <summary>
     /// One page of search results, read from the search endpoint's JSON. ResultItems stays null
