@@ -1,4 +1,4 @@
-using Prinoria.Demo.Components;
+using Prinoria.Demo;
 using Radzen;
 
 var builder = WebApplication.CreateBuilder(args);

@@ -2,8 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Components.Prinoria;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using RestModels;
-using LormenoLibrary;
 
 namespace Components.Prinoria.Component
 {

@@ -2,6 +2,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Routing;
 using System.Net.Http.Json;
+using Components.Prinoria.Component.ExpandableContent;
 
 namespace Components.Prinoria.Component;
 #nullable disable

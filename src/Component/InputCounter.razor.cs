@@ -1,4 +1,3 @@
-using app.prinoria.se.Shared;
 using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Models;
 using Microsoft.AspNetCore.Components;
@@ -35,9 +34,9 @@ namespace Components.Prinoria.Component
         public string StrValue
         {
             get {
-                // The displayed text is Value passed through SpaceBetweenThousands, with " kr" or
+                // The displayed text is Value passed through SpacingForPrice, with " kr" or
                 // " %" appended.
-                return Value.SpaceBetweenThousands() + KrOrPercentText;
+                return Value.SpacingForPrice() + KrOrPercentText;
             }
             set =>  value = Value.ToString();
         }

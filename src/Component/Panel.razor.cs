@@ -300,7 +300,7 @@ namespace Components.Prinoria.Component
                 builder.AddAttribute(26, "class", "pill " + PillColorStyleDic[PanelPillColor]);
                 builder.OpenComponent<FontType>(27);
                 // Red pills use white text, all other colours the normal pill text style.
-                builder.AddAttribute(28, "Style", PanelPillColor == PillColour.red ? FontStyle.pillTextWhite : FontStyle.pillText);
+                builder.AddAttribute(28, "Style", PanelPillColor == PillColour.red ? FontStyle.pillWhite : FontStyle.pill);
                 // PanelPillText is rendered as raw markup, not encoded text; the heading and
                 // ingress texts below are treated the same way.
                 builder.AddAttribute(29, "ChildContent", (RenderFragment)(pillBuilder => pillBuilder.AddContent(30, (MarkupString)PanelPillText)));

@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-using Winsure.Models;
-using Winsure.StateContainers;
 
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -78,12 +76,16 @@ public class Selectable : ComponentBase
         // Descendants receive "selected" or an empty string under the name
         // "SelectableParentClass", so they can style themselves from this component's selected
         // state.
-        __Blazor.Components.Prinoria.Component.Selectable.TypeInference.CreateCascadingValue_0(__builder, 25, 26, IsSelected ? "selected" : "", 27, "SelectableParentClass", 28, (RenderTreeBuilder __builder2) =>
+        __builder.OpenComponent<CascadingValue<string>>(25);
+        __builder.AddAttribute(26, "Value", IsSelected ? "selected" : "");
+        __builder.AddAttribute(27, "Name", "SelectableParentClass");
+        __builder.AddAttribute(28, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder2) =>
         {
 
             __builder2.AddContent(29, ChildContent);
 
-        });
+        }));
+        __builder.CloseComponent();
         __builder.CloseElement();
     }
     #pragma warning restore 1998

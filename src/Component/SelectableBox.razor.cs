@@ -4,13 +4,11 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-using Winsure.Models;
 
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using Winsure.StateContainers;
 using Components.Prinoria.Component.Layout;
 
 namespace Components.Prinoria.Component;
@@ -166,7 +164,10 @@ public class SelectableBox : ComponentBase
     /// </summary>
     private RenderFragment RenderContent() => __builder2 =>
     {
-        __Blazor.Components.Prinoria.Component.SelectableBox.TypeInference.CreateCascadingValue_0(__builder2, 18, 19, IsSelected ? "selected" : "", 20, "SelectableParentClass", 21, (RenderTreeBuilder __builder3) =>
+        __builder2.OpenComponent<CascadingValue<string>>(18);
+        __builder2.AddAttribute(19, "Value", IsSelected ? "selected" : "");
+        __builder2.AddAttribute(20, "Name", "SelectableParentClass");
+        __builder2.AddAttribute(21, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder3) =>
         {
 
             __builder3.OpenComponent<Container>(22);
@@ -216,7 +217,8 @@ public class SelectableBox : ComponentBase
                 }
             }));
             __builder3.CloseComponent();
-        });
+        }));
+        __builder2.CloseComponent();
     };
 
     public enum SelectableType

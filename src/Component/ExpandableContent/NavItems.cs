@@ -1,4 +1,3 @@
-using Components.Prinoria.Component.Typography;
 using System.Text.Json.Serialization;
 namespace Components.Prinoria.Component.ExpandableContent
 {

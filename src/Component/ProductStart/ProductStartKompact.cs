@@ -95,7 +95,7 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
             // error is set, it hides the whole form and button.
             if (!string.IsNullOrEmpty(ErrorMessageString) && !string.IsNullOrWhiteSpace(ErrorMessageString))
             {
-                __builder2.OpenComponent<global::Components.Prinoria.Component.Layout.ValidationMessage>(24);
+                __builder2.OpenComponent<global::Components.Prinoria.Component.ValidationMessage>(24);
                 __builder2.AddAttribute(25, "UserClasses", "error information-message-panel");
                 __builder2.AddAttribute(26, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                     __builder3.OpenElement(27, "text");

@@ -340,17 +340,18 @@ public ComponentTesterSetters<TComponent>? componentTesterSetter{ get; set; }
         private void FillComponentParameters()
         {
             Type componentType = typeof(TComponent);
-            // Get default values from the component
+            // Get default values from the component's parameters
             var defaultParams = componentType.GetProperties()
+                .Where(prop => prop.GetCustomAttribute<ParameterAttribute>() is { CaptureUnmatchedValues: false })
                 .ToDictionary(prop => prop.Name, prop => prop.GetValue(_component));
 
             // Retrieve SelectableData via reflection
-            var selectableDataProperty = componentType.GetProperty("SelectableData", BindingFlags.NonPublic | BindingFlags.Instance);
+            var selectableDataProperty = componentType.GetProperty("SelectableData", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
             
             var selectableData = (Dictionary<string, object>)null;
             try
             {
-                // SelectableData is read as a non-public instance property. When the component has
+                // SelectableData is read as a public or non-public instance property. When the component has
                 // no such property, the GetValue call throws and selectableData stays null, so the
                 // override loop below does nothing.
                 selectableData = (Dictionary<string, object>)selectableDataProperty.GetValue(_component);
@@ -416,7 +417,7 @@ public ComponentTesterSetters<TComponent>? componentTesterSetter{ get; set; }
                     var selectableValue = selectableData.TryGetValue(componentProperty.Name, out var sValue) ? sValue : null;
                     try
                     {
-                        if (selectableValue != null)
+                        if (selectableValue != null && defaultParams.ContainsKey(property.Name))
                         {
                             Console.WriteLine(property.GetType()?.ToString() + " == " + selectableValue.GetType()?.ToString());
                             defaultParams[property.Name] = selectableValue;
@@ -433,9 +434,9 @@ public ComponentTesterSetters<TComponent>? componentTesterSetter{ get; set; }
                 }
             }
 
-            // Every public property of TComponent ends up here, not only the selectable ones. The
-            // same dictionary is passed as Parameters to the DynamicComponent, so each key must
-            // match a property name on the rendered type.
+            // Every [Parameter] property of TComponent ends up here, not only the selectable ones.
+            // The same dictionary is passed as Parameters to the DynamicComponent, so each key must
+            // match a parameter name on the rendered type.
             _componentParameters = defaultParams;
         }
     }
