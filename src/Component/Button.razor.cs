@@ -2,8 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Components.Prinoria;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using RestModels;
-using LormenoLibrary;
 
 namespace Components.Prinoria.Component
 {
@@ -115,8 +113,10 @@ namespace Components.Prinoria.Component
             {ButtonType.SecondaryPillerSmall, "btn-secondary btn-secondary-piller btn-secondary-piller-small" },
             {ButtonType.SecondaryPillerLarge, "btn-secondary btn-secondary-piller btn-secondary-piller-large" },
             { ButtonType.LinkPrimary, "btn-link-primary" },
+            { ButtonType.LinkPrimaryPiller, "btn-link-primary btn-link-primary-piller" },
             { ButtonType.LinkPrimaryWithHref, "btn-link-primary" },
             { ButtonType.LinkSecondary, "btn-link-secondary" },
+            { ButtonType.LinkSecondaryPiller, "btn-link-secondary btn-link-secondary-piller" },
             { ButtonType.LinkSecondaryWithHref, "btn-link-secondary btn-link-secondary-withhref" },
             { ButtonType.Remove, "btn-remove" },
             { ButtonType.RemoveBlack, "btn-remove black" },
