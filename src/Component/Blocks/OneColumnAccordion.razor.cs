@@ -1,7 +1,6 @@
 using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Models;
 using Microsoft.AspNetCore.Components;
-using static Components.Prinoria.Component.Accordion;
 
 namespace Components.Prinoria.Component.Blocks
 {

@@ -1,8 +1,6 @@
-using Components.Prinoria.Infrastructure;
 using Components.Prinoria.Models;
 using Components.Prinoria.Models.Blocks;
 using Components.Prinoria.Models.prinoria.se;
-using Components.Prinoria.Pages;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Radzen;

@@ -1,4 +1,3 @@
-using Components.Prinoria.Client;
 using Components.Prinoria.Models;
 using Components.Prinoria.Models.Blocks;
 using Microsoft.AspNetCore.Components;

@@ -6,7 +6,6 @@ using Components.Prinoria.Component.Blocks;
 using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Models;
 using Components.Prinoria.Models.Blocks;
-using app.prinoria.se.Shared.Models;
 
 namespace Components.Prinoria.Component.Blocks
 {

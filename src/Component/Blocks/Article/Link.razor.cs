@@ -1,7 +1,7 @@
 using Components.Prinoria.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
-using static Components.Prinoria.Component.Blocks.Article.Button;
+using static Components.Prinoria.Component.Button;
 
 namespace Components.Prinoria.Component.Blocks.Article
 {
@@ -17,7 +17,7 @@ namespace Components.Prinoria.Component.Blocks.Article
             __builder.AddAttribute(1, "Type", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Button.ButtonType> (ButtonType.LinkPrimary));
             // LinkItem must be set: its Title is read when the child content renders, so a null
             // item throws there.
-            __builder.AddAttribute(2, "ButtonHrefLink", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Components.Prinoria.Models.LinkItem>(this.LinkItem));
+            __builder.AddAttribute(2, "ButtonHrefLink", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Components.Prinoria.LinkItem>(this.LinkItem));
             // No positioning class is applied, so the link follows normal flow.
             __builder.AddAttribute(3, "positionButton", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Button.ButtonPosition> (ButtonPosition.none));
             __builder.AddAttribute(4, "ChildContent", (MulticastDelegate)new RenderFragment((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder2) =>

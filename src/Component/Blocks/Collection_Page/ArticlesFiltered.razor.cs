@@ -9,7 +9,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using static Components.Prinoria.Component.Layout.Button;
 
 
 namespace Components.Prinoria.Component.Blocks.Collection_Page

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
 using System.Collections.Generic;
-using static Components.Prinoria.Component.Blocks.Collection_Page.Card;
 using static Components.Prinoria.Component.Layout.FontType;
 
 

@@ -7,7 +7,6 @@ using Components.Prinoria.Models;
 using Components.Prinoria.Models.Blocks;
 using Components.Prinoria.Component.Layout;
 using Microsoft.AspNetCore.Components;
-using LormenoLibrary.RestModels;
 
 public partial class LatestArticles : ComponentBase
 {

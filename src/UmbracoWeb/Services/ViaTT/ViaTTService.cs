@@ -1,11 +1,6 @@
 using System.Text.Json.Serialization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
-using Umbraco.Cms.Core.Services;
-using Umbraco.Cms.Web.Common.Macros;
-using Umbraco.Extensions;
-using UmbracoWeb.Repositories;
-using UmbracoWeb.Services.Umbraco;
 
 namespace UmbracoWeb.Services.ViaTT;
 
@@ -116,6 +111,26 @@ public class Contacts
 {
     public List<Person> persons { get; set; }
     public string text { get; set; }
+}
+
+public class Person
+{
+    public string name { get; set; }
+    public string title { get; set; }
+    public string phone { get; set; }
+    public string email { get; set; }
+    public Image1 image { get; set; }
+}
+
+/// <summary>
+/// Nothing reads a document's or a version's fields; the classes let the lists bind.
+/// </summary>
+public class Document
+{
+}
+
+public class Version
+{
 }
 
 public class Image1
