@@ -16,4 +16,14 @@
 
 
 // ---- area F: content and article blocks (issue 4) ----
+// Points the page's canonical link at the address now shown (with its ?page), adding the link when the page has none.
+window.SetCanonicalToCurrentUrl = function () {
+    var link = document.querySelector("link[rel='canonical']");
+    if (!link) {
+        link = document.createElement("link");
+        link.rel = "canonical";
+        document.head.appendChild(link);
+    }
+    link.href = window.location.href;
+};
 

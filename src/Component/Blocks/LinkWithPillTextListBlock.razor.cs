@@ -50,7 +50,10 @@ namespace Components.Prinoria.Component.Blocks
                 {
                     // Creates LinkList with LinkWithPillTextItem as its item type; each item's
                     // content comes from the lambda below, which receives the item as LinkItem.
-                    __Blazor.Components.Prinoria.Component.Blocks.LinkWithPillTextListBlock.TypeInference.CreateLinkList_0<Components.Prinoria.Models.prinoria.se.LinkWithPillTextItem>(__builder2, 9, 10, false, 11, Links, 12, (Components.Prinoria.Models.prinoria.se.LinkWithPillTextItem LinkItem) => (__builder3) => {
+                    __builder2.OpenComponent<LinkList<Components.Prinoria.Models.prinoria.se.LinkWithPillTextItem>>(9);
+                    __builder2.AddAttribute(10, "Virtualize", false);
+                    __builder2.AddAttribute(11, "LinkItemList", (ICollection<Components.Prinoria.Models.prinoria.se.LinkWithPillTextItem>)Links);
+                    __builder2.AddAttribute(12, "ChildContent", (RenderFragment<Components.Prinoria.Models.prinoria.se.LinkWithPillTextItem>)((Components.Prinoria.Models.prinoria.se.LinkWithPillTextItem LinkItem) => (__builder3) => {
                         #region <FontType>
                     __builder3.OpenComponent<Components.Prinoria.Component.Layout.FontType>(13);
                     __builder3.AddAttribute(14, "LinkHref", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(LinkItem.Href));
@@ -87,7 +90,8 @@ namespace Components.Prinoria.Component.Blocks
                         #endregion
                     __builder3.CloseComponent();
                         #endregion
-                    });
+                    }));
+                    __builder2.CloseComponent();
                 }
                 #endregion
             }));

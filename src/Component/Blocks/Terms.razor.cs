@@ -128,9 +128,9 @@ public class Terms : ComponentBase
             };
 
             builder.OpenComponent<LinkList<LinkItem>>(31);
-            builder.AddAttribute(32, "IsHorizontal", false);
-            builder.AddAttribute(33, "Items", termsSection.LinkItemList);
-            builder.AddAttribute(34, "ItemTemplate", itemTemplate);
+            builder.AddAttribute(32, "Virtualize", false);
+            builder.AddAttribute(33, "LinkItemList", termsSection.LinkItemList);
+            builder.AddAttribute(34, "ChildContent", itemTemplate);
             builder.CloseComponent();
         }
     }

@@ -100,11 +100,11 @@ namespace Components.Prinoria.Component.Blocks
                 if (LinkItemList != null)
                 {
                     content.OpenComponent<LinkList<LinkItem>>(2);
-                    content.AddAttribute(3, "Ordered", false);
+                    content.AddAttribute(3, "Virtualize", false);
                     // ToList passes a new list each render, so LinkList always receives a changed
-                    // Items parameter.
-                    content.AddAttribute(4, "Items", LinkItemList.ToList());
-                    content.AddAttribute(5, "ItemTemplate", (RenderFragment<LinkItem>)RenderLink);
+                    // LinkItemList parameter.
+                    content.AddAttribute(4, "LinkItemList", LinkItemList.ToList());
+                    content.AddAttribute(5, "ChildContent", (RenderFragment<LinkItem>)RenderLink);
                     content.CloseComponent();
                 }
             }));

@@ -82,8 +82,8 @@ namespace Components.Prinoria.Component.Blocks
             builder.AddAttribute(2, "ChildContent", (RenderFragment)(content =>
             {
                 content.OpenComponent<PuffContentList<IconItem>>(0);
-                content.AddAttribute(1, "Items", IconItems);
-                content.AddAttribute(2, "ItemTemplate", (RenderFragment<PuffContentList<IconItem>.ListObject>)RenderIconItem);
+                content.AddAttribute(1, "ListData", IconItems);
+                content.AddAttribute(2, "Content", (RenderFragment<PuffContentList<IconItem>.ListObject>)RenderIconItem);
                 content.CloseComponent();
             }));
             builder.CloseComponent();

@@ -71,8 +71,8 @@ namespace Components.Prinoria.Component.Blocks
             builder.AddAttribute(11, "ChildContent", (RenderFragment)(content =>
             {
                 content.OpenComponent<PuffContentList<Models.Blocks.IconItem>>(12);
-                content.AddAttribute(13, "Items", IconItems);
-                content.AddAttribute(14, "ChildContent",
+                content.AddAttribute(13, "ListData", IconItems);
+                content.AddAttribute(14, "Content",
                     (RenderFragment<PuffContentList<Models.Blocks.IconItem>.ListObject>)(iconItem => item => BuildIconItem(item, iconItem)));
                 content.CloseComponent();
             }));

@@ -20,7 +20,7 @@ public partial class Avsändare : ComponentBase
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
         if (Senders?.Count() > 0)
         {
-            __builder.OpenComponent<Components.Prinoria.Component.Layout.Panel>(0);
+            __builder.OpenComponent<Components.Prinoria.Component.Panel>(0);
             __builder.AddAttribute(1, "UserClasses", "sender-info");
             __builder.AddAttribute(2, "PanelBackgroundColor", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Components.Prinoria.Models.BackgroundColor.transparent));
             __builder.AddAttribute(3, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {

@@ -27,7 +27,7 @@ public partial class Författare : ComponentBase
         // its own never shows anything.
         if (Authors?.Count() > 0 || (PublishedDate != null && PublishedDate > DefaultEmptyDate))
         {
-            __builder.OpenComponent<Components.Prinoria.Component.Layout.Panel>(0);
+            __builder.OpenComponent<Components.Prinoria.Component.Panel>(0);
             __builder.AddAttribute(1, "UserClasses", "author-info");
             __builder.AddAttribute(2, "PanelBackgroundColor", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Components.Prinoria.Models.BackgroundColor.transparent));
             __builder.AddAttribute(3, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
