@@ -7,6 +7,7 @@ builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 builder.Services.AddRadzenComponents();
 builder.Services.AddScoped(sp => new HttpClient());
 // Services of each area follow here.
+builder.Services.AddScoped<Components.Prinoria.Helpers.ProductPickerHelper>();
 
 var app = builder.Build();
 
