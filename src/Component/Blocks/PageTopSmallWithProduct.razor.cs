@@ -11,7 +11,6 @@ using Newtonsoft.Json;
 using System.Net.Http.Json;
 using System.Text.Json;
 using WinsureLibrary.RestModels.Models;
-using static Components.Prinoria.Component.Layout.Button;
 using static WinsureLibrary.RestModels.Models.Maintenance;
 using JsonSerializer = System.Text.Json.JsonSerializer;
 

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Radzen;
 using Radzen.Blazor;
-using Prinoria.Util;
 using System.Text.Json;
 using WinsureLibrary.RestModels.Models;
 

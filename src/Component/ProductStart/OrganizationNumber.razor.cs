@@ -1,6 +1,5 @@
 using FluentValidation;
 using Microsoft.AspNetCore.Components;
-using Prinoria.Util;
 using System.Text.Json;
 using WinsureLibrary.RestModels.Models;
 using WinsureLibrary.RestModels.Validation;

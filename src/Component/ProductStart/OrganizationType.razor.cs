@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using Prinoria.Util;
 using System.Text.Json;
 using WinsureLibrary.RestModels.Models;
 

@@ -11,7 +11,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Newtonsoft.Json;
 using WinsureLibrary.RestModels.Models;
-using Button = Components.Prinoria.Component.Layout.Button;
+using Button = Components.Prinoria.Component.Button;
 using FontStyle = Components.Prinoria.Models.FontStyle;
 
 namespace Components.Prinoria.Component.ProductStart;
@@ -138,9 +138,9 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
                     }
                     __builder2.OpenComponent<Button>(41);
                     __builder2.AddAttribute(42, "onclick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, CheckMandatory)));
-                    __builder2.AddAttribute(43, "Type", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Component.Layout.Button.ButtonType>(Components.Prinoria.Component.Layout.Button.ButtonType.Primary));
-                    __builder2.AddAttribute(44, "positionButton", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Component.Layout.Button.ButtonPosition>(Components.Prinoria.Component.Layout.Button.ButtonPosition.center));
-                    __builder2.AddAttribute(45, "RightImage", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Component.Layout.Button.ButtonRightImage>(Components.Prinoria.Component.Layout.Button.ButtonRightImage.Arrow));
+                    __builder2.AddAttribute(43, "Type", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Component.Button.ButtonType>(Components.Prinoria.Component.Button.ButtonType.Primary));
+                    __builder2.AddAttribute(44, "positionButton", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Component.Button.ButtonPosition>(Components.Prinoria.Component.Button.ButtonPosition.center));
+                    __builder2.AddAttribute(45, "RightImage", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Component.Button.ButtonRightImage>(Components.Prinoria.Component.Button.ButtonRightImage.Arrow));
                     // The "processing" class is the only visual busy state. The button stays
                     // clickable.
                     __builder2.AddAttribute(46, "UserClasses", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>((isProcessing ? " processing " : "")));
@@ -168,7 +168,7 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
         __builder.OpenComponent<global::Components.Prinoria.Component.Layout.Container>(50);
         __builder.AddAttribute(51, "UserClasses", "mt-20 information-message-container message-type-error red-bg");
         __builder.AddAttribute(52, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.OpenComponent<global::Components.Prinoria.Component.Layout.Title>(53);
+            __builder2.OpenComponent<global::Components.Prinoria.Component.Title>(53);
             __builder2.AddAttribute(54, "MarginBottomStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Models.TitleMarginBottomStyle>(Components.Prinoria.Models.TitleMarginBottomStyle.none));
             __builder2.AddAttribute(55, "IconStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Components.Prinoria.Models.ComponentStyles.GetIconClassName("message-type-error")));
             __builder2.AddAttribute(56, "TitleText", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {

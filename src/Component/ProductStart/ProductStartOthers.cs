@@ -21,13 +21,13 @@ namespace Components.Prinoria.Component.ProductStart
             // to the default label.
             switch (input.Data_type)
             {
-                case WinsureLibrary.RestModels.Models.WSDatatype.Character:
+                case WinsureLibrary.RestModels.Models.WSDatatype.CHAR:
                     __builder.AddMarkupContent(2, "<span>Character</span>");
                     break;
-                case WinsureLibrary.RestModels.Models.WSDatatype.Integer:
+                case WinsureLibrary.RestModels.Models.WSDatatype.INTEGER:
                     __builder.AddMarkupContent(3, "<span>Integer</span>");
                     break;
-                case WinsureLibrary.RestModels.Models.WSDatatype.Decimal:
+                case WinsureLibrary.RestModels.Models.WSDatatype.DECIMAL:
                     __builder.AddMarkupContent(4, "<span>Flyttal</span>");
                     break;
                 default:

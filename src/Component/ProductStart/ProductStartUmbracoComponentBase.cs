@@ -9,7 +9,8 @@ using FluentValidation;
 using FluentValidation.Results;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
-using OrganizationNumber;
+using Components.Prinoria.Helpers;
+using static Components.Prinoria.Component.ProductStart.OrganizationNumber;
 using WinsureLibrary.RestModels.Models;
 
 namespace Components.Prinoria.Component.ProductStart;
