@@ -1,12 +1,10 @@
 using Radzen;
 using Components.Prinoria.Component.Layout;
-using app.prinoria.se.Shared;
 using Components.Prinoria.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Primitives;
 using System.ComponentModel;
-using WinsureLibrary.RestModels;
 
 namespace Components.Prinoria.Component
 {

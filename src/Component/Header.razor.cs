@@ -19,8 +19,8 @@ namespace Components.Prinoria.Component
             {
                 left.OpenElement(3, "div");
                 left.AddAttribute(4, "class", "header-menu--left");
-                // The whole left block toggles the menu, and so does the title below; a click on
-                // the title bubbles to this block too, so ToggleMenu can run twice for one click.
+                // The whole left block toggles the menu, so a click on the burger or on the
+                // "Meny" title below reaches ToggleMenu once, by bubbling to this block.
                 left.AddAttribute(5, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ToggleMenu));
 
                 left.OpenElement(6, "div");
@@ -45,7 +45,6 @@ namespace Components.Prinoria.Component
                 left.AddMarkupContent(15, "\r\n            ");
                 left.OpenElement(16, "div");
                 left.AddAttribute(17, "class", "menuToggle-title");
-                left.AddAttribute(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ToggleMenu));
                 left.AddContent(19, "Meny");
                 left.CloseElement();
 

@@ -1,8 +1,5 @@
 using Components.Prinoria.Models;
 using Radzen.Blazor;
-using LormenoLibrary.RestModels;
-using Client.Prinoria.Services;
-using Client.Prinoria.Models;
 using static Components.Prinoria.Component.Button;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -11,7 +8,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.Routing;
 using System.ComponentModel;
 using Microsoft.Extensions.Options;
-using static Components.Prinoria.Models.Credentials;
 
 namespace Components.Prinoria.Component
 {
@@ -70,15 +66,14 @@ namespace Components.Prinoria.Component
                     if (lli != null)
                     {
                         // Links in the first column set ShowMenu to false on click so the panel
-                        // closes. The local assignment does not raise ShowMenuChanged, so a parent
-                        // binding keeps its own value until it re-renders with a new one.
+                        // closes, and raise ShowMenuChanged so a parent binding closes too.
                         RenderFragment<LinkItem> closingLink = linkItem => linkBuilder =>
                         {
                             if (linkItem != null)
                             {
                                 linkBuilder.OpenElement(0, "a");
                                 linkBuilder.AddAttribute(1, "href", linkItem.Href);
-                                linkBuilder.AddAttribute(2, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ShowMenu = false));
+                                linkBuilder.AddAttribute(2, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { ShowMenu = false; return ShowMenuChanged.InvokeAsync(false); }));
                                 linkBuilder.AddContent(3, linkItem.Title);
                                 linkBuilder.CloseElement();
                             }
@@ -226,9 +221,8 @@ namespace Components.Prinoria.Component
             builder.AddAttribute(5, "Content", (RenderFragment)(contentBuilder =>
             {
                 contentBuilder.OpenComponent<LinkList<LinkItem>>(0);
-                contentBuilder.AddAttribute(1, "IsOrdered", false);
-                contentBuilder.AddAttribute(2, "Items", items);
-                contentBuilder.AddAttribute(3, "ItemTemplate", itemTemplate);
+                contentBuilder.AddAttribute(2, "LinkItemList", items);
+                contentBuilder.AddAttribute(3, "ChildContent", itemTemplate);
                 contentBuilder.CloseComponent();
             }));
             builder.CloseComponent();

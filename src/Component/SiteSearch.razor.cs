@@ -23,6 +23,9 @@ namespace Components.Prinoria.Component
         [Inject] private HttpClient httpClient { get; set; }
         [Inject] private NavigationManager navigationManager { get; set; }
 
+        [Parameter]
+        public string HostString { get; set; } = "https://www.insurer.example";
+
         private string _searchText = "";
         private SearchResult _searchResult;
         bool _isFetchingResults = false;
@@ -138,25 +141,20 @@ namespace Components.Prinoria.Component
                 {
                     // EscapeDataString keeps the whole query in one path segment. Example: "hund
                     // katt" becomes "hund%20katt".
-                    var response =              await httpClient.GetAsync("https://www.insurer.example/search/api/" + Uri.EscapeDataString(_searchText));                   
+                    var response =              await httpClient.GetAsync(HostString + "/search/api/" + Uri.EscapeDataString(_searchText));                   
                     // ReadAsAsync comes from System.Net.Http.Formatting and deserialises the body
                     // into SearchResult.
                     _searchResult =             await response.Content.ReadAsAsync<SearchResult>();
 
                     // The loader stays up for at least one second after the response arrives.
                     await Task.Delay(1000);
-                    if (_searchResult?.Count > 0)
-                    {
-                        _isFetchingResults = false;
-                    }
-
-
                 }
                 catch (Exception)
                 { 
                     // Any exception from the request or the deserialising shows the error message.
                     _errorSearching = true;
                 }
+                _isFetchingResults = false;
 
             }
            

@@ -5,7 +5,6 @@ using Microsoft.Extensions.Configuration;
 using System.Net.Http;
 using System.Net.Http.Formatting;
 using System.Net.Http.Headers;
-using WinsureLibrary.RestModels;
 
 namespace Components.Prinoria.Component
 {

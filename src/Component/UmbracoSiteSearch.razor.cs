@@ -1,4 +1,3 @@
-using Components.Prinoria.Communication;
 using Components.Prinoria.Models.Umbraco;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -177,7 +176,8 @@ namespace Components.Prinoria.Component
                         // pager can work out how many pages there are.
                         CurrentPaginatedList = new PaginatedList<SearchResultItem>(_searchResult.ResultItems.ToList(), _searchResult.TotalCount, currentPage, PageSize);
                     }
-                    StateHasChanged();
+                    // The continuation runs off the renderer's thread, so the render is dispatched.
+                    InvokeAsync(StateHasChanged);
                 });
             }
             catch
@@ -433,7 +433,7 @@ namespace Components.Prinoria.Component
                 if (_searchResult.TotalPages > 1)
                 {
                     builder.OpenComponent<Pagination<SearchResultItem>>(71);
-                    builder.AddAttribute(72, "ShowPageInfo", false);
+                    builder.AddAttribute(72, "NumbersList", true);
                     builder.AddAttribute(73, "BaseUrl", BaseUrl);
                     builder.AddAttribute(74, "PaginatedList", CurrentPaginatedList);
                     builder.CloseComponent();

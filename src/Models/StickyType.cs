@@ -5,6 +5,6 @@ namespace Components.Prinoria.Models
     /// </summary>
     public enum StickyType
     {
-        WindowTop, WindowBottom, Relative, None
+        WindowTop, WindowBottom, Relative, None, Top, BackToTopToolBar
     }
 }

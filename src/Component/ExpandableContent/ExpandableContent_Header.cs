@@ -1,6 +1,4 @@
  using System.Text.Json.Serialization;
-using Components.Prinoria.Component.Typography.Interface;
-using Components.Prinoria.Services.Interface;
 using Microsoft.JSInterop;
 
 namespace Components.Prinoria.Component.ExpandableContent

@@ -1,7 +1,6 @@
 using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Models;
 using Components.Prinoria.Models.Reviews;
-using Components.Prinoria.Pages;
 using Components.Prinoria.Services;
 using Microsoft.AspNetCore.Components;
 using System.Linq;
@@ -67,7 +66,11 @@ namespace Components.Prinoria.Component.Ratings
                     }
                     // CurrentPaginatedList may still be null here if Pagination was missing while
                     // Reviews had items.
-                    __Blazor.Components.Prinoria.Component.Ratings.RatingList.TypeInference.CreatePagination_0<Components.Prinoria.Models.Reviews.Reviews.Review>(__builder2, 6, 7, BaseUrl, 8, false, 9, CurrentPaginatedList);
+                    __builder2.OpenComponent<Pagination<Review>>(6);
+                    __builder2.AddAttribute(7, "BaseUrl", BaseUrl);
+                    __builder2.AddAttribute(8, "NumbersList", true);
+                    __builder2.AddAttribute(9, "PaginatedList", CurrentPaginatedList);
+                    __builder2.CloseComponent();
                 }));
                 __builder.CloseComponent();
             }

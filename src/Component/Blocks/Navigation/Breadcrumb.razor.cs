@@ -1,9 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using app.prinoria.se.Shared.WidgetServices;
 using Microsoft.Extensions.Configuration;
-using app.prinoria.se.Shared.Models;
 using Components.Prinoria.Models.Blocks;
 
 namespace Components.Prinoria.Component.Blocks.Navigation

@@ -1,10 +1,7 @@
 using Components.Prinoria.Models;
 using Components.Prinoria.Models.Umbraco;
-using GroupInsurance.Models.Application;
-using GroupInsurance.Models.Application.BVAnmalan;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
-using Umbraco.Api.Prinoria.Models.Umbraco.Blocks;
 
 namespace Components.Prinoria.Component.Blocks.Navigation
 {

@@ -107,9 +107,8 @@ namespace Components.Prinoria.Component.Blocks.Navigation
                 };
 
                 builder.OpenComponent<LinkList<LinkItem>>(18);
-                builder.AddAttribute(19, "IsVertical", false);
-                builder.AddAttribute(20, "Items", linkList.ToList());
-                builder.AddAttribute(21, "ItemTemplate", linkTemplate);
+                builder.AddAttribute(20, "LinkItemList", linkList.ToList());
+                builder.AddAttribute(21, "ChildContent", linkTemplate);
                 builder.CloseComponent();
             }
         }
@@ -127,6 +126,7 @@ namespace Components.Prinoria.Component.Blocks.Navigation
             // logged-out form.
             builder.AddAttribute(38, "MenuForPageId", 0);
             builder.AddAttribute(39, "IsLoggedIn", false);
+            builder.AddAttribute(40, "ShowMenuChanged", EventCallback.Factory.Create<bool>(this, MenuShowChanged));
             builder.CloseComponent();
             builder.CloseElement();
         }
@@ -146,6 +146,18 @@ namespace Components.Prinoria.Component.Blocks.Navigation
         }
 
         private bool ShowMenu = false;
+
+        /// <summary>
+        /// The menu closed itself (a link was followed): the header's burger is closed with it.
+        /// </summary>
+        private void MenuShowChanged(bool show)
+        {
+            if (show != _showMenu)
+            {
+                ToggleMenu();
+                HeaderPart?.SetMenu(_showMenu);
+            }
+        }
         private void Contact()
         {
 

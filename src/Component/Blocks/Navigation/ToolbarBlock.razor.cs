@@ -1,6 +1,5 @@
 using Components.Prinoria.Models;
 using Components.Prinoria.Models.Blocks;
-using Components.Prinoria.RestServicesClient;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.Extensions.Logging;
@@ -28,7 +27,9 @@ namespace Components.Prinoria.Component.Blocks.Navigation
                              {
 
                                  // HeaderPart is cascaded to everything inside the sticky toolbar.
-                                 __Blazor.Components.Prinoria.Component.Blocks.Navigation.ToolbarBlock.TypeInference.CreateCascadingValue_0(__builder2, 3, 4, HeaderPart, 5, 
+                                 __builder2.OpenComponent<CascadingValue<Header>>(3);
+                                 __builder2.AddAttribute(4, "Value", HeaderPart);
+                                 __builder2.AddAttribute(5, "ChildContent", 
 #nullable restore
                                                                                        (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
                                                                                        {
@@ -112,7 +113,9 @@ namespace Components.Prinoria.Component.Blocks.Navigation
 
                                                     // Each item template receives the whole button list
                                                     // as a cascading value, not just its own button.
-                                                    __Blazor.Components.Prinoria.Component.Blocks.Navigation.ToolbarBlock.TypeInference.CreateCascadingValue_1(__builder5, 22, 23, toolbarButtons?.HeaderBarButtons, 24, 
+                                                    __builder5.OpenComponent<CascadingValue<List<ToolBarButton<Components.Prinoria.Models.Blocks.HeaderToolbarButton>>>>(22);
+                                                    __builder5.AddAttribute(23, "Value", toolbarButtons?.HeaderBarButtons);
+                                                    __builder5.AddAttribute(24, "ChildContent", 
 #nullable restore
                                                                                   (Microsoft.AspNetCore.Components.RenderFragment)((__builder6) =>
                                                                                   {
@@ -164,6 +167,7 @@ namespace Components.Prinoria.Component.Blocks.Navigation
                                                                                   }
                                                                                   )
                                                                                   );
+                                                    __builder5.CloseComponent();
                                                                                 }
                                                 ));
                                                 __builder4.CloseComponent();
@@ -174,6 +178,7 @@ namespace Components.Prinoria.Component.Blocks.Navigation
                                             }
                                                                            )
                                                                            );
+                                 __builder2.CloseComponent();
                                  // The link row under the toolbar appears only when Href is
                                  // non-empty. ToolbarButtonLink itself must not be null, since
                                  // Href is read directly.
