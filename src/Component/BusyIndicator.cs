@@ -75,7 +75,7 @@ namespace Components.Prinoria.Component
                 bool localBusy = isBusy;
                 IsDelayed = true;
                 Task.Delay(_delay)
-                    .ContinueWith(t =>
+                    .ContinueWith(t => InvokeAsync(() =>
                     {
                         try
                         {
@@ -92,7 +92,7 @@ namespace Components.Prinoria.Component
                         catch
                         {
                         }
-                    });
+                    }));
                 return;
             }
 

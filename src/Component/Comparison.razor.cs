@@ -1,6 +1,5 @@
 using Components.Prinoria.Component.Blocks;
 using Components.Prinoria.Component.Layout;
-using Components.Prinoria.Helpers;
 using Components.Prinoria.Models;
 using Components.Prinoria.Models.Blocks;
 using Components.Prinoria.Models.prinoria.se;

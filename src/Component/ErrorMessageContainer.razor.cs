@@ -7,6 +7,7 @@ namespace Components.Prinoria.Component
 {
     public class ErrorMessageContainer : ComponentBase
     {
+        [Parameter]
         public string ErrorMessage { get; set; }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -22,9 +22,8 @@ namespace Components.Prinoria.Component
         protected override void OnInitialized()
         {
             _componentType = typeof(TComponent);
-            // Enums are included even when they are not writable, because the CanWrite check only
-            // applies to strings. Parameters are not checked here.
-            _componentProperties = _componentType.GetProperties().Where(p => (p.CanWrite && p.PropertyType == typeof(string)) || p.PropertyType.IsEnum).ToArray();
+            // Only [Parameter] properties, since DynamicComponent sets every entry as a parameter.
+            _componentProperties = _componentType.GetProperties().Where(p => p.GetCustomAttribute<ParameterAttribute>() != null && (p.PropertyType == typeof(string) || p.PropertyType.IsEnum)).ToArray();
 
             foreach (var property in _componentProperties)
             {
@@ -74,9 +73,8 @@ namespace Components.Prinoria.Component
                             builder.OpenElement(11, "select");
                             builder.AddAttribute(12, "class", "form-control");
                             builder.AddAttribute(13, "value", BindConverter.FormatValue(_componentParameters[property.Name], culture: null));
-                            // The binder is typed as object. A selected option arrives as its
-                            // text, so the stored value may no longer be the enum type.
-                            builder.AddAttribute(14, "onchange", EventCallback.Factory.CreateBinder<object>(this, value => _componentParameters[property.Name] = value, _componentParameters[property.Name], culture: null));
+                            // A selected option arrives as its text and is parsed back into the enum type.
+                            builder.AddAttribute(14, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => _componentParameters[property.Name] = Enum.Parse(property.PropertyType, (string)e.Value)));
                             // Tells the renderer that onchange updates "value", so the select
                             // keeps the current choice in step with the binding.
                             builder.SetUpdatesAttributeName("value");

@@ -8,7 +8,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using static Components.Prinoria.Component.Util;
 using System.Linq.Expressions;
 
 namespace Components.Prinoria.Component
@@ -277,7 +276,7 @@ namespace Components.Prinoria.Component
                         openList.StateHasChanged();
                     }
                     openList = this;
-                    Task.Delay(1).ContinueWith(t => openList.StateHasChanged());
+                    Task.Delay(1).ContinueWith(t => openList.InvokeAsync(openList.StateHasChanged));
                 }
                 _optionsVisible = value;
             }
@@ -292,11 +291,11 @@ namespace Components.Prinoria.Component
         /// Closing waits 200 ms, so an option click made in that window still reaches SelectValue
         /// while the options are rendered.
         /// </summary>
-        public void FocusOut() => Task.Delay(200).ContinueWith(i =>
+        public void FocusOut() => Task.Delay(200).ContinueWith(i => InvokeAsync(() =>
         {
             OptionsVisible = false;
             StateHasChanged();
-        });
+        }));
         /// <summary>
         /// Toggles the options. On opening it raises the parent z-index and gives JS a reference to
         /// this instance, so OutsideDropDownSelected can be called back.

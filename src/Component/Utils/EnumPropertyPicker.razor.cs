@@ -8,8 +8,8 @@ using System.Threading.Tasks;
 namespace Components.Prinoria.Component.Utils
 {
     /// <summary>
-    /// Renders a labelled select of enum values. The change binder writes the chosen value back
-    /// into SelectedValue.
+    /// Renders a labelled select of enum values. A change writes the chosen value back into
+    /// SelectedValue and raises OnValueChanged.
     /// </summary>
     public class EnumPropertyPicker<TEnum> : ComponentBase
     {
@@ -34,8 +34,7 @@ namespace Components.Prinoria.Component.Utils
 
             builder.OpenElement(4, "select");
             builder.AddAttribute(5, "value", BindConverter.FormatValue<TEnum>(SelectedValue));
-            builder.AddAttribute(6, "onchange",
-                EventCallback.Factory.CreateBinder<TEnum>(this, value => SelectedValue = value, SelectedValue));
+            builder.AddAttribute(6, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, OnSelectedValueChanged));
             builder.SetUpdatesAttributeName("value");
 
             // Each option uses the enum value's text for both its value and its caption, so the
@@ -68,6 +67,7 @@ namespace Components.Prinoria.Component.Utils
         private async Task OnSelectedValueChanged(ChangeEventArgs e)
         {
             var value = (TEnum)Enum.Parse(typeof(TEnum), e.Value.ToString());
+            SelectedValue = value;
             await OnValueChanged.InvokeAsync(value);
         }
 

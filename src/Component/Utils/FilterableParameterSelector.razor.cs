@@ -33,8 +33,7 @@ namespace Components.Prinoria.Component.Utils
 
             builder.OpenElement(4, "select");
             builder.AddAttribute(5, "value", BindConverter.FormatValue<object>(SelectedValue));
-            builder.AddAttribute(6, "onchange",
-                EventCallback.Factory.CreateBinder<object>(this, value => SelectedValue = value, SelectedValue));
+            builder.AddAttribute(6, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, OnSelectedValueChanged));
             builder.SetUpdatesAttributeName("value");
 
             // The "All" option is always rendered first, even when no other options are left.
@@ -81,7 +80,9 @@ namespace Components.Prinoria.Component.Utils
 
         private async Task OnSelectedValueChanged(ChangeEventArgs e)
         {
-            var value = e.Value;
+            // "All" (an empty value) matches no option and clears the selection.
+            var value = Options?.FirstOrDefault(x => x?.ToString() == e.Value?.ToString());
+            SelectedValue = value;
             await OnValueChanged.InvokeAsync(value);
         }
     }
