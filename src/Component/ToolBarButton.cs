@@ -1,4 +1,3 @@
-using Components.Prinoria.Configuration;
 using Components.Prinoria.Models;
 using Microsoft.AspNetCore.Components;
 using System.Text.Json.Serialization;

@@ -1,7 +1,4 @@
-using Components.Prinoria.Component.Animation;
-using Components.Prinoria.Component.Stores;
 using Components.Prinoria.Component.Utils;
-using Components.Prinoria.Configuration;
 using Components.Prinoria.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
