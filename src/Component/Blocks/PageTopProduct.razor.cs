@@ -758,13 +758,13 @@ namespace Components.Prinoria.Component.Blocks
                         {
                             InsuranceErrorMessage = _responseError.First().MessageText;
                         }
-                        // Cleared before the re-render, so ProductStart receives an empty
-                        // WinsureErrors list.
-                        _responseError = new List<WinsureError>();
                 }
 
                 isProcessing = false;
                 StateHasChanged();
+                // Cleared after the render that hands the errors to ProductStart, so later renders
+                // do not lay them over newer field errors.
+                _responseError = new List<WinsureError>();
             }
             catch
             {

@@ -468,18 +468,19 @@ namespace Components.Prinoria.Component.Blocks
                 else
                 {
                     // ReadAsAsync comes from WebApi.Client. A single error becomes
-                    // InsuranceErrorMessage. Two or more set no message, and the list is emptied
-                    // again before the render, so ProductStart gets an empty WinsureErrors.
+                    // InsuranceErrorMessage; every error reaches ProductStart through WinsureErrors.
                     _responseError = await response.Content.ReadAsAsync<List<WinsureError>>();
 
                     if (_responseError.Count() == 1)
                     {
                         InsuranceErrorMessage = _responseError.First().MessageText;
                     }
-                    _responseError = new List<WinsureError>();
                 }
                 isProcessing = false;
                 this.StateHasChanged();
+                // Cleared after the render that hands the errors to ProductStart, so later renders
+                // do not lay them over newer field errors.
+                _responseError = new List<WinsureError>();
             }
             catch (Exception e)
             {

@@ -292,16 +292,17 @@ namespace Components.Prinoria.Component.ProductStart
         {
             if (MandatoryErrors.Count() > 0)
             {
-                var field = MandatoryErrors.Where(e => e.FieldName.ToLower() == i.InputField.fieldname.ToLower() && (i.value == "" || i.value == null));
+                var field = MandatoryErrors.Where(e => e.FieldName.ToLower() == i.InputField.fieldname.ToLower());
                 var description = "";
 
-                // Shows the mandatory text when this field is still empty, or when its name
-                // appears zero or several times among the errors; otherwise the text is cleared.
-                if (field.Count() != 0 || MandatoryErrors.Where(e => e.FieldName.ToLower() == i.InputField.fieldname.ToLower()).Count() != 1)
+                // Shows the mandatory text while this field is among the errors and still empty;
+                // once it has a value its entry is removed and the text is cleared.
+                if (field.Count() != 0 && (i.value == "" || i.value == null))
                 {
                     description = "Detta fält är obligatoriskt";
-                    // Removes the still-empty error entry, which is null when the field has a
-                    // value.
+                }
+                else
+                {
                     this.MandatoryErrors.Remove(field.FirstOrDefault());
                 }
                 updateInput(i, description);

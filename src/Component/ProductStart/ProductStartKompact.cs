@@ -116,6 +116,7 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
                     __builder2.AddAttribute(32, "OnValuesChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<System.Collections.Generic.List<global::WinsureLibrary.RestModels.Models.InputValue>>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Collections.Generic.List<global::WinsureLibrary.RestModels.Models.InputValue>>(this, this.ReceiveNewValues)));
                     __builder2.AddAttribute(33, "SmallStart", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
                     __builder2.AddAttribute(34, "CustomSortOrder", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Int32[]>(this.CustomSortOrder));
+                    __builder2.AddAttribute(62, "WinsureErrors", this._responseError);
                     __builder2.AddAttribute(35, "InlineGdpr", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                         __builder3.OpenComponent<GDPR>(36);
                         __builder3.AddAttribute(37, "GdprText", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Collections.Generic.List<Components.Prinoria.Models.Blocks.RichTextItem>>(this.GdprText));
@@ -287,11 +288,12 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
                 {
                     InsuranceErrorMessage = _responseError.First().MessageText;
                 }
-                // The error list is cleared so the next attempt starts from an empty list.
-                _responseError = new List<WinsureError>();
             }
 
             StateHasChanged();
+            // Cleared after the render that hands the errors to ProductStart, so later renders
+            // do not lay them over newer field errors.
+            _responseError = new List<WinsureError>();
         }
         catch (Exception exc)
         {
