@@ -4,8 +4,6 @@ using Components.Prinoria.Models;
 using Components.Prinoria.Models.Blocks;
 using Microsoft.AspNetCore.Components;
 using System;
-using LormenoLibrary.RestModels;
-using LormenoLibrary.RestModels.Umbraco;
 using static Components.Prinoria.Component.Button;
 
 namespace Components.Prinoria.Component

@@ -3,8 +3,6 @@ using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Models;
 using Microsoft.AspNetCore.Components;
 using System;
-using LormenoLibrary.RestModels;
-using LormenoLibrary.RestModels.Umbraco;
 using static Components.Prinoria.Component.Button;
 
 

@@ -1,7 +1,6 @@
 using Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder;
 using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Models;
-using Components.Prinoria.Service;
 using Microsoft.AspNetCore.Components;
 
 namespace Components.Prinoria.Component;

@@ -2,7 +2,6 @@ using Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder;
 using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Component.PuzzelChat;
 using Components.Prinoria.Models;
-using Components.Prinoria.Service;
 using Microsoft.AspNetCore.Components;
 using Newtonsoft.Json.Linq;
 using System;

@@ -1,7 +1,6 @@
 using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Models;
 using Components.Prinoria.Models.Blocks;
-using Components.Prinoria.Models.Layout;
 using Components.Prinoria.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

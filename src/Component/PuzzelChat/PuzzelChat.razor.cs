@@ -1,5 +1,4 @@
 using System.Globalization;
-using Components.Prinoria.Component.Button;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 
@@ -33,12 +32,12 @@ namespace Components.Prinoria.Component.PuzzelChat
             // branch always renders the button.
             if (!isPreRendering)
             {
-                __builder.OpenComponent<global::Components.Prinoria.Component.Button.Button>(0);
+                __builder.OpenComponent<global::Components.Prinoria.Component.Button>(0);
                 // When chat is closed, the "disabled" class is applied and ChatButtonClicked
                 // ignores the click. The button is still rendered.
                 __builder.AddAttribute(1, "UserClasses", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>((!IsChatOpen ? "disabled" : "")));
-                __builder.AddAttribute(2, "Type", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Components.Prinoria.Component.Button.Button.ButtonType>((IsLinkButton ? global::Components.Prinoria.Component.Button.Button.ButtonType.link : global::Components.Prinoria.Component.Button.Button.ButtonType.solidBlue)));
-                __builder.AddAttribute(3, "positionButton", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Components.Prinoria.Component.Button.Button.ButtonPosition>(global::Components.Prinoria.Component.Button.Button.ButtonPosition.center));
+                __builder.AddAttribute(2, "Type", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Components.Prinoria.Component.Button.ButtonType>((IsLinkButton ? global::Components.Prinoria.Component.Button.ButtonType.LinkPrimary : global::Components.Prinoria.Component.Button.ButtonType.Primary)));
+                __builder.AddAttribute(3, "positionButton", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Components.Prinoria.Component.Button.ButtonPosition>(global::Components.Prinoria.Component.Button.ButtonPosition.center));
                 __builder.AddAttribute(4, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ChatButtonClicked));
                 __builder.AddAttribute(5, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
                 {

@@ -70,7 +70,7 @@ namespace Components.Prinoria.Services.ContactModule
             catch (System.Exception e)
             {
                 // Failures are logged and swallowed, so the caller receives null.
-                _logger.LogError("Error when getting Phone Queue in ContactModuleService#" + MethodBase.GetCurrentMethod().Name, e);
+                _logger.LogError(e, "Error when getting Phone Queue in ContactModuleService#" + MethodBase.GetCurrentMethod().Name);
             }
 
             return queue;
@@ -97,7 +97,7 @@ namespace Components.Prinoria.Services.ContactModule
             }
             catch (System.Exception e)
             {
-                _logger.LogError("Error when getting Chat Queue in ContactModuleService#" + MethodBase.GetCurrentMethod().Name, e);
+                _logger.LogError(e, "Error when getting Chat Queue in ContactModuleService#" + MethodBase.GetCurrentMethod().Name);
             }
 
             return queue;
@@ -115,7 +115,7 @@ namespace Components.Prinoria.Services.ContactModule
             }
             catch (System.Exception e)
             {
-                _logger.LogError("Error when getting Solreren Chat Queue in ContactModuleService#" + MethodBase.GetCurrentMethod().Name, e);
+                _logger.LogError(e, "Error when getting Solreren Chat Queue in ContactModuleService#" + MethodBase.GetCurrentMethod().Name);
             }
 
             return queue;
@@ -180,7 +180,7 @@ namespace Components.Prinoria.Services.ContactModule
             }
             catch (Exception e)
             {
-                _logger.LogError("Error in AddCallBack in ContactModuleService#" + MethodBase.GetCurrentMethod().Name, e);
+                _logger.LogError(e, "Error in AddCallBack in ContactModuleService#" + MethodBase.GetCurrentMethod().Name);
             }
             return result;
         }
@@ -269,7 +269,7 @@ namespace Components.Prinoria.Services.ContactModule
             }
             catch (Exception e)
             {
-                _logger.LogError("Error in GetProperties in ContactModuleService#" + MethodBase.GetCurrentMethod().Name, e);
+                _logger.LogError(e, "Error in GetProperties in ContactModuleService#" + MethodBase.GetCurrentMethod().Name);
             }
             return data;
         }
@@ -544,7 +544,7 @@ namespace Components.Prinoria.Services.ContactModule
                 }
                 catch (Exception e)
                 {
-                    _logger.LogError("Error in GetAllQueues in ContactModuleService#" + MethodBase.GetCurrentMethod().Name, e);
+                    _logger.LogError(e, "Error in GetAllQueues in ContactModuleService#" + MethodBase.GetCurrentMethod().Name);
                     // Rethrown to the outer catch, which logs again and returns null, so callers
                     // never see the exception.
                     throw;
@@ -552,7 +552,7 @@ namespace Components.Prinoria.Services.ContactModule
             }
             catch (Exception e)
             {
-                _logger.LogError("Error in GetAllQueues in ContactModuleService#" + MethodBase.GetCurrentMethod().Name, e);
+                _logger.LogError(e, "Error in GetAllQueues in ContactModuleService#" + MethodBase.GetCurrentMethod().Name);
             }
 
             return queue;

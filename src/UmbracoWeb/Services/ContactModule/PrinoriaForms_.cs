@@ -1,4 +1,5 @@
-using Newtonsoft.Json;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 
 namespace UmbracoWeb.Services.ContactModule;
 
@@ -20,6 +21,17 @@ public class Queue
     public int CallsOfferedToday { get; set; }
     public int CallsAnsweredToday { get; set; }
     public int CallsAbandonedToday { get; set; }
+}
+
+/// <summary>
+/// The contact centre backend's answer: a result code (0 is success) and its result, which for the queues is an array.
+/// </summary>
+public class PuzzelResponse
+{
+    [JsonPropertyName("code")]
+    public int Code { get; set; }
+    [JsonPropertyName("result")]
+    public JsonElement Result { get; set; }
 }
 
 /// <summary>
