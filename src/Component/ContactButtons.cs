@@ -39,6 +39,12 @@ namespace Components.Prinoria.Component
         [Parameter]
         public WinsureLibrary.RestModels.Models.InputValue Input { get; set; }
 
+        /// <summary>
+        /// The contact centre's call-back address that the call-back request is posted to.
+        /// </summary>
+        [Parameter]
+        public string CallbackUrl { get; set; } = "https://api.puzzel.com/contactcentre5/cow.aspx";
+
         private bool callbackClicked = false;
         private bool callbackSent = false;
         private string userPhoneNumber = "";
@@ -269,7 +275,7 @@ namespace Components.Prinoria.Component
             var content = new FormUrlEncodedContent(formData);
 
             // Send the POST request to the callback service
-            var response = await Http.PostAsync("https://api.puzzel.com/contactcentre5/cow.aspx", content);
+            var response = await Http.PostAsync(CallbackUrl, content);
 
             // Only a success status advances to the thank-you state and clears the number. On any
             // other status the input stays visible with the entered number, so the visitor can

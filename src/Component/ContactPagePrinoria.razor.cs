@@ -264,6 +264,7 @@ namespace Components.Prinoria.Component
                     builder.AddAttribute(2, "FormId", FormId);
                     builder.AddAttribute(3, "Host", Host);
                     builder.AddAttribute(4, "APIKey", APIKey);
+                    builder.AddAttribute(5, "Form", Form);
                     builder.CloseComponent();
                 },
                 //MyPages and claim

@@ -20,8 +20,8 @@ namespace Components.Prinoria.Component
         public ContactEmailBlock Email { get; set; }
         
         /// <summary>
-        /// Raw form markup that this panel never renders; the Form component below receives only
-        /// FormId, Host and APIKey.
+        /// Raw form markup from the CMS, rendered after the Form component, which receives FormId,
+        /// Host and APIKey.
         /// </summary>
         [Parameter]
         public MarkupString Form { get; set; }
@@ -87,6 +87,7 @@ namespace Components.Prinoria.Component
                     __builder3.AddAttribute(19, "HostString", Host);
                     __builder3.AddAttribute(20, "APIKey", APIKey);
                     __builder3.CloseComponent();
+                    __builder3.AddContent(21, Form);
                 }
                 ));
                 __builder2.CloseComponent();

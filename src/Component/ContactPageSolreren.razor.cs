@@ -192,7 +192,7 @@ namespace Components.Prinoria.Component
                     if (section.Icon != null)
                     {
                         header.OpenComponent<Icon>(0);
-                        header.AddAttribute(1, "ImgUrl", section.Icon.LinkUrl);
+                        header.AddAttribute(1, "ImgUrl", section.Icon.IconImageUrl);
                         header.AddAttribute(2, "ImgAltTag", section.Icon.IconImageAltText);
                         header.CloseComponent();
                     }

@@ -19,12 +19,12 @@ namespace Components.Prinoria.Component.Blocks
 
         private Dictionary<string, object> SelectableData { get; set; } = new Dictionary<string, object>()
         {
-			{ "backgroundColor", BackgroundColor.blue },
+			{ "backgroundColor", BackgroundColorKontakt.blue },
             { "PillText", "piller" },
             { "KontaktButtonText", "Anmäl skada" },
             { "IconImageUrl", "/_content/Components.Prinoria/images/icons/Tips vänster.svg" },
             { "TitleText", "Kontakta oss" },
-            { "IngressText", "Behöver du hjälp eller har frågor? Tveka inte att ringa, mejla eller chatta med oss." },
+            { "IngressText", new List<RichTextItem> { new RichTextItem { Content = "Behöver du hjälp eller har frågor? Tveka inte att ringa, mejla eller chatta med oss." } } },
         };
 
         /// <summary>
