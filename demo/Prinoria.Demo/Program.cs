@@ -7,6 +7,9 @@ builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 builder.Services.AddRadzenComponents();
 builder.Services.AddScoped(sp => new HttpClient());
 // Services of each area follow here.
+builder.Services.AddScoped<Components.Prinoria.Services.ContactModule.PuzzelContext>();
+builder.Services.AddHttpClient<Components.Prinoria.Services.ContactModule.ContactModuleService>();
+builder.Services.AddSingleton<Components.Prinoria.Models.Umbraco.PuzzelSettings>();
 builder.Services.AddScoped<Components.Prinoria.Helpers.ProductPickerHelper>();
 
 var app = builder.Build();

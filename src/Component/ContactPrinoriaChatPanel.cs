@@ -1,4 +1,3 @@
-using Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder;
 using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Models;
 using Microsoft.AspNetCore.Components;

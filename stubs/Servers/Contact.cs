@@ -61,6 +61,9 @@ public static partial class StubServer
             return answer.StartsWith("OK") ? Results.Text(answer) : Results.BadRequest(answer);
         });
 
+        // The contact centre's web-chat script (InitChat).
+        app.MapGet("/chat/puzzel-chat.js", () => Results.File(Path.Combine(dir, "puzzel-chat.js"), "text/javascript"));
+
         // The stored call-backs, newest last.
         app.MapGet("/Chat/callbacks", () => Results.Json(callbacks));
 

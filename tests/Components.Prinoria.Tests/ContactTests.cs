@@ -1,0 +1,228 @@
+using System.Net.Http.Json;
+using Components.Prinoria.Component;
+using Components.Prinoria.Component.Blocks;
+using Components.Prinoria.Component.PuzzelChat;
+using Components.Prinoria.Component.Utils;
+using Components.Prinoria.Models.Umbraco;
+using Components.Prinoria.Services.ContactModule;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging.Abstractions;
+using UmbracoWeb.Services.ContactModule;
+
+namespace Components.Prinoria.Tests;
+
+/// <summary>Area D: the contact pages, the chat start and the contact centre's queues and hours (issue 7).</summary>
+public class ContactTests : BunitContext, IClassFixture<StubServerFixture>
+{
+    private readonly StubServerFixture _stub;
+    private readonly ContactModuleService _service = new(NullLogger<ContactModuleService>.Instance, new HttpClient());
+
+    public ContactTests(StubServerFixture stub)
+    {
+        _stub = stub;
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        Services.AddSingleton(_service);
+        Services.AddScoped<PuzzelContext>();
+        Services.AddSingleton(new HttpClient { BaseAddress = new Uri(stub.BaseUrl + "/") });
+    }
+
+    /// <summary>The PuzzelData section as the demo binds it, pointed at the stub and the given chat time key.</summary>
+    private PuzzelData Settings(string chatKey = "DygnetRunt", string phoneKey = "DygnetRunt") =>
+        new PuzzelSettings(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+        {
+            ["PuzzelData:AppAuthUrl"] = _stub.BaseUrl,
+            ["PuzzelData:CustomerKey"] = "10001",
+            ["PuzzelData:TimeKeys:Chat"] = chatKey,
+            ["PuzzelData:TimeKeys:ChatSolreren"] = chatKey,
+            ["PuzzelData:TimeKeys:PrivatTelephone"] = phoneKey,
+            ["PuzzelData:TimeKeys:CompanyTelephone"] = "Stangt",
+            ["PuzzelData:PrinoriaChat:QueueKey"] = "q_chat_prinoria",
+            ["PuzzelData:PrinoriaChat:ConfigId"] = "cfg-prinoria",
+            ["PuzzelData:PuzzelCustomerKey"] = "10001",
+            ["PuzzelData:PuzzelAccessPoint"] = "ap-prinoria-web",
+            ["PuzzelData:PuzzelCallbackQueueKey"] = "q_callback_privat",
+            ["PuzzelData:PuzzelChatVisualQueueId"] = "38973",
+        }).Build()).puzzelData;
+
+    [Fact]
+    public async Task Phone_queue_sums_the_customer_lines_and_the_company_queue_keeps_FTG()
+    {
+        var privat = await _service.GetPhoneQueue(Settings());
+        var company = await _service.GetPhoneQueue(Settings(), CustomerType.Company);
+
+        // Kundservice Privat, Skadeservice Privat and Kundservice FTG; mail, call-back, partner, test and
+        // unmanned queues are left out.
+        Assert.Equal(12 + 8 + 5, privat.AgentsLoggedOn);
+        Assert.Equal((380 + 240 + 120) / 3, privat.WaitTimeMaxSeconds);
+        Assert.Equal((5, 120), (company.AgentsLoggedOn, company.WaitTimeMaxSeconds));
+    }
+
+    [Fact]
+    public async Task Chat_queues_are_the_fixed_ids_and_Solreren_its_own()
+    {
+        var chat = await _service.GetChatQueues(Settings());
+        Assert.Equal(new[] { 38973, 39201, 42736, 42737, 42738, 42739 }, chat.Select(q => q.Id).Order());
+        Assert.Equal("Chat Solreren", (await _service.GetSolrerenChatQueue(Settings())).Description);
+    }
+
+    [Fact]
+    public async Task Per_product_chat_texts_follow_the_wait_when_open_and_the_closed_text_otherwise()
+    {
+        var context = new PuzzelContext();
+        await _service.CalculateAndStoreIndividualQueueTimes(await _service.GetChatQueues(Settings()), Settings(), context);
+        Assert.True(context.IsChatVisible);
+        Assert.Equal(("queue", "Ungefär 7 minuter väntetid."), (context.ChatStatusBil, context.MaxWaitTimeBil));
+        Assert.Equal(("active", "Just nu är det ingen väntetid."), (context.ChatStatusMC, context.MaxWaitTimeMC));
+        Assert.Equal(("queue", "Väntetiden är mer än 15 minuter."), (context.ChatStatusForetag, context.MaxWaitTimeForetag));
+
+        var closed = new PuzzelContext();
+        await _service.CalculateAndStoreIndividualQueueTimes(await _service.GetChatQueues(Settings("Stangt")), Settings("Stangt"), closed);
+        Assert.False(closed.IsChatVisible);
+        Assert.Equal(("off", "Just nu har vi stängt."), (closed.ChatStatusBil, closed.MaxWaitTimeBil));
+    }
+
+    [Theory]
+    [InlineData(0, "active", "Just nu är det ingen väntetid.")]
+    [InlineData(59, "active", "Mindre än en minut väntetid.")]
+    [InlineData(299, "active", "Ungefär 4 minuter väntetid.")]
+    [InlineData(300, "queue", "Ungefär 5 minuter väntetid.")]
+    [InlineData(900, "queue", "Väntetiden är mer än 15 minuter.")]
+    public void Status_and_wait_text_follow_the_longest_wait(int seconds, string status, string message)
+    {
+        var result = _service.StatusMessage(seconds);
+        Assert.Equal((status, message), (result.Status, result.Message));
+    }
+
+    [Fact]
+    public void Estimated_queue_time_weights_each_queue_by_its_size()
+    {
+        var queues = new List<Queue>
+        {
+            // 60 s average, 4 waiting, 2 free agents: 120 s, weighted 4.
+            new() { AgentsLoggedOn = 3, AgentsInPause = 1, WaitTimeAverageSeconds = 60, QueueSize = 4 },
+            // No free agent: the longest wait, 300 s, weighted 1.
+            new() { AgentsLoggedOn = 1, AgentsUnavailable = 1, WaitTimeMaxSeconds = 300, QueueSize = 1 },
+            // Nobody waiting adds nothing.
+            new() { AgentsLoggedOn = 1, WaitTimeMaxSeconds = 999 },
+        };
+        Assert.Equal((120 * 4 + 300) / 5, _service.CalculateEstimatedQueueTime(queues));
+    }
+
+    [Fact]
+    public async Task The_hours_answer_open_only_inside_the_time_key_hours()
+    {
+        Assert.Equal("Öppet", await _service.GetTimeData("DygnetRunt", Settings()));
+        Assert.Equal("Stängt", await _service.GetTimeData("Stangt", Settings()));
+        // An unknown key gets the backend's error object, which is no "öppet".
+        Assert.StartsWith("{Ok:false", await _service.GetTimeData("Okänd", Settings()));
+    }
+
+    [Fact]
+    public async Task An_unreachable_backend_gives_no_phone_queue_and_no_chat_queues_but_a_failing_hours_call_throws()
+    {
+        var broken = Settings();
+        broken.AppAuthUrl = _stub.BaseUrl + "/saknas";
+        Assert.Null(await _service.GetPhoneQueue(broken));
+        Assert.Empty(await _service.GetChatQueues(broken));
+        await Assert.ThrowsAsync<HttpRequestException>(() => _service.GetTimeData("DygnetRunt", broken));
+    }
+
+    [Fact]
+    public async Task AddCallback_is_stored_by_the_backend_and_refused_for_an_unknown_customer()
+    {
+        Assert.True(await _service.AddCallback("0701112233", Settings()));
+        var wrong = Settings();
+        wrong.PuzzelCustomerKey = "99999";
+        Assert.False(await _service.AddCallback("0701112234", wrong));
+
+        var stored = await new HttpClient().GetFromJsonAsync<List<Dictionary<string, string>>>(_stub.BaseUrl + "/Chat/callbacks");
+        Assert.Contains(stored, c => c["callbackNumber"] == "0701112233" && c["queueKey"] == "q_callback_privat");
+        Assert.DoesNotContain(stored, c => c["callbackNumber"] == "0701112234");
+    }
+
+    [Fact]
+    public void PuzzelChat_when_open_raises_OnClicked_and_calls_InitChat_with_the_keys()
+    {
+        var clicked = 0;
+        var cut = Render<PuzzelChat>(p => p
+            .Add(c => c.IsChatOpen, true).Add(c => c.CustomerKey, "10001").Add(c => c.QueueKey, "q_chat")
+            .Add(c => c.ConfigId, "cfg").Add(c => c.OnClicked, () => clicked++));
+
+        cut.Find("button").Click();
+        Assert.Equal(1, clicked);
+        Assert.Equal(new object[] { "10001", "q_chat", "cfg" }, JSInterop.VerifyInvoke("InitChat").Arguments);
+    }
+
+    [Fact]
+    public void PuzzelChat_when_closed_is_disabled_and_starts_nothing()
+    {
+        var clicked = 0;
+        var cut = Render<PuzzelChat>(p => p.Add(c => c.IsChatOpen, false).Add(c => c.OnClicked, () => clicked++));
+
+        Assert.Contains("disabled", cut.Find("button").ClassName);
+        cut.Find("button").Click();
+        Assert.Equal(0, clicked);
+        JSInterop.VerifyNotInvoke("InitChat");
+    }
+
+    [Fact]
+    public void ContactButtons_show_chat_and_call_while_the_chat_is_open()
+    {
+        var cut = Render<ContactButtons>(p => p.Add(c => c.IsChatOpen, true));
+        cut.WaitForAssertion(() => Assert.Contains("Starta chatt", cut.Find(".chat").TextContent), TimeSpan.FromSeconds(5));
+
+        cut.Find(".chat button").Click();
+        Assert.Equal(new object[] { "10001", "q_chat_prinoria", "cfg-prinoria" }, JSInterop.VerifyInvoke("InitChat").Arguments);
+        Assert.Equal("tel:0700-000 000", cut.Find("a.call").GetAttribute("href"));
+        Assert.Empty(cut.FindAll(".email"));
+    }
+
+    [Fact]
+    public void ContactButtons_when_closed_refuse_a_bad_number_and_post_a_good_one()
+    {
+        // The chat closes once the keys have loaded.
+        var cut = Render<ContactButtons>(p => p.Add(c => c.IsChatOpen, true).Add(c => c.CallbackUrl, _stub.BaseUrl + "/contactcentre5/cow.aspx"));
+        cut.WaitForAssertion(() => cut.Find(".chat"), TimeSpan.FromSeconds(5));
+        cut.Render(p => p.Add(c => c.IsChatOpen, false));
+        Assert.Equal("mailto:foretag@company.example", cut.Find("a.email").GetAttribute("href"));
+
+        // The tel field keeps the digits its JS filter hands back.
+        var digits = JSInterop.Setup<string>("removeNonDigitCharacters", _ => true);
+        cut.Find("button.call").Click();
+        digits.SetResult("08123456789");
+        cut.Find("input").Input("08-123 456 789");
+        cut.Find(".call.back button").Click();
+        Assert.Contains("Det krävs ett giltigt mobilnummer.", cut.Find(".call.back .validation-message").TextContent);
+
+        digits.SetResult("0707654321");
+        cut.Find("input").Input("070-765 43 21");
+        cut.Find(".call.back button").Click();
+        cut.WaitForAssertion(() => Assert.Contains("Tack! Vi återkommer snarast", cut.Markup), TimeSpan.FromSeconds(5));
+        var stored = new HttpClient().GetFromJsonAsync<List<Dictionary<string, string>>>(_stub.BaseUrl + "/Chat/callbacks").Result;
+        Assert.Contains(stored, c => c["callbackNumber"] == "0707654321" && c["queueKey"] == "q_callback_foretag");
+    }
+
+    [Theory]
+    [InlineData("0701234567", null)]
+    [InlineData("+46701234567", null)]
+    [InlineData("", "Detta fält är obligatoriskt.")]
+    [InlineData("07012", "Ogiltigt mobilnummer.")]
+    [InlineData("070-123 45 67", "Det krävs ett giltigt mobilnummer.")]
+    [InlineData("08123456789", "Det krävs ett giltigt mobilnummer.")]
+    public void A_call_back_number_must_be_a_Swedish_mobile_number(string number, string error)
+    {
+        var result = new ContactButtons.TelephoneNumberValidator().Validate(number);
+        Assert.Equal(error, result.Errors.Select(e => e.ErrorMessage).FirstOrDefault());
+    }
+
+    [Fact]
+    public void KontaktBlock_renders_in_the_ComponentTester_with_its_sample_data()
+    {
+        var cut = Render<ComponentTester<KontaktBlock>>();
+        var block = cut.FindAll(".kontaktblock").Last();
+        Assert.Contains("blue-bg", block.ClassName);
+        Assert.Contains("Kontakta oss", block.TextContent);
+        Assert.Contains("Behöver du hjälp", block.TextContent);
+    }
+}
