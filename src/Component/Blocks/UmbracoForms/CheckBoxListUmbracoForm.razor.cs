@@ -1,4 +1,3 @@
-using Components.Prinoria.Extensions;
 using Components.Prinoria.Models;
 using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Models.Umbraco.Forms;

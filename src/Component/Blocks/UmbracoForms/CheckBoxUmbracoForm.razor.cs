@@ -1,5 +1,4 @@
 using Components.Prinoria.Models;
-using Components.Prinoria.Util;
 using Components.Prinoria.Component.Layout;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

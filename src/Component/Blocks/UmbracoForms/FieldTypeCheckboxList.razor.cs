@@ -1,6 +1,5 @@
 using Components.Prinoria.Models;
 using Components.Prinoria.Models.Umbraco.Forms;
-using Components.Prinoria.Util;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using System.Collections.Generic;

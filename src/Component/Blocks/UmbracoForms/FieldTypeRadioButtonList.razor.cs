@@ -3,8 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Logging;
 using System.Web;
 using System.ComponentModel;
-using app.prinoria.se.Shared;
-using WinsureLibrary.RestModels;
 using System.Net.Http.Json;
 using FluentValidation;
 using Components.Prinoria.Models;
@@ -12,7 +10,6 @@ using Components.Prinoria.Models.Umbraco.Forms;
 using System.Security.Cryptography;
 using Components.Prinoria.Component.Utils;
 using System.Collections.Generic;
-using UmbracoCms.Core.DTOs.Crm;
 using System.Linq;
 
 namespace Components.Prinoria.Component.Blocks.UmbracoForms

@@ -5,8 +5,6 @@ using System.Web;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using app.prinoria.se.Shared;
-using WinsureLibrary.RestModels;
 using System.Net.Http.Json;
 using FluentValidation;
 

@@ -7,7 +7,6 @@ using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Component.Utils;
 using System.Reflection;
 using System.Linq;
-using app.prinoria.se.Shared.Models;
 using Components.Prinoria.Models;
 using Components.Prinoria.Models.Umbraco.Forms;
 

@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using app.prinoria.components.Umbraco.Forms;
 
 namespace Components.Prinoria.Models.Umbraco.Forms
 {
@@ -45,7 +44,7 @@ namespace Components.Prinoria.Models.Umbraco.Forms
                         "EndsWith" => value.EndsWith(rule.Value, StringComparison.InvariantCulture),
                         "LessThen" => int.TryParse(value, out var v1) && int.TryParse(rule.Value, out var v2) && v1 < v2,
                         "NotContains" => !value.Contains(rule.Value, StringComparison.InvariantCulture),
-                        "GreaterThan" => int.TryParse(value, out var v3) && int.TryParse(rule.Value, out var v4) && v3 > v4,
+                        "GreaterThen" => int.TryParse(value, out var v3) && int.TryParse(rule.Value, out var v4) && v3 > v4,
                         "Is" => currentField.Type.Name.ToLower() == "multiple choice" ? rule.Value.Contains(value) : value == rule.Value,
                         "IsNot" => currentField.Type.Name.ToLower() == "multiple choice" ? !rule.Value.Contains(value) : value != rule.Value,
                         "StartsWithIgnoreCase" => value.StartsWith(rule.Value, StringComparison.InvariantCultureIgnoreCase),
@@ -66,7 +65,7 @@ namespace Components.Prinoria.Models.Umbraco.Forms
                 _ => true
             };
 
-            return shouldShow;
+            return fieldSet.Condition.ActionType == "Hide" ? !shouldShow : shouldShow;
         }
 
         public static bool ShouldShowField(Field field, FormPost formPost, FormDefinition formDefinition)
@@ -96,7 +95,7 @@ namespace Components.Prinoria.Models.Umbraco.Forms
                         "EndsWith" => value.EndsWith(rule.Value, StringComparison.InvariantCulture),
                         "LessThen" => int.TryParse(value, out var v1) && int.TryParse(rule.Value, out var v2) && v1 < v2,
                         "NotContains" => !value.Contains(rule.Value, StringComparison.InvariantCulture),
-                        "GreaterThan" => int.TryParse(value, out var v3) && int.TryParse(rule.Value, out var v4) && v3 > v4,
+                        "GreaterThen" => int.TryParse(value, out var v3) && int.TryParse(rule.Value, out var v4) && v3 > v4,
                         "Is" => currentField.Type.Name.ToLower() == "multiple choice" ? rule.Value.Contains(value) : value == rule.Value,
                         "IsNot" => currentField.Type.Name.ToLower() == "multiple choice" ? !rule.Value.Contains(value) : value != rule.Value,
                         "StartsWithIgnoreCase" => value.StartsWith(rule.Value, StringComparison.InvariantCultureIgnoreCase),
@@ -116,7 +115,7 @@ namespace Components.Prinoria.Models.Umbraco.Forms
                 _ => true
             };
 
-            return shouldShow;
+            return field.Condition.ActionType == "Hide" ? !shouldShow : shouldShow;
         }
     }
 }

@@ -117,9 +117,11 @@ public class FormDefinition
 
         // Every change re-evaluates all conditions, because any answer may be the source of a rule
         // elsewhere.
-        HidePagesThatDontMatchCondition();
+        // Fields go first, as in InitializeForm, so the fieldset and page rules read fresh field
+        // visibility.
         HideFieldsThatDontMatchCondition();
         HideFieldsetsThatDontMatchCondition();
+        HidePagesThatDontMatchCondition();
 
 
     }
@@ -338,7 +340,8 @@ public class FormDefinition
                     break;
             }
 
-            return conditionResult;
+            // A "Hide" condition hides the element when its rules match.
+            return field.Condition.ActionType == "Hide" ? !conditionResult : conditionResult;
         }
 
         return true;
@@ -371,10 +374,10 @@ public class FormDefinition
 
             case "LessThen":
                 // Both sides must parse as int; a decimal or non-numeric value makes the
-                // comparison false, so "LessThen" and "GreaterThan" are never true together.
+                // comparison false, so "LessThen" and "GreaterThen" are never true together.
                 return int.TryParse(fieldValue, out int fieldValueInt1) && int.TryParse(ruleValue, out int ruleValueInt1) && fieldValueInt1 < ruleValueInt1;
 
-            case "GreaterThan":
+            case "GreaterThen":
                 return int.TryParse(fieldValue, out int fieldValueInt2) && int.TryParse(ruleValue, out int ruleValueInt2) && fieldValueInt2 > ruleValueInt2;
 
             case "StartsWith":
@@ -459,7 +462,7 @@ public class FormDefinition
 
             }
 
-            return conditionResult;
+            return fieldSet.Condition.ActionType == "Hide" ? !conditionResult : conditionResult;
 
         }
 
@@ -533,7 +536,7 @@ public class FormDefinition
 
             }
 
-            return conditionResult;
+            return page.Condition.ActionType == "Hide" ? !conditionResult : conditionResult;
 
         }
 

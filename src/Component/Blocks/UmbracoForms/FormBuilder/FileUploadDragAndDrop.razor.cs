@@ -198,8 +198,8 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
 
             ErrorMessage = string.Empty;
             StateHasChanged();
-            // With exactly one allowed file only the type and size checks run; the file is not
-            // read and the form is not updated in this branch.
+            // With exactly one allowed file only the type and size checks run; a file that passes
+            // them takes the place of the one uploaded before and is read and posted like several.
             if (TotalUploadFiles == 1)
             {//SINGLE FILE UPLOAD
                 var file = e.File;
@@ -237,6 +237,15 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
                     ufd.PercentUploaded = -2;
                     AddToNotUploadedFiles(ufd);
                     RemoveUploadingFile(ufd.Name);
+                }
+
+                if (ufd.PercentUploaded == 0)
+                {
+                    UploadedFiles.Files.Clear();
+                    UploadedFiles.FileContent.Clear();
+                    UploadedFiles.Files.Add(ufd);
+                    await ProcessFile(file, (progress) => ufd.PercentUploaded = progress);
+                    await UpdateUploadedFiles();
                 }
 
 

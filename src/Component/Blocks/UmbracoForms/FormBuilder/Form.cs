@@ -17,8 +17,8 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
 
         [Parameter] public Guid FormId { get; set; }
         [Parameter] public string HostString { get; set; }
-        [Parameter] public long FileUploadMaxTotalData { get; set; }
-        [Parameter] public long FileUploadMaxFileSize { get; set; }
+        [Parameter] public long FileUploadMaxTotalData { get; set; } = 12582912; // 12MB, as FormBuilder
+        [Parameter] public long FileUploadMaxFileSize { get; set; } = 12582912; // 12MB, as FormBuilder
         [Parameter] public string APIKey { get; set; }
         private string _formApiServiceUrl => $"{HostString.TrimEnd('/')}/umbraco/forms/api/v1/definitions/{FormId}";
         private bool ErrorConnectingToFormApi { get; set; } = false;
@@ -37,6 +37,7 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
                 builder.AddAttribute(2, "FileUploadMaxFileSize", FileUploadMaxFileSize);
                 builder.AddAttribute(3, "FormDefinition", formDefinition);
                 builder.AddAttribute(4, "HostString", HostString);
+                builder.AddAttribute(15, "APIKey", APIKey);
                 builder.CloseComponent();
             }
             else if (ErrorConnectingToFormApi)

@@ -1,7 +1,6 @@
 using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Models;
 using Components.Prinoria.Models.Umbraco.Forms;
-using Components.Prinoria.Utilities;
 using FluentValidation.Results;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
@@ -26,6 +25,12 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
 
         [Parameter]
         public string HostString { get; set; }
+
+        /// <summary>
+        /// The Forms API key, sent as the Api-Key header with a posted entry.
+        /// </summary>
+        [Parameter]
+        public string APIKey { get; set; }
 
         private bool isPreRendering { get; set; } = true;
 
@@ -81,10 +86,16 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
 
                 StateHasChanged();
             }
+            else if (scrollToInvalid)
+            {
+                scrollToInvalid = false;
+                Util.ScrollInvalidIntoView(jsRuntime, "center", "center");
+            }
 
             await base.OnAfterRenderAsync(firstRender);
         }
 
+        private bool scrollToInvalid;
         private bool InitialFormValidationState { get; set; } = true;
         private bool FormPosted { get; set; } =  false;
         private bool FormIsValid { get; set; } = false;
@@ -122,7 +133,8 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
             }
             else
             {
-                Util.ScrollInvalidIntoView(jsRuntime, "center", "center");
+                // Scrolled after the render that marks the invalid fields (OnAfterRenderAsync).
+                scrollToInvalid = true;
 
                 FormIsValid = isValid;
             }
@@ -164,9 +176,8 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
         {
             try
             {
-                // The URL is relative, so the injected HttpClient needs a BaseAddress for
-                // PostAsync to resolve it.
-                var url = $"umbraco/forms/api/v1/entries/{FormId}";
+                // The entry goes to the CMS the definition came from.
+                var url = $"{HostString?.TrimEnd('/')}/umbraco/forms/api/v1/entries/{FormId}";
 
                 // The options are empty, so property names are posted as declared. The diagnostic
                 // panel serializes with camelCase, so its JSON can differ from the payload
@@ -182,7 +193,7 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
 
                 // Without the Clear above, each submit would add one more Api-Key value to the
                 // same default headers.
-                Http.DefaultRequestHeaders.Add("Api-Key", "YOUR_FORMS_API_KEY");
+                Http.DefaultRequestHeaders.Add("Api-Key", APIKey);
 
                 var response = await Http.PostAsync(url, content);
 
