@@ -224,11 +224,6 @@ window.clickElement = function (element) {
     element.click();
 };
 
-window.ScrollInvalidIntoView = function (vertical, horizontal) {
-    var element = document.querySelector(".invalid, .error");
-    if (element) element.scrollIntoView({ behavior: "smooth", block: vertical, inline: horizontal });
-};
-
 
 // ---- area C: product start (issue 6) ----
 

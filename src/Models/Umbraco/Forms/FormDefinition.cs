@@ -156,8 +156,8 @@ public class FormDefinition
     {
         var MissingOrEmptyFields = GetMissingOrEmptyRequiredFields();
         var RequiredFieldsThatArentVisible = GetRequiredFieldsThatArentVisible();
-        // Required fields whose own condition is false are dropped from the missing list; pattern
-        // checks below still cover every required field on every page.
+        // Required fields whose own condition is false are dropped from the missing list and from
+        // the pattern checks below, since a hidden field shows no message.
         if (RequiredFieldsThatArentVisible.Count() > 0) {
 
             RequiredFieldNames = MissingOrEmptyFields.Where(field => !RequiredFieldsThatArentVisible.Contains(field)).ToList();
@@ -169,7 +169,7 @@ public class FormDefinition
         }
 
 
-        InvalidFields  = GetInvalidPatternFields();
+        InvalidFields  = GetInvalidPatternFields().Where(field => !RequiredFieldsThatArentVisible.Contains(field)).ToList();
 
 
         return RequiredFieldNames.Count() == 0 && InvalidFields.Count() == 0;

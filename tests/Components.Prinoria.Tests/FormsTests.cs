@@ -1,0 +1,135 @@
+using System.Text.Json;
+using Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder;
+using Components.Prinoria.Models.Umbraco.Forms;
+using Microsoft.AspNetCore.Components.Forms;
+
+namespace Components.Prinoria.Tests;
+
+/// <summary>Area B: the CMS forms (issue 5), against the forms in stubs/Servers/data/forms.</summary>
+public class FormsTests : BunitContext
+{
+    private const string ContactForm = "34ef4a19-efa7-40c1-b8b6-2fd7257f2ed3";
+    private const string MoveForm = "8a1e6c2d-3f4b-4c5d-9e6f-7a8b9c0d1e2f";
+
+    public FormsTests() => JSInterop.Mode = JSRuntimeMode.Loose;
+
+    /// <summary>A definition read the way Form reads it, then initialised.</summary>
+    private static FormDefinition Definition(string id)
+    {
+        var json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "forms", id + ".json"));
+        var form = JsonSerializer.Deserialize<FormDefinition>(json, new JsonSerializerOptions { Converters = { new FieldConverter() } });
+        form.InitializeForm();
+        return form;
+    }
+
+    private static Field FieldOf(FormDefinition form, string alias) => form.GetAllFields().Single(f => f.Alias == alias);
+
+    [Fact]
+    public void Show_and_hide_conditions_follow_the_answers()
+    {
+        var form = Definition(ContactForm);
+        Assert.False(FieldOf(form, "phone").ConditionallyVisible);
+        Assert.False(FieldOf(form, "company").ConditionallyVisible); // "Hide" while the default answer is "privat"
+
+        form.UpdateFormData(FieldOf(form, "callMe"), "on");
+        form.UpdateFormData(FieldOf(form, "customerType"), "foretag");
+        Assert.True(FieldOf(form, "phone").ConditionallyVisible);
+        Assert.True(FieldOf(form, "company").ConditionallyVisible);
+
+        form.UpdateFormData(FieldOf(form, "callMe"), "off");
+        Assert.False(FieldOf(form, "phone").ConditionallyVisible);
+    }
+
+    [Fact]
+    public void GreaterThen_rules_show_fields_and_fieldsets()
+    {
+        var form = Definition(MoveForm);
+        var contract = form.Pages[0].Fieldsets[1];
+        Assert.False(contract.ConditionallyVisible);
+
+        form.UpdateFormData(FieldOf(form, "persons"), "5");
+        Assert.True(FieldOf(form, "bigHousehold").ConditionallyVisible);
+        Assert.True(contract.ConditionallyVisible);
+
+        form.UpdateFormData(FieldOf(form, "persons"), "4");
+        Assert.False(FieldOf(form, "bigHousehold").ConditionallyVisible);
+    }
+
+    [Fact]
+    public void Validation_lists_empty_required_fields_that_are_shown_and_wrong_patterns()
+    {
+        var form = Definition(ContactForm);
+        form.UpdateFormData(FieldOf(form, "email"), "not-an-address");
+
+        Assert.False(form.FormValidates());
+        Assert.Equal(new[] { "name", "subject", "message", "consent" }, form.RequiredFieldNames);
+        Assert.Equal(new[] { "email" }, form.InvalidFields);
+
+        // A bad value left in a field that a condition then hides no longer blocks the form.
+        form.UpdateFormData(FieldOf(form, "callMe"), "on");
+        form.UpdateFormData(FieldOf(form, "phone"), "abc");
+        form.FormValidates();
+        Assert.Contains("phone", form.InvalidFields);
+        form.UpdateFormData(FieldOf(form, "callMe"), "off");
+        form.FormValidates();
+        Assert.DoesNotContain("phone", form.InvalidFields);
+    }
+
+    private IRenderedComponent<FileUploadDragAndDrop> Upload(List<UploadFiles> posted, int totalFiles = 10, long maxFileSize = 100, long maxData = 1000) =>
+        Render<FileUploadDragAndDrop>(p => p
+            .Add(c => c.AllowAllFileTypes, false)
+            .Add(c => c.AllowedFileTypes, new List<string> { "pdf", "txt" })
+            .Add(c => c.TotalUploadFiles, totalFiles)
+            .Add(c => c.MaxAllowedFileSize, maxFileSize)
+            .Add(c => c.MaxAllowedData, maxData)
+            .Add(c => c.RequiredFieldNames, new List<string>())
+            .Add(c => c.UpdateFormPost, (UploadFiles files) => posted.Add(files)));
+
+    private static InputFileContent TextFile(string name, int size) =>
+        InputFileContent.CreateFromText(new string('x', size), name, contentType: "text/plain");
+
+    [Fact]
+    public void Upload_rejects_wrong_type_too_large_and_too_many_files_and_posts_the_rest()
+    {
+        var posted = new List<UploadFiles>();
+        var cut = Upload(posted, totalFiles: 2);
+
+        cut.FindComponent<InputFile>().UploadFiles(TextFile("a.exe", 10), TextFile("big.pdf", 500), TextFile("b.txt", 10), TextFile("c.txt", 10), TextFile("d.txt", 10));
+
+        Assert.Contains("Använd ett godkänt filformat", cut.Markup);
+        Assert.Contains("Filen är för stor", cut.Markup);
+        Assert.Contains("Endast 2 tillåtna", cut.Markup);
+        var files = posted.Last();
+        Assert.Equal(new[] { "b.txt", "c.txt" }, files.Files.Select(f => f.Name));
+        Assert.Equal("data:text/plain;base64," + Convert.ToBase64String(new byte[10].Select(_ => (byte)'x').ToArray()), files.FileContent[0].Content);
+
+        cut.FindAll(".preview-images-container .remove-uploaded")[0].Click();
+        Assert.Equal(new[] { "c.txt" }, posted.Last().Files.Select(f => f.Name));
+    }
+
+    [Fact]
+    public void Upload_rejects_a_file_that_would_pass_the_total_and_an_empty_file()
+    {
+        var posted = new List<UploadFiles>();
+        var cut = Upload(posted, maxData: 15);
+
+        cut.FindComponent<InputFile>().UploadFiles(TextFile("a.txt", 10), TextFile("b.txt", 10), TextFile("empty.txt", 0));
+
+        Assert.Contains("den totala tillåtna datamängden", cut.Markup);
+        Assert.Contains("Filen är tom", cut.Markup);
+        Assert.Equal(new[] { "a.txt" }, posted.Last().Files.Select(f => f.Name));
+    }
+
+    [Fact]
+    public void A_single_file_upload_posts_its_file_and_warns_when_it_passes_the_total()
+    {
+        var posted = new List<UploadFiles>();
+        var cut = Upload(posted, totalFiles: 1, maxData: 5);
+
+        cut.FindComponent<InputFile>().UploadFiles(TextFile("a.txt", 10));
+
+        Assert.Equal("a.txt", posted.Last().Files.Single().Name);
+        Assert.NotNull(posted.Last().FileContent.Single().Content);
+        Assert.Contains("För många eller stora filer", cut.Markup);
+    }
+}
