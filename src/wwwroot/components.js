@@ -232,6 +232,68 @@ window.clickElement = function (element) {
 
 
 // ---- area E: navigation, search, reviews (issue 8) ----
+// Toolbar: after the first render; re-reports the visible buttons (ScrollBarStopped) when the window's size changes.
+window.ToolbarScroll = {
+    initialize: function (el, ref) {
+        window.addEventListener("resize", function () {
+            ref.invokeMethodAsync("ScrollBarStopped", JSON.stringify(visibleToolbarButtons(el)));
+        });
+    }
+};
+
+window.ScrollToolBarButtonIntoView = function (el, vertical, horizontal) {
+    window.ScrollIntoView(el, vertical, horizontal);
+};
+
+window.ScrollToolBarButtonIntoViewByIndex = function (el, index, horizontal, vertical) {
+    window.ScrollIntoView(toolbarButtons(el).buttons[index], vertical, horizontal);
+};
+
+// Scrolls the toolbar by distance pixels (negative: towards its start), then tells the component (method)
+// whether it moved.
+function scrollToolbarBy(el, distance, ref, method, withResult) {
+    const bar = toolbarButtons(el).bar, before = bar.scrollLeft;
+    bar.scrollBy({ left: distance, behavior: "smooth" });
+    setTimeout(function () {
+        if (withResult) ref.invokeMethodAsync(method, bar.scrollLeft !== before);
+        else ref.invokeMethodAsync(method);
+    }, 400);
+}
+
+// ScrollLeft moves the buttons one button to the left (shows the next one), ScrollRight one to the right.
+window.ScrollLeft = function (el, ref) {
+    const first = toolbarButtons(el).buttons[0];
+    scrollToolbarBy(el, first ? first.offsetWidth : 0, ref, "NavigationScrollLeftEnded", true);
+};
+
+window.ScrollRight = function (el, ref) {
+    const first = toolbarButtons(el).buttons[0];
+    scrollToolbarBy(el, -(first ? first.offsetWidth : 0), ref, "NavigationScrollRightEnded", true);
+};
+
+// The toolbar's overflow arrows: "left" scrolls towards the start, "right" towards the end.
+window.NavigationScroll = function (el, distance, direction, ref) {
+    scrollToolbarBy(el, direction === "left" ? -distance : distance, ref, "NavigationScrollEnded", false);
+};
+
+// MenuBlockPrinoria: the header gets the class "scrolled" while the page is scrolled down.
+window.SetMenuScrollCheck = function (el, ref) {
+    const check = function () { el.classList.toggle("scrolled", window.scrollY > 0); };
+    window.addEventListener("scroll", check);
+    check();
+};
+
+// MenuBlockSolreren: the page's own class for an open menu, on the body.
+window.toggleHeaderMenu = function (show, className) {
+    document.body.classList.toggle(className, show);
+    return true;
+};
+
+// AnchorNavigation: scrolls to the element that the address's fragment names.
+window.ScrollToAnchor = function (id) {
+    const el = document.getElementById(id);
+    if (el) el.scrollIntoView();
+};
 
 
 // ---- area F: content and article blocks (issue 4) ----
