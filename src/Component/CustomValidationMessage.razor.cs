@@ -127,7 +127,7 @@ namespace Components.Prinoria.Component
         /// <summary>
         /// Insures that ValidationMessages always is a list, or null
         /// </summary>
-        protected IEnumerable<string>? ValidationMessages => EditContext.GetValidationMessages(EditContext.Field(@FieldIdent.FieldName))?.ToList();
+        protected IEnumerable<string>? ValidationMessages => EditContext.GetValidationMessages(FieldIdent)?.ToList();
 
         protected override void OnInitialized()
         {

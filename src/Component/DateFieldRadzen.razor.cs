@@ -157,7 +157,8 @@ namespace Components.Prinoria.Component
             {
                 Element.EditContext = CurrentEditContext;
 
-                TogglePopup = Element != null ? $"Radzen.togglePopup(this.parentNode, 'popup{Element.UniqueID}');" : "";
+                // Radzen's own calendar button toggles the popup itself, so a click on it is left to Radzen.
+                TogglePopup = Element != null ? $"if (!event.target.closest('.rz-datepicker-trigger')) Radzen.togglePopup(this.parentNode, 'popup{Element.UniqueID}');" : "";
                 StateHasChanged();
             }
         }

@@ -267,10 +267,11 @@ namespace Components.Prinoria.Component
             set
             {
                 // Opening this list closes whichever list of the same TItem was open before and
-                // records this one as the open list.
+                // records this one as the open list. The static field is shared by every circuit,
+                // so only a list of the same circuit (the same scoped IJSRuntime) is closed.
                 if (value)
                 {
-                    if (openList != null)
+                    if (openList != null && openList.jsRuntime == jsRuntime)
                     {
                         openList.OptionsVisible = false;
                         openList.StateHasChanged();
