@@ -1,10 +1,7 @@
-using Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder;
 using Components.Prinoria.Component.Layout;
 using Components.Prinoria.Models;
 using Microsoft.AspNetCore.Components;
 using System;
-using LormenoLibrary.RestModels;
-using LormenoLibrary.RestModels.Umbraco;
 using static Components.Prinoria.Component.Button;
 
 
