@@ -273,7 +273,8 @@ namespace Components.Prinoria.Component
                     if (openList != null)
                     {
                         openList.OptionsVisible = false;
-                        openList.StateHasChanged();
+                        // The open list may belong to another circuit, so it renders on its own dispatcher.
+                        openList.InvokeAsync(openList.StateHasChanged);
                     }
                     openList = this;
                     Task.Delay(1).ContinueWith(t => openList.InvokeAsync(openList.StateHasChanged));

@@ -2,16 +2,112 @@ using System.Text.Json;
 using Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder;
 using Components.Prinoria.Models.Umbraco.Forms;
 using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace Components.Prinoria.Tests;
 
 /// <summary>Area B: the CMS forms (issue 5), against the forms in stubs/Servers/data/forms.</summary>
-public class FormsTests : BunitContext
+public class FormsTests : BunitContext, IClassFixture<StubServerFixture>
 {
+    private readonly StubServerFixture _stub;
     private const string ContactForm = "34ef4a19-efa7-40c1-b8b6-2fd7257f2ed3";
     private const string MoveForm = "8a1e6c2d-3f4b-4c5d-9e6f-7a8b9c0d1e2f";
 
-    public FormsTests() => JSInterop.Mode = JSRuntimeMode.Loose;
+    public FormsTests(StubServerFixture stub)
+    {
+        _stub = stub;
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        Services.AddScoped(_ => new HttpClient());
+    }
+
+    /// <summary>The Form a CMS page renders, as the demo's /forms/{id} does (the size limits left at their defaults).</summary>
+    private IRenderedComponent<Form> RenderForm(string id, string apiKey = "test-key")
+    {
+        var cut = Render<Form>(p => p
+            .Add(c => c.FormId, Guid.Parse(id))
+            .Add(c => c.HostString, _stub.BaseUrl)
+            .Add(c => c.APIKey, apiKey));
+        cut.WaitForAssertion(() => Assert.True(cut.Markup.Contains("umbraco-form-bottom") || cut.Markup.Contains("Något blev fel")), TimeSpan.FromSeconds(5));
+        return cut;
+    }
+
+    private static void Type(IRenderedComponent<Form> cut, string label, string value) =>
+        cut.FindAll(".text-field").Single(f => f.QuerySelector("label").TextContent.StartsWith(label)).QuerySelector("input, textarea").Input(value);
+
+    private static void Choose(IRenderedComponent<Form> cut, string subject)
+    {
+        cut.Find(".dropdown-answer button").Click();
+        // The list renders again a moment after it opens, so the click is retried on the fresh markup.
+        cut.WaitForAssertion(() => cut.Find($".dropdown-answer li button:contains('{subject}')").Click());
+        cut.WaitForAssertion(() => Assert.Contains(subject, cut.Find(".dropdown-answer .chosen").TextContent));
+    }
+
+    private static void Submit(IRenderedComponent<Form> cut) => cut.Find(".umbraco-form-bottom button").Click();
+
+    [Fact]
+    public void Form_loads_its_definition_from_the_cms_and_draws_each_field_type()
+    {
+        var cut = RenderForm(ContactForm);
+
+        foreach (var type in new[] { "title-and-description-answer", "short-answer", "single-choice-answer", "checkbox-answer", "dropdown-answer",
+                     "multiple-choice-answer", "long-answer", "file-upload-answer", "rich-text-answer", "data-consent-answer" })
+            Assert.True(cut.FindAll("." + type).Any(), type);
+        Assert.DoesNotContain("not implemented", cut.Markup);
+        Assert.Contains("Max filstorlek: 12.00MB", cut.Markup);
+        Assert.Empty(cut.FindAll(".date-answer")); // shown only for the subject "Skada"
+
+        Choose(cut, "Skada");
+        Assert.NotEmpty(cut.FindAll(".date-answer"));
+
+        Assert.Contains("Något blev fel", RenderForm(Guid.Empty.ToString()).Markup);
+    }
+
+    [Fact]
+    public async Task The_cms_api_reads_one_field_of_a_form()
+    {
+        var phone = FieldOf(Definition(ContactForm), "phone");
+        var field = await new Components.Prinoria.Services.UmbracoAPI(_stub.BaseUrl).GetCustomUmbracoFormsData(_stub.BaseUrl, Guid.Parse(ContactForm), phone.Id);
+        Assert.Equal(("phone", "Short answer", "on"), (field.Alias, field.Type.Name, field.Condition.Rules[0].Value));
+    }
+
+    [Fact]
+    public void Submit_shows_the_required_and_pattern_messages_and_posts_nothing()
+    {
+        var cut = RenderForm(ContactForm);
+        Type(cut, "E-post", "inte-en-adress");
+        Submit(cut);
+
+        cut.WaitForAssertion(() => Assert.Contains("Ange ditt namn", cut.Markup));
+        foreach (var message in new[] { "Ange en giltig e-postadress", "Välj ett ärende", "Skriv ditt meddelande", "Du behöver godkänna behandlingen" })
+            Assert.Contains(message, cut.Markup);
+        Assert.DoesNotContain("Ange ditt telefonnummer", cut.Markup);
+    }
+
+    [Fact]
+    public async Task A_valid_entry_is_stored_by_the_cms_with_the_api_key_after_a_rejected_one()
+    {
+        var cut = RenderForm(ContactForm, "key-" + Guid.NewGuid());
+        Type(cut, "Namn", "Anna Andersson");
+        Type(cut, "E-post", "anna@example.se");
+        Type(cut, "Meddelande", "Hej!");
+        Type(cut, "Försäkringsnummer", "12"); // checked only by the CMS
+        cut.Find(".data-consent-answer .SelectableBox").Click();
+        Choose(cut, "Faktura");
+
+        Submit(cut);
+        cut.WaitForAssertion(() => Assert.NotEmpty(cut.FindAll(".umbraco-form-bottom button")));
+        Assert.DoesNotContain("Tack!", cut.Markup);
+
+        Type(cut, "Försäkringsnummer", "123456");
+        Submit(cut);
+        cut.WaitForAssertion(() => Assert.Contains("Tack! Vi har tagit emot ditt meddelande", cut.Markup));
+
+        using var http = new HttpClient();
+        var entries = JsonDocument.Parse(await http.GetStringAsync($"{_stub.BaseUrl}/umbraco/forms/api/v1/entries/{ContactForm}")).RootElement;
+        var entry = entries.EnumerateArray().Single(e => e.GetProperty("apiKey").GetString() == cut.Instance.APIKey);
+        Assert.Equal("Anna Andersson", entry.GetProperty("values").GetProperty("name").GetString());
+        Assert.Equal("faktura", entry.GetProperty("values").GetProperty("subject").GetString());
+    }
 
     /// <summary>A definition read the way Form reads it, then initialised.</summary>
     private static FormDefinition Definition(string id)

@@ -202,6 +202,7 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
                 // empty one, makes Deserialize throw. Control then goes to the catch block and
                 // FormResponse keeps its earlier value.
                 var json = await response.Content.ReadAsStringAsync();
+                ResponseText = $"{(int)response.StatusCode} {json}";
 
                 FormResponse = System.Text.Json.JsonSerializer.Deserialize<FormResponse>(json);
 
