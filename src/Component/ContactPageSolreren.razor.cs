@@ -1,21 +1,8 @@
-using Components.Prinoria.Component.Models.ConversationGraph;
-using Components.Prinoria.Components;
 using Components.Prinoria.Component.Layout;
-using Components.Prinoria.Component.ViewModels;
 using Components.Prinoria.Models;
 using Components.Prinoria.Models.Blocks;
-using Components.Prinoria.Models.Gateway;
-using Components.Prinoria.Models.Gateway.Enums;
-using Components.Prinoria.Models.Gateway.TicketModels;
-using Components.Prinoria.Models.RestModels;
 using Components.Prinoria.Models.prinoria.se;
 using Components.Prinoria.Models.Umbraco;
-using Components.Prinoria.Services.Contact;
-using Components.Prinoria.Services.Contact.SolrerenPrivat;
-using Components.Prinoria.Services.Conversation;
-using Components.Prinoria.Services.ConversationGraph;
-using Components.Prinoria.Services.Gateway;
-using Components.Prinoria.Services.Ticket;
 using FluentValidation;
 using FluentValidation.Results;
 using Microsoft.AspNetCore.Components;
@@ -205,7 +192,7 @@ namespace Components.Prinoria.Component
                     if (section.Icon != null)
                     {
                         header.OpenComponent<Icon>(0);
-                        header.AddAttribute(1, "ImgUrl", section.Icon.LinkUrl);
+                        header.AddAttribute(1, "ImgUrl", section.Icon.IconImageUrl);
                         header.AddAttribute(2, "ImgAltTag", section.Icon.IconImageAltText);
                         header.CloseComponent();
                     }
