@@ -8,6 +8,7 @@ builder.Services.AddRadzenComponents();
 builder.Services.AddScoped(sp => new HttpClient());
 // Services of each area follow here.
 builder.Services.AddScoped<Components.Prinoria.Helpers.ProductPickerHelper>();
+builder.Services.AddScoped<IUmbracoAPI>(sp => new Components.Prinoria.Services.UmbracoAPI(builder.Configuration["Cms:Host"]));
 
 var app = builder.Build();
 
