@@ -11,6 +11,7 @@ builder.Services.AddScoped<Components.Prinoria.Services.ContactModule.PuzzelCont
 builder.Services.AddHttpClient<Components.Prinoria.Services.ContactModule.ContactModuleService>();
 builder.Services.AddSingleton<Components.Prinoria.Models.Umbraco.PuzzelSettings>();
 builder.Services.AddScoped<Components.Prinoria.Helpers.ProductPickerHelper>();
+builder.Services.AddScoped<IUmbracoAPI>(sp => new Components.Prinoria.Services.UmbracoAPI(builder.Configuration["Cms:Host"]));
 
 var app = builder.Build();
 
