@@ -7,7 +7,11 @@ builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 builder.Services.AddRadzenComponents();
 builder.Services.AddScoped(sp => new HttpClient());
 // Services of each area follow here.
+builder.Services.AddScoped<Components.Prinoria.Services.ContactModule.PuzzelContext>();
+builder.Services.AddHttpClient<Components.Prinoria.Services.ContactModule.ContactModuleService>();
+builder.Services.AddSingleton<Components.Prinoria.Models.Umbraco.PuzzelSettings>();
 builder.Services.AddScoped<Components.Prinoria.Helpers.ProductPickerHelper>();
+builder.Services.AddScoped<IUmbracoAPI>(sp => new Components.Prinoria.Services.UmbracoAPI(builder.Configuration["Cms:Host"]));
 
 var app = builder.Build();
 
