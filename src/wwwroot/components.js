@@ -81,64 +81,6 @@ window.SetScrollable = function (el, topOrRef, left) {
     report();
 };
 
-// Toolbar.cs (Carousel scrolls through it): one step is the distance between two buttons.
-function toolbarStep(el) {
-    const buttons = toolbarButtons(el).buttons;
-    return buttons.length > 1 ? buttons[1].offsetLeft - buttons[0].offsetLeft : el.clientWidth;
-}
-
-// Scrolls the toolbar by dx pixels and calls done(scrolled) once the scroll has come to rest.
-function scrollToolbarBy(el, dx, done) {
-    const start = el.scrollLeft;
-    el.scrollBy({ left: dx, behavior: "smooth" });
-    let finished = false;
-    const finish = function () {
-        if (finished) return;
-        finished = true;
-        done(el.scrollLeft !== start);
-    };
-    el.addEventListener("scrollend", finish, { once: true });
-    setTimeout(finish, 1000);
-}
-
-window.ToolbarScroll = {
-    // Lets a mouse drag the toolbar sideways.
-    initialize: function (el, ref) {
-        if (!(el instanceof Element) || el.prinoriaDrag) return;
-        el.prinoriaDrag = true;
-        let x = null;
-        el.addEventListener("mousedown", function (e) { x = e.clientX; });
-        window.addEventListener("mouseup", function () { x = null; });
-        el.addEventListener("mousemove", function (e) {
-            if (x === null || e.buttons !== 1) return;
-            el.scrollLeft -= e.clientX - x;
-            x = e.clientX;
-        });
-    }
-};
-
-// ScrollLeft moves the toolbar one step on (its content to the left), ScrollRight one step back.
-window.ScrollLeft = function (el, ref) {
-    scrollToolbarBy(el, toolbarStep(el), function (scrolled) { ref.invokeMethodAsync("NavigationScrollLeftEnded", scrolled); });
-};
-
-window.ScrollRight = function (el, ref) {
-    scrollToolbarBy(el, -toolbarStep(el), function (scrolled) { ref.invokeMethodAsync("NavigationScrollRightEnded", scrolled); });
-};
-
-// The overflow arrows: scrolls by distance pixels to the "left" or "right" end, then lets the toolbar swap its arrows.
-window.NavigationScroll = function (el, distance, direction, ref) {
-    scrollToolbarBy(el, direction === "left" ? -distance : distance, function () { ref.invokeMethodAsync("NavigationScrollEnded"); });
-};
-
-window.ScrollToolBarButtonIntoView = function (el, vertical, horizontal) {
-    window.ScrollIntoView(el, vertical, horizontal);
-};
-
-window.ScrollToolBarButtonIntoViewByIndex = function (el, index, horizontal, vertical) {
-    window.ScrollIntoView(toolbarButtons(el).buttons[index], vertical, horizontal);
-};
-
 window.hasClass = function (el, className) {
     return el.classList.contains(className);
 };
