@@ -3,6 +3,8 @@ using Components.Prinoria.Component;
 using Components.Prinoria.Component.Blocks;
 using Components.Prinoria.Component.PuzzelChat;
 using Components.Prinoria.Component.Utils;
+using Components.Prinoria.Models;
+using Components.Prinoria.Models.Blocks;
 using Components.Prinoria.Models.Umbraco;
 using Components.Prinoria.Services.ContactModule;
 using Microsoft.Extensions.Configuration;
@@ -44,6 +46,94 @@ public class ContactTests : BunitContext, IClassFixture<StubServerFixture>
             ["PuzzelData:PuzzelCallbackQueueKey"] = "q_callback_privat",
             ["PuzzelData:PuzzelChatVisualQueueId"] = "38973",
         }).Build()).puzzelData;
+
+    private static List<RichTextItem> Text(string paragraph) => new() { new RichTextItem { Content = paragraph } };
+
+    private static ContactBlockItem Block(string title) => new()
+    {
+        Icon = new IconItem(), Content = new ContactContent { Title = title, Ingress = Text(title + " ingress") },
+        Footnote = Text(title + " fotnot"), ButtonLink = new LinkItem { Title = title + " knapp" },
+    };
+
+    [Fact]
+    public void Contact_page_shows_each_channel_status_and_puts_the_open_ones_first()
+    {
+        var cut = Render<ContactPagePrinoria>(p => p
+            .Add(c => c.PageTop, new ContactContent { Title = "Kontakta oss", Ingress = Text("Välkommen") })
+            .Add(c => c.PuzzelSettings, Settings())
+            .Add(c => c.Chat, Block("Chatt")).Add(c => c.CallPrivate, Block("Privat")).Add(c => c.CallBusiness, Block("Företag"))
+            .Add(c => c.QuestionsAndAnswers, Block("Frågor"))
+            .Add(c => c.Email, new ContactEmailBlock { Content = new ContactContent { Title = "Mejla", Ingress = Text("Skriv") }, FormHtml = "<p class=\"form-note\">Notis</p>" })
+            .Add(c => c.ReportClaim, new ContactContent { Title = "Anmäl skada", Ingress = Text("Dygnet runt") })
+            .Add(c => c.Complaints, new ContactContent { Title = "Klagomål" })
+            .Add(c => c.Address, new ContactContent { Title = "Adress", Ingress = Text("Box 100") }));
+
+        WaitUntilLoaded(cut, () => Assert.Equal(new[] { "chat", "call-private", "qa", "email", "call-business" },
+            cut.FindAll(".expandable-container.contact").Select(e => e.ClassList.Last())));
+        // Chat: the queues' size-weighted estimate, 159 s; private phone: the average longest wait, 246 s.
+        Assert.Equal(("status active", "Ungefär 2 minuter väntetid."), (cut.Find(".chat .status").ClassName, cut.Find(".chat .status").TextContent));
+        Assert.Equal(("status active", "Ungefär 4 minuter väntetid."), (cut.Find(".call-private .status").ClassName, cut.Find(".call-private .status").TextContent));
+        Assert.Equal("status off", cut.Find(".call-business .status").ClassName);
+        cut.Find(".call-business .container-header").Click();
+        Assert.Contains("disabled", cut.Find(".call-business .container-content .btn").ClassName);
+        cut.Find(".email .container-header").Click();
+        Assert.NotNull(cut.Find(".email .form-note"));
+        Assert.Equal(new[] { "Anmäl skada", "Klagomål", "Adress" }, cut.FindAll(".reportclaim h2, .complaints h2, .address h2").Select(h => h.TextContent));
+    }
+
+    [Fact]
+    public void Contact_page_with_everything_closed_leads_with_the_email_panel()
+    {
+        var cut = Render<ContactPagePrinoria>(p => p
+            .Add(c => c.PageTop, new ContactContent { Title = "Kontakta oss", Ingress = Text("Välkommen") })
+            .Add(c => c.PuzzelSettings, Settings("Stangt", "Stangt"))
+            .Add(c => c.Chat, Block("Chatt")).Add(c => c.CallPrivate, Block("Privat")).Add(c => c.CallBusiness, Block("Företag"))
+            .Add(c => c.QuestionsAndAnswers, Block("Frågor"))
+            .Add(c => c.Email, new ContactEmailBlock { Content = new ContactContent { Title = "Mejla", Ingress = Text("Skriv") } }));
+
+        WaitUntilLoaded(cut, () => Assert.Equal(new[] { "email", "qa", "call-private", "call-business", "chat" },
+            cut.FindAll(".expandable-container.contact").Select(e => e.ClassList.Last())));
+        Assert.Equal("Just nu har vi stängt.", cut.Find(".chat .status").TextContent);
+        cut.Find(".chat .container-header").Click();
+        Assert.Contains("disabled", cut.Find(".chat .container-content button").ClassName);
+    }
+
+    private IRenderedComponent<ContactPageSolreren> SolrerenPage(string chatKey) => Render<ContactPageSolreren>(p => p
+        .Add(c => c.ToppytaRubrik, "Solreren").Add(c => c.Title, "Chatta med oss").Add(c => c.ChatButtonText, "Starta chatten")
+        .Add(c => c.CustomerKey, "10001").Add(c => c.QueueKey, "q_chat_solreren").Add(c => c.ConfigId, "cfg-solreren")
+        .Add(c => c.PuzzelSettings, Settings(chatKey))
+        .Add(c => c.TowingAttributes, new("Bärgning", Text("Dygnet runt"), new IconItem { IconImageUrl = "tow.svg" }, Text("Regnummer"), new LinkItem { Title = "Ring" }, null))
+        .Add(c => c.RepairsAttributes, new("Reparation", Text("Verkstad"), null, null, new LinkItem { Title = "Hitta" }, null))
+        .Add(c => c.ClaimsAttributes, new("Skador", Text("Anmäl"), null, null, new LinkItem(), new LinkItem { Title = "Chatta om skadan" })));
+
+    /// <summary>Waits until a page shows what its backend calls gave, and then for its last re-renders.</summary>
+    private static void WaitUntilLoaded<T>(IRenderedComponent<T> cut, Action loaded) where T : Microsoft.AspNetCore.Components.IComponent
+    {
+        cut.WaitForAssertion(loaded, TimeSpan.FromSeconds(5));
+        cut.InvokeAsync(() => { }).Wait();
+    }
+
+    [Fact]
+    public void Solreren_page_starts_its_chat_with_its_own_keys_when_open()
+    {
+        var cut = SolrerenPage("DygnetRunt");
+        WaitUntilLoaded(cut, () => Assert.Contains("Chatta med oss", cut.Find(".kontaktblock").TextContent));
+        Assert.Equal("tow.svg", cut.Find(".tow img").GetAttribute("src"));
+        cut.Find(".kontaktblock button").Click();
+        Assert.Equal(new object[] { "10001", "q_chat_solreren", "cfg-solreren" }, JSInterop.VerifyInvoke("InitChat").Arguments);
+        cut.Find(".damage .container-header").Click();
+        Assert.Contains("Chatta om skadan", cut.Find(".damage .container-content button").TextContent);
+    }
+
+    [Fact]
+    public void Solreren_page_out_of_hours_shows_both_chat_buttons_closed()
+    {
+        var cut = SolrerenPage("Stangt");
+        WaitUntilLoaded(cut, () => Assert.Equal("Just nu har vi stängt.", Services.GetRequiredService<PuzzelContext>().MaxWaitTimeChat));
+        Assert.Contains("Chatta direkt", cut.Find(".kontaktblock").TextContent);
+        cut.Find(".damage .container-header").Click();
+        Assert.All(new[] { cut.Find(".kontaktblock button"), cut.Find(".damage .container-content button") }, b => Assert.Contains("disabled", b.ClassName));
+    }
 
     [Fact]
     public async Task Phone_queue_sums_the_customer_lines_and_the_company_queue_keeps_FTG()
@@ -170,7 +260,7 @@ public class ContactTests : BunitContext, IClassFixture<StubServerFixture>
     public void ContactButtons_show_chat_and_call_while_the_chat_is_open()
     {
         var cut = Render<ContactButtons>(p => p.Add(c => c.IsChatOpen, true));
-        cut.WaitForAssertion(() => Assert.Contains("Starta chatt", cut.Find(".chat").TextContent), TimeSpan.FromSeconds(5));
+        WaitUntilLoaded(cut, () => Assert.Contains("Starta chatt", cut.Find(".chat").TextContent));
 
         cut.Find(".chat button").Click();
         Assert.Equal(new object[] { "10001", "q_chat_prinoria", "cfg-prinoria" }, JSInterop.VerifyInvoke("InitChat").Arguments);
@@ -183,7 +273,7 @@ public class ContactTests : BunitContext, IClassFixture<StubServerFixture>
     {
         // The chat closes once the keys have loaded.
         var cut = Render<ContactButtons>(p => p.Add(c => c.IsChatOpen, true).Add(c => c.CallbackUrl, _stub.BaseUrl + "/contactcentre5/cow.aspx"));
-        cut.WaitForAssertion(() => cut.Find(".chat"), TimeSpan.FromSeconds(5));
+        WaitUntilLoaded(cut, () => cut.Find(".chat"));
         cut.Render(p => p.Add(c => c.IsChatOpen, false));
         Assert.Equal("mailto:foretag@company.example", cut.Find("a.email").GetAttribute("href"));
 

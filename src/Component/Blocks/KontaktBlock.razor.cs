@@ -21,8 +21,8 @@ namespace Components.Prinoria.Component.Blocks
         {
 			{ "backgroundColor", BackgroundColorKontakt.blue },
             { "PillText", "piller" },
-            { "KontaktButtonText", "Anmäl skada" },
-            { "IconImageUrl", "/_content/Components.Prinoria/images/icons/Tips vänster.svg" },
+            { "KontaktButton", new LinkItem { Title = "Anmäl skada" } },
+            { "IconImage", new IconItem { IconImageUrl = "/_content/Components.Prinoria/images/icons/Tips vänster.svg" } },
             { "TitleText", "Kontakta oss" },
             { "IngressText", new List<RichTextItem> { new RichTextItem { Content = "Behöver du hjälp eller har frågor? Tveka inte att ringa, mejla eller chatta med oss." } } },
         };
