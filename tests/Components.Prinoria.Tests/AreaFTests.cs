@@ -144,6 +144,7 @@ public class AreaFTests : BunitContext
         Assert.Equal(new[] { "/artikel/9", "/artikel/10" }, cut.FindAll("a[href^='/artikel']").Select(a => a.GetAttribute("href")));
         Assert.NotEmpty(cut.FindAll(".pager"));
         JSInterop.VerifyInvoke("SetCanonicalToCurrentUrl");
+        Assert.Empty(Render<CategoryChildren>(p => p.Add(b => b.ArticleCards, new List<ArticleCard>())).FindAll("a"));
     }
 
     [Fact]

@@ -73,8 +73,9 @@ namespace Components.Prinoria.Component.Blocks.Collection_Page
             builder.AddAttribute(2, "ChildContent", (RenderFragment)(content =>
             {
                 // CurrentPaginatedList is only set in OnInitializedAsync. Parameter changes after
-                // the first render therefore do not recompute the page.
-                foreach (var articleCard in CurrentPaginatedList)
+                // the first render therefore do not recompute the page. It is null for a category
+                // without articles.
+                foreach (var articleCard in CurrentPaginatedList ?? Enumerable.Empty<ArticleCard>())
                 {
                     content.OpenElement(3, "a");
                     content.AddAttribute(4, "href", articleCard.Url);
