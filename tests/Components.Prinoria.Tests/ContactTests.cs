@@ -66,7 +66,8 @@ public class ContactTests : BunitContext, IClassFixture<StubServerFixture>
             .Add(c => c.Email, new ContactEmailBlock { Content = new ContactContent { Title = "Mejla", Ingress = Text("Skriv") }, FormHtml = "<p class=\"form-note\">Notis</p>" })
             .Add(c => c.ReportClaim, new ContactContent { Title = "Anmäl skada", Ingress = Text("Dygnet runt") })
             .Add(c => c.Complaints, new ContactContent { Title = "Klagomål" })
-            .Add(c => c.Address, new ContactContent { Title = "Adress", Ingress = Text("Box 100") }));
+            .Add(c => c.Address, new ContactContent { Title = "Adress", Ingress = Text("Box 100") })
+            .Add(c => c.FormId, Guid.Parse("34ef4a19-efa7-40c1-b8b6-2fd7257f2ed3")).Add(c => c.Host, _stub.BaseUrl).Add(c => c.APIKey, "test-key"));
 
         WaitUntilLoaded(cut, () => Assert.Equal(new[] { "chat", "call-private", "qa", "email", "call-business" },
             cut.FindAll(".expandable-container.contact").Select(e => e.ClassList.Last())));
@@ -76,7 +77,9 @@ public class ContactTests : BunitContext, IClassFixture<StubServerFixture>
         Assert.Equal("status off", cut.Find(".call-business .status").ClassName);
         cut.Find(".call-business .container-header").Click();
         Assert.Contains("disabled", cut.Find(".call-business .container-content .btn").ClassName);
+        // The e-mail panel shows the CMS form from the forms API, then the CMS's own form markup.
         cut.Find(".email .container-header").Click();
+        cut.WaitForAssertion(() => cut.Find(".email .umbraco-form-bottom"), TimeSpan.FromSeconds(5));
         Assert.NotNull(cut.Find(".email .form-note"));
         Assert.Equal(new[] { "Anmäl skada", "Klagomål", "Adress" }, cut.FindAll(".reportclaim h2, .complaints h2, .address h2").Select(h => h.TextContent));
     }
