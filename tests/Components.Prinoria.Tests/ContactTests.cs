@@ -317,5 +317,7 @@ public class ContactTests : BunitContext, IClassFixture<StubServerFixture>
         Assert.Contains("blue-bg", block.ClassName);
         Assert.Contains("Kontakta oss", block.TextContent);
         Assert.Contains("Behöver du hjälp", block.TextContent);
+        Assert.Equal("Anmäl skada", block.QuerySelector(".btn").TextContent.Trim());
+        Assert.EndsWith("Tips vänster.svg", block.QuerySelector("img").GetAttribute("src"));
     }
 }
