@@ -28,7 +28,8 @@ public class ProductStartTests : BunitContext, IClassFixture<StubServerFixture>
         _nav = Services.GetRequiredService<NavigationManager>();
     }
 
-    /// <summary>A block as the demo page passes it: a sale process of the stub's list and the four addresses.</summary>
+    /// <summary>A block as the demo page passes it: a sale process of the stub's list and the sale system's addresses. Without
+    /// the maintenance address the block counts sales as open at once, so it is ready when Render returns.</summary>
     private async Task<IRenderedComponent<T>> Block<T>(int salesprocessno, string query = "", Action<ComponentParameterCollectionBuilder<T>> more = null)
         where T : ProductStartUmbracoComponentBase
     {
@@ -38,14 +39,9 @@ public class ProductStartTests : BunitContext, IClassFixture<StubServerFixture>
         {
             p.Add(b => b.SaleProcessString, JsonSerializer.Serialize(list.Single(s => s.salesprocessno == salesprocessno)))
              .Add(b => b.WinsureModelSearchApiUrl, new Uri(_stub.BaseUrl + "/sale/models"))
-             .Add(b => b.WinsureOfferStartApiUrl, new Uri(_stub.BaseUrl + "/sale/offers"))
-             .Add(b => b.WinsureMaintenanceApiUrl, new Uri(_stub.BaseUrl + "/sale/maintenance"));
+             .Add(b => b.WinsureOfferStartApiUrl, new Uri(_stub.BaseUrl + "/sale/offers"));
             more?.Invoke(p);
         });
-        // The block renders once more when the sale system has answered on maintenance; that answer cannot come
-        // before Render returns, as its continuation waits for the renderer.
-        var rendered = cut.RenderCount;
-        cut.WaitForState(() => cut.RenderCount > rendered, TimeSpan.FromSeconds(5));
         return cut;
     }
 
@@ -90,8 +86,8 @@ public class ProductStartTests : BunitContext, IClassFixture<StubServerFixture>
     [Fact]
     public async Task ProductStartKompact_shows_the_maintenance_notice_when_sales_are_closed()
     {
-        var cut = await Block<ProductStartKompact>(105);
-        Assert.Contains("Pågående underhåll", cut.Markup);
+        var cut = await Block<ProductStartKompact>(105, more: p => p.Add(b => b.WinsureMaintenanceApiUrl, new Uri(_stub.BaseUrl + "/sale/maintenance")));
+        cut.WaitForAssertion(() => Assert.Contains("Pågående underhåll", cut.Markup));
         Assert.Contains("Just nu kan du inte räkna på våra försäkringar", cut.Markup);
         Assert.Empty(cut.FindAll("input"));
     }
