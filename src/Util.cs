@@ -184,9 +184,9 @@ public static class Util
         // Values below 1000 skip the format, which would otherwise pad them, printing 5 as "0
         // 005".
         if (input >= 1000) {
-            // The space is a literal at a fixed position: 1500 gives "1 500", 123456 gives "123
-            // 456" and 1234567 gives "1234 567".
-            return input.ToString("0 000");
+            // A space between each group of thousands: 1500 gives "1 500" and 1234567 gives
+            // "1 234 567".
+            return input.ToString("#,0", new NumberFormatInfo { NumberGroupSeparator = " " });
         }
         return input.ToString();
     }

@@ -163,7 +163,7 @@ public class AreaATests : BunitContext
         box.Find(".SelectableBox").Click();
         var toggle = Render<ToggleButton>(p => p.Add(t => t.IsCheckedChanged, v => percent = v));
         toggle.Find("input").Change(true);
-        var counter = Render<InputCounter>(p => p.Add(c => c.Value, 1500).Add(c => c.OnValueChanged, v => counted = v).Add(c => c.IncrementClick, () => increments++));
+        var counter = Render<InputCounter>(p => p.Add(c => c.Value, 1234567).Add(c => c.OnValueChanged, v => counted = v).Add(c => c.IncrementClick, () => increments++));
         counter.Find("input").Change("12 345 kr");
         counter.Find("button.increment").Click();
         var field = Render<DateFieldRadzen<DateTime?>>(p => p.Add(d => d.DateChanged, d => date = d));
@@ -171,7 +171,7 @@ public class AreaATests : BunitContext
 
         Assert.True(selected && boxed && percent);
         Assert.Contains("Villkor", box.Markup);
-        Assert.Equal("1 500 kr", counter.Find("input").GetAttribute("value"));
+        Assert.Equal("1 234 567 kr", counter.Find("input").GetAttribute("value"));
         Assert.Equal((12345, 1), (counted, increments));
         Assert.Equal(new DateTime(2027, 3, 15), date);
     }
