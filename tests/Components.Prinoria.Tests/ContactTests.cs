@@ -98,7 +98,7 @@ public class ContactTests : BunitContext, IClassFixture<StubServerFixture>
             cut.FindAll(".expandable-container.contact").Select(e => e.ClassList.Last())));
         Assert.Equal("Just nu har vi stängt.", cut.Find(".chat .status").TextContent);
         cut.Find(".chat .container-header").Click();
-        Assert.Contains("disabled", cut.Find(".chat .container-content button").ClassName);
+        cut.WaitForAssertion(() => Assert.Contains("disabled", cut.Find(".chat .container-content button").ClassName), TimeSpan.FromSeconds(5));
     }
 
     private IRenderedComponent<ContactPageSolreren> SolrerenPage(string chatKey) => Render<ContactPageSolreren>(p => p

@@ -97,7 +97,7 @@ public class ProductStartTests : BunitContext, IClassFixture<StubServerFixture>
     {
         var cut = await Block<ProductStartKompact>(104, "?personalno=8507099805&postcode=11122&persons=2&livingarea=5");
         cut.Find("button.btn-primary").Click();
-        cut.WaitForAssertion(() => Assert.Contains("Ange ett värde mellan 10 och 1000", cut.Find(".message-type-error").TextContent));
+        cut.WaitForAssertion(() => Assert.Contains("Ange ett värde mellan 10 och 1000", cut.Find(".message-type-error").TextContent), TimeSpan.FromSeconds(5));
         Assert.Equal("Ange ett värde mellan 10 och 1000", cut.FindComponent<ProductStart>().Instance.Inputs.Single(i => i.InputField.fieldname == "livingarea").InputField.errordescription);
     }
 

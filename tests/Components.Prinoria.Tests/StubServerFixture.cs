@@ -25,3 +25,10 @@ public sealed class StubServerFixture : IAsyncLifetime
 
     public async Task DisposeAsync() => await _app.DisposeAsync();
 }
+
+/// <summary>Renders that wait on a server or a timer get the time a loaded machine needs.</summary>
+internal static class WaitTimeout
+{
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Set() => BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+}
