@@ -274,8 +274,7 @@ namespace Components.Prinoria.Component
                     if (openList != null && openList.jsRuntime == jsRuntime)
                     {
                         openList.OptionsVisible = false;
-                        // The open list may belong to another circuit, so it renders on its own dispatcher.
-                        openList.InvokeAsync(openList.StateHasChanged);
+                        openList.StateHasChanged();
                     }
                     openList = this;
                     Task.Delay(1).ContinueWith(t => openList.InvokeAsync(openList.StateHasChanged));
