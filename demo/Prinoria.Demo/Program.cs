@@ -6,7 +6,6 @@ var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 builder.Services.AddRadzenComponents();
 builder.Services.AddScoped(sp => new HttpClient { BaseAddress = new Uri(builder.Configuration["AppBaseUrl"]) });
-// Services of each area follow here.
 builder.Services.AddScoped<Components.Prinoria.Services.ContactModule.PuzzelContext>();
 builder.Services.AddHttpClient<Components.Prinoria.Services.ContactModule.ContactModuleService>();
 builder.Services.AddSingleton<Components.Prinoria.Models.Umbraco.PuzzelSettings>();

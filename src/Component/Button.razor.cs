@@ -223,9 +223,8 @@ namespace Components.Prinoria.Component
             finally
             {
                 _clickEventInProgress = false;
-                // No StateHasChanged follows, so the spinner disappears only on this component's
-                // next render.
                 IsWaiting = false;
+                StateHasChanged();
             }
         }
 

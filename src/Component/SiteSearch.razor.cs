@@ -181,8 +181,12 @@ namespace Components.Prinoria.Component
         private SiteSearchModel siteSearchModel = new SiteSearchModel();
 
 
+        /// <summary>
+        /// Forces a full page load of the host's results page for the current text.
+        /// </summary>
         void showAllResults()
         {
+            navigationManager.NavigateTo($"{HostString}/sok?q={HttpUtility.UrlEncode(_searchText)}", true);
         }
     }
 }

@@ -359,11 +359,6 @@ namespace Components.Prinoria.Component
             // Trimmed before validating and storing, so "  ab " is kept as "ab".
             string tempValue = args.Value.ToString().Trim();
             _isModified = true;
-            // this should only be done if input is done before onblur 
-            if (!ValidateAfterBlur)
-                ValidateTextBox(tempValue);
-            // Validation above runs before _value is updated. It sees tempValue, not the stored
-            // value.
             _value = tempValue;
 
             if (!Debounce)
@@ -371,6 +366,10 @@ namespace Components.Prinoria.Component
                 // With Debounce, Value and ValueChanged are left to OnUserFinish.
                 Value = _value;
             }
+            // this should only be done if input is done before onblur; it runs after the model
+            // has the new text, so the field's message follows the text as it is now.
+            if (!ValidateAfterBlur)
+                ValidateTextBox(tempValue);
 
         }
         private void HandleBlur(FocusEventArgs args)
@@ -420,7 +419,7 @@ namespace Components.Prinoria.Component
         public EventCallback<string> TextChangedOnDebounceCallback { get; set; }
         [Parameter]
         public EventCallback<bool> EnterKeyPressed { get; set; }
-        private void HandleKeyUp(KeyboardEventArgs e)
+        private async Task HandleKeyUp(KeyboardEventArgs e)
         {
             // Stopping first restarts the window instead of letting an earlier start elapse
             // mid-typing.
@@ -438,7 +437,13 @@ namespace Components.Prinoria.Component
             // Compared case-insensitively against the key code, independent of Debounce.
             if (e.Code?.ToLower() == "enter")
             {
-                EnterKeyPressed.InvokeAsync(true);
+                // The pending debounced text is handed on before Enter is reported.
+                if (Debounce)
+                {
+                    debounceTimer.Stop();
+                    await HandOnText();
+                }
+                await EnterKeyPressed.InvokeAsync(true);
             }
         }
         [Parameter]
@@ -451,18 +456,19 @@ namespace Components.Prinoria.Component
         private void OnUserFinish(Object source, System.Timers.ElapsedEventArgs e)
         {
             //Lambda runs from Timer's Thread, need to invoke from UI Thread
-            InvokeAsync(async () =>
-            {
-                if (_isModified)
-                {
-                    Value = _value;
-                    await TextChangedOnDebounceCallback.InvokeAsync(_value);
-                    StateHasChanged();
-                    // Reset after reporting, so a later elapse without new input does nothing.
-                    _isModified = false;
-                }
-            });
+            InvokeAsync(HandOnText);
 
+        }
+        private async Task HandOnText()
+        {
+            if (_isModified)
+            {
+                Value = _value;
+                await TextChangedOnDebounceCallback.InvokeAsync(_value);
+                StateHasChanged();
+                // Reset after reporting, so a later elapse without new input does nothing.
+                _isModified = false;
+            }
         }
         private bool _hasFloatingLabelText => !string.IsNullOrWhiteSpace(floatingLabelText) || floatingLabel != null;
         private string _minimizeFloatingLabel => minimizeFloatingLabel ? " minimizedAlways" : "";

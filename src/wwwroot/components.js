@@ -1,7 +1,5 @@
 // The library's JS functions that its components call through IJSRuntime, as plain window functions.
 
-// ---- area A: core components (issues 2 and 3) ----
-
 // Util.cs
 window.ScrollIntoView = function (el, vertical, horizontal) {
     if (el && el.scrollIntoView) el.scrollIntoView({ behavior: "smooth", block: vertical, inline: horizontal });
@@ -218,20 +216,10 @@ window.addListenerClosablesWindowListener = function (el, className, methodName,
     });
 };
 
-
-// ---- area B: CMS forms (issue 5) ----
 window.clickElement = function (element) {
     element.click();
 };
 
-
-// ---- area C: product start (issue 6) ----
-
-
-// ---- area D: contact pages (issue 7) ----
-
-
-// ---- area E: navigation, search, reviews (issue 8) ----
 // Toolbar: after the first render; re-reports the visible buttons (ScrollBarStopped) when the window's size changes.
 window.ToolbarScroll = {
     initialize: function (el, ref) {
@@ -295,8 +283,6 @@ window.ScrollToAnchor = function (id) {
     if (el) el.scrollIntoView();
 };
 
-
-// ---- area F: content and article blocks (issue 4) ----
 // Points the page's canonical link at the address now shown (with its ?page), adding the link when the page has none.
 window.SetCanonicalToCurrentUrl = function () {
     var link = document.querySelector("link[rel='canonical']");

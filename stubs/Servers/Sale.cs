@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using WinsureLibrary.RestModels.Validation;
 
 namespace Stubs.Servers;
 
@@ -75,6 +76,17 @@ public static partial class StubServer
                 if ((string)input["validation"] == "regno")
                     return Read("vehicles.json").Any(v => string.Equals((string)v, value.Replace(" ", ""), StringComparison.OrdinalIgnoreCase))
                         ? null : $"Vi hittar inget fordon med registreringsnummer {value}";
+                if ((string)input["validation"] == "orgno")
+                {
+                    try
+                    {
+                        _ = new Personnummer(value, Personnummer.Options.AllowAll);
+                    }
+                    catch (PersonnummerException)
+                    {
+                        return "Ogiltigt person- eller organisationsnummer";
+                    }
+                }
                 var lookupvalues = input["lookupvalues"]?.AsArray();
                 if (lookupvalues != null && lookupvalues.Count > 0 && !lookupvalues.Any(l => (string)l["value"] == value))
                     return "Ogiltigt val";

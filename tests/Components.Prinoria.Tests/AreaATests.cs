@@ -60,10 +60,21 @@ public class AreaATests : BunitContext
             b.OpenComponent<CustomValidationMessage>(14);
             b.AddAttribute(15, "For", (System.Linq.Expressions.Expression<Func<object>>)(() => model.Name));
             b.CloseComponent();
+            b.OpenComponent<TextField>(16);
+            b.AddAttribute(17, "Id", "name");
+            b.AddAttribute(18, "Required", true);
+            b.AddAttribute(19, "ValueChanged", EventCallback.Factory.Create<string>(this, v => model.Name = v));
+            b.AddAttribute(20, "ValueExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => model.Name));
+            b.CloseComponent();
         });
 
         cut.Find("form").Submit();
         Assert.Equal("Ange ditt namn", cut.Find(".validation-message").TextContent);
+        // The message follows the text as it is now, not one keystroke behind.
+        cut.Find("#name").Input("S");
+        Assert.Empty(cut.FindAll(".validation-message"));
+        cut.Find("#name").Input("");
+        Assert.Single(cut.FindAll(".validation-message"));
 
         cut.Find("#phone").Input("070-123 4");
         Assert.Equal("0701234", model.Phone);
@@ -293,7 +304,7 @@ public class AreaATests : BunitContext
         work.SetResult();
         wait.WaitForAssertion(() => Assert.Contains("Offerten är klar", wait.Markup));
 
-        var busy = Render<BusyIndicator>(p => p.Add(b => b.Delay, 50).Add(b => b.ChildContent, b => b.AddContent(0, "Beräknar")));
+        var busy = Render<BusyIndicator>(p => p.Add(b => b.Delay, 500).Add(b => b.ChildContent, b => b.AddContent(0, "Beräknar")));
         busy.InvokeAsync(() => busy.Instance.TriggerUpdate(true));
         Assert.DoesNotContain("Beräknar", busy.Markup);
         busy.WaitForAssertion(() => Assert.Contains("Beräknar", busy.Markup));
@@ -348,6 +359,7 @@ public class AreaATests : BunitContext
         cut.Find("button").Click();
         Assert.Equal(1, clicks);
         done.SetResult();
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".button-spinner")));
     }
 
     [Fact]

@@ -23,6 +23,21 @@ public class ComponentTesterTests : BunitContext
 
         cut.Find(".selectable.slider").Click();
         Assert.Empty(cut.FindAll(".panel").Last().QuerySelectorAll(".pill"));
+
+        // The enum select shows the value the tested component has, before and after a change.
+        var headingSize = () => cut.FindAll("section").Single(s => s.QuerySelector("h2")?.TextContent == "Heading size").QuerySelector("select");
+        Assert.Equal("h2mGreen", headingSize().GetAttribute("value"));
+        headingSize().Change("h3");
+        Assert.Equal("h3", headingSize().GetAttribute("value"));
+    }
+
+    [Fact]
+    public void The_Splash_switch_shows_and_hides_the_splash_image()
+    {
+        var cut = Render<ComponentTester<Prinoria.Component.Blocks.OneColumnContent>>();
+        Assert.Single(cut.FindAll(".splash-image"));
+        cut.FindAll("section").Single(s => s.QuerySelector("h2")?.TextContent == "Splash").QuerySelector(".selectable").Click();
+        Assert.Empty(cut.FindAll(".splash-image"));
     }
 
     [Fact]

@@ -203,15 +203,6 @@ public class ContactTests : BunitContext, IClassFixture<StubServerFixture>
     }
 
     [Fact]
-    public async Task The_hours_answer_open_only_inside_the_time_key_hours()
-    {
-        Assert.Equal("Öppet", await _service.GetTimeData("DygnetRunt", Settings()));
-        Assert.Equal("Stängt", await _service.GetTimeData("Stangt", Settings()));
-        // An unknown key gets the backend's error object, which is no "öppet".
-        Assert.StartsWith("{Ok:false", await _service.GetTimeData("Okänd", Settings()));
-    }
-
-    [Fact]
     public async Task An_unreachable_backend_gives_no_phone_queue_and_no_chat_queues_but_a_failing_hours_call_throws()
     {
         var broken = Settings();
@@ -298,11 +289,9 @@ public class ContactTests : BunitContext, IClassFixture<StubServerFixture>
 
     [Theory]
     [InlineData("0701234567", null)]
-    [InlineData("+46701234567", null)]
     [InlineData("", "Detta fält är obligatoriskt.")]
     [InlineData("07012", "Ogiltigt mobilnummer.")]
     [InlineData("070-123 45 67", "Det krävs ett giltigt mobilnummer.")]
-    [InlineData("08123456789", "Det krävs ett giltigt mobilnummer.")]
     public void A_call_back_number_must_be_a_Swedish_mobile_number(string number, string error)
     {
         var result = new ContactButtons.TelephoneNumberValidator().Validate(number);

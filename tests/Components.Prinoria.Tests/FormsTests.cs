@@ -99,6 +99,7 @@ public class FormsTests : BunitContext, IClassFixture<StubServerFixture>
         Assert.DoesNotContain("Tack!", cut.Markup);
 
         Type(cut, "Försäkringsnummer", "123456");
+        RenderForm(MoveForm); // a form opened meanwhile has an id of its own
         Submit(cut);
         cut.WaitForAssertion(() => Assert.Contains("Tack! Vi har tagit emot ditt meddelande", cut.Markup));
 
@@ -214,6 +215,18 @@ public class FormsTests : BunitContext, IClassFixture<StubServerFixture>
         Assert.Contains("den totala tillåtna datamängden", cut.Markup);
         Assert.Contains("Filen är tom", cut.Markup);
         Assert.Equal(new[] { "a.txt" }, posted.Last().Files.Select(f => f.Name));
+    }
+
+    [Fact]
+    public void A_forms_single_file_field_takes_one_file()
+    {
+        var cut = RenderForm(MoveForm);
+        cut.FindAll(".short-answer").Single(f => f.TextContent.Contains("Antal personer")).QuerySelector("input").Input("2");
+        Assert.False(cut.Find("input[type=file]").HasAttribute("multiple"));
+
+        cut.FindComponent<InputFile>().UploadFiles(TextFile("a.txt", 10));
+        cut.FindComponent<InputFile>().UploadFiles(TextFile("b.txt", 10));
+        Assert.Equal("b.txt", cut.Find(".preview-images-container .img-container").TextContent.Trim());
     }
 
     [Fact]

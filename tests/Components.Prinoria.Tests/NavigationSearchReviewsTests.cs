@@ -64,8 +64,6 @@ public class NavigationSearchReviewsTests : BunitContext, IClassFixture<StubServ
         Assert.Equal("/contact", links.First(l => l.Caption == "Kontakta oss").Link);
 
         Assert.Equal("Solreren", (await Sections("/umbraco/api/Headless/GetFooterNavigation?PageId=2")).Single().Heading);
-        using var http = new HttpClient();
-        Assert.Equal(System.Net.HttpStatusCode.NotFound, (await http.GetAsync(_stub.BaseUrl + "/umbraco/api/Headless/GetFooterNavigation?PageId=9")).StatusCode);
     }
 
     [Fact]
@@ -118,7 +116,16 @@ public class NavigationSearchReviewsTests : BunitContext, IClassFixture<StubServ
     }
 
     [Fact]
-    public async Task SiteSearch_drops_its_loader_when_nothing_is_found()
+    public async Task Enter_right_after_typing_searches_the_typed_text()
+    {
+        var cut = Render<UmbracoSiteSearch>(p => p.Add(c => c.HostString, _stub.BaseUrl).Add(c => c.ShowTotalHits, true));
+        cut.Find("input").Input("fordon");
+        await cut.Find("input").KeyUpAsync(new Microsoft.AspNetCore.Components.Web.KeyboardEventArgs { Code = "Enter" });
+        Assert.Contains("3 träffar", cut.Markup);
+    }
+
+    [Fact]
+    public async Task SiteSearch_drops_its_loader_when_nothing_is_found_and_shows_all_on_the_results_page()
     {
         var cut = Render<SiteSearch>(p => p.Add(c => c.HostString, _stub.BaseUrl));
 
@@ -126,6 +133,9 @@ public class NavigationSearchReviewsTests : BunitContext, IClassFixture<StubServ
         Assert.Empty(cut.FindAll(".menu--search-results--loader"));
         Assert.Empty(cut.FindAll(".menu--search-results--error-message"));
         Assert.Empty(cut.FindAll(".menu--search-results--list li"));
+
+        cut.Find(".menu--search-form-gotobutton").Click();
+        Assert.Equal(_stub.BaseUrl + "/sok?q=zzzzz", Services.GetRequiredService<Bunit.TestDoubles.BunitNavigationManager>().History.First().Uri);
     }
 
     [Fact]

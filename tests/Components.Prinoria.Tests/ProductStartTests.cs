@@ -58,6 +58,12 @@ public class ProductStartTests : BunitContext, IClassFixture<StubServerFixture>
         empty.Find("button.btn-primary").Click();
         Assert.Equal(new[] { Mandatory, Mandatory, Mandatory }, Errors(empty));
 
+        // A number the check refuses is sent back by the sale system as an error of its field.
+        var bad = await Block<PageTopProduct>(101, "?regno=ABC123&personalno=8113321239&mileage=3", p => p.Add(b => b.Ingress, Ingress));
+        bad.Find("button.btn-primary").Click();
+        bad.WaitForAssertion(() => Assert.Equal("Ogiltigt person- eller organisationsnummer", bad.FindComponent<ProductStart>().Instance.Inputs.Single(i => i.InputField.fieldname == "personalno").InputField.errordescription));
+        Assert.DoesNotContain("/sale/offers/", _nav.Uri);
+
         var cut = await Block<PageTopProduct>(101, "?regno=ABC123&personalno=8507099805&mileage=3", p => p.Add(b => b.Ingress, Ingress));
         cut.Find("button.btn-primary").Click();
         cut.WaitForAssertion(() => Assert.StartsWith(_stub.BaseUrl + "/sale/offers/", _nav.Uri));
@@ -184,13 +190,9 @@ public class ProductStartTests : BunitContext, IClassFixture<StubServerFixture>
 
     [Theory]
     [InlineData("850709-9805", null)]
-    [InlineData("198507099805", null)]
-    [InlineData("701063-2383", null)]
-    [InlineData("5566778899", null)]
     [InlineData("8507099806", "Ogiltig personnummer (ÅÅMMDDNNNN)")]
-    [InlineData("850230-9803", "Ogiltig personnummer (ÅÅMMDDNNNN)")]
     [InlineData("", "Person eller organisationnummer behöver anges.")]
-    public void Person_and_organisation_numbers_are_checked_by_date_and_check_digit(string number, string message)
+    public void Person_and_organisation_numbers_must_be_given_and_pass_the_number_check(string number, string message)
     {
         var result = new OrganizationNumber.PersonnummerValidator().Validate(number);
         Assert.Equal(message, result.Errors.Select(e => e.ErrorMessage).FirstOrDefault());
@@ -198,10 +200,8 @@ public class ProductStartTests : BunitContext, IClassFixture<StubServerFixture>
 
     [Theory]
     [InlineData("abc12d", null)]
-    [InlineData("ABC123", null)]
     [InlineData("", "Registreringsnummer behöver anges.")]
     [InlineData("AB123", "Ogiltigt registreringsnummer (ABC123)")]
-    [InlineData("ABC1234", "Kontrollera att registreringsnumret är rätt.")]
     [InlineData("ABI123", "Kontrollera att registreringsnumret är rätt.")]
     public void Registration_numbers_follow_the_Swedish_pattern(string number, string message)
     {

@@ -145,7 +145,7 @@ namespace Components.Prinoria.Component.Blocks
                 containerBuilder.AddAttribute(6, "PanelHeadingSize", (object)FontStyle.h2l);
                 containerBuilder.AddAttribute(7, "PanelBackgroundColor", (object)BackgroundColorContent);
                 containerBuilder.AddAttribute(8, "ImageObj", (object)Image);
-                containerBuilder.AddAttribute(9, "SplashImageObj", (object)SplashImage);
+                containerBuilder.AddAttribute(9, "SplashImageObj", (object)(ShowSplashButton ? SplashImage : null));
                 containerBuilder.AddAttribute(10, "UserClasses", (object)UserClassString);
                 containerBuilder.AddAttribute(11, "PanelIngress", (RenderFragment)((ingressBuilder) => {
                     // ContentItem and its RichTextItems must not be null.

@@ -45,6 +45,7 @@ namespace Components.Prinoria.Component.Utils
             foreach (var option in GetFilterableValues())
             {
                 builder.OpenElement(10, "option");
+                builder.SetKey(option);
                 builder.AddAttribute(11, "value", option);
                 builder.AddContent(12, option);
                 builder.CloseElement();

@@ -549,20 +549,27 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
 
         /// <summary>
         /// Each JS handler is first told to remove its listeners and then its reference is
-        /// released, so paste and drop stop reaching a disposed component.
+        /// released, so paste and drop stop reaching a disposed component. When the browser is
+        /// already gone there is nothing left to tell, and the disposal ends quietly.
         /// </summary>
         public async ValueTask DisposeAsync()
         {
-            if (_filePasteFunctionReference is not null)
+            try
             {
-                await _filePasteFunctionReference.InvokeVoidAsync("dispose");
-                await _filePasteFunctionReference.DisposeAsync();
-            }
+                if (_filePasteFunctionReference is not null)
+                {
+                    await _filePasteFunctionReference.InvokeVoidAsync("dispose");
+                    await _filePasteFunctionReference.DisposeAsync();
+                }
 
-            if (_fileDropFunctionReference is not null)
+                if (_fileDropFunctionReference is not null)
+                {
+                    await _fileDropFunctionReference.InvokeVoidAsync("dispose");
+                    await _fileDropFunctionReference.DisposeAsync();
+                }
+            }
+            catch (JSDisconnectedException)
             {
-                await _fileDropFunctionReference.InvokeVoidAsync("dispose");
-                await _fileDropFunctionReference.DisposeAsync();
             }
         }
 

@@ -109,7 +109,7 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
 
         private bool FormIsSubmitting { get; set; } = false;
 
-        private static string FormId { get; set; }
+        private string FormId { get; set; }
         private FormPost FormPost { get; set; }
 
         private FormResponse FormResponse { get; set; }
@@ -519,9 +519,9 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
                     builder.AddAttribute(83, "RequiredFieldNames", FormDefinition.RequiredFieldNames);
                     builder.AddAttribute(84, "UpdateFormPost", EventCallback.Factory.Create<UploadFiles>(this,
                         (UploadFiles uploadFiles) => UpdateFormPost(field, uploadFiles)));
-                    // At most 10 files are allowed per upload field. The two size limits default
-                    // to 12582912 bytes, which is 12 × 1024 × 1024.
-                    builder.AddAttribute(85, "TotalUploadFiles", 10);
+                    // At most 10 files are allowed per upload field, one where the field takes a
+                    // single file. The two size limits default to 12582912 bytes, which is 12 × 1024 × 1024.
+                    builder.AddAttribute(85, "TotalUploadFiles", field.FileUploadOptions.AllowMultipleFileUploads ? 10 : 1);
                     builder.AddAttribute(86, "MaxAllowedData", FileUploadMaxTotalData);
                     builder.AddAttribute(87, "MaxAllowedFileSize", FileUploadMaxFileSize);
                     builder.CloseComponent();
