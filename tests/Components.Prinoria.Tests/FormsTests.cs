@@ -230,6 +230,15 @@ public class FormsTests : BunitContext, IClassFixture<StubServerFixture>
     }
 
     [Fact]
+    public async Task An_upload_disposed_after_the_browser_is_gone_ends_quietly()
+    {
+        JSInterop.SetupVoid("dispose").SetException(new Microsoft.JSInterop.JSDisconnectedException("gone"));
+        var cut = Upload(new List<UploadFiles>());
+        Assert.Contains(JSInterop.Invocations, i => i.Identifier == "initializeFilePaste");
+        await cut.Instance.DisposeAsync();
+    }
+
+    [Fact]
     public void A_single_file_upload_posts_its_file_and_warns_when_it_passes_the_total()
     {
         var posted = new List<UploadFiles>();
