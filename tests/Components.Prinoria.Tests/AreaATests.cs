@@ -296,7 +296,7 @@ public class AreaATests : BunitContext
     }
 
     [Fact]
-    public void Wait_and_BusyIndicator_show_their_content_when_the_work_allows_it()
+    public async Task Wait_and_BusyIndicator_show_their_content_when_the_work_allows_it()
     {
         var work = new TaskCompletionSource();
         var wait = Render<Wait>(p => p.Add(w => w.waitFor, work.Task).Add(w => w.ChildContent, b => b.AddContent(0, "Offerten är klar")));
@@ -305,10 +305,10 @@ public class AreaATests : BunitContext
         wait.WaitForAssertion(() => Assert.Contains("Offerten är klar", wait.Markup));
 
         var busy = Render<BusyIndicator>(p => p.Add(b => b.Delay, 500).Add(b => b.ChildContent, b => b.AddContent(0, "Beräknar")));
-        busy.InvokeAsync(() => busy.Instance.TriggerUpdate(true));
+        await busy.InvokeAsync(() => busy.Instance.TriggerUpdate(true));
         Assert.DoesNotContain("Beräknar", busy.Markup);
         busy.WaitForAssertion(() => Assert.Contains("Beräknar", busy.Markup));
-        busy.InvokeAsync(() => busy.Instance.TriggerUpdate(false));
+        await busy.InvokeAsync(() => busy.Instance.TriggerUpdate(false));
         Assert.DoesNotContain("Beräknar", busy.Markup);
     }
 
