@@ -62,8 +62,8 @@ namespace Components.Prinoria.Component
 
 
         /// <summary>
-        /// Every assignment, including parameter sets from the parent, fires SelectedValueChanged
-        /// without awaiting it and even when the value is unchanged.
+        /// Assignments only store the value; SelectedValueChanged is fired and awaited from
+        /// HandleSelected when the user makes a pick.
         /// </summary>
         [Parameter]
         public TItem SelectedValue
@@ -72,7 +72,6 @@ namespace Components.Prinoria.Component
             set
             {
                 _selectedValue = value;
-                SelectedValueChanged.InvokeAsync(_selectedValue);
             }
         }
 
@@ -92,6 +91,7 @@ namespace Components.Prinoria.Component
         private async Task HandleSelected(TItem item)
         {
             SelectedValue = item;
+            await SelectedValueChanged.InvokeAsync(item);
             await OnSelectValue.InvokeAsync(item);
 
             StateHasChanged();
