@@ -9,6 +9,8 @@ using Microsoft.JSInterop;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace Components.Prinoria.Component.Blocks.Collection_Page
@@ -162,10 +164,18 @@ namespace Components.Prinoria.Component.Blocks.Collection_Page
                 var firstIngress = articleCard?.Ingress?.First()?.ContentAsMarkup.ToString();
                 if (firstIngress != null)
                 {
-                    // The cut counts characters of the markup, tags included, so a cut can split
-                    // an HTML tag. A 250-character ingress becomes its first 200 characters plus
-                    // "...".
-                    ingress = firstIngress.Length > maxLength ? firstIngress.Substring(0, maxLength) + "..." : firstIngress;
+                    // A longer ingress has its tags removed and the cut counts characters of the
+                    // plain text, so no HTML tag is split. A 250-character text becomes its first
+                    // 200 characters plus "...".
+                    if (firstIngress.Length > maxLength)
+                    {
+                        var plainIngress = WebUtility.HtmlDecode(Regex.Replace(firstIngress, "<[^>]*>", ""));
+                        ingress = plainIngress.Length > maxLength ? WebUtility.HtmlEncode(plainIngress.Substring(0, maxLength)) + "..." : firstIngress;
+                    }
+                    else
+                    {
+                        ingress = firstIngress;
+                    }
                 }
             }
             catch (Exception)
@@ -174,8 +184,7 @@ namespace Components.Prinoria.Component.Blocks.Collection_Page
 
             builder.OpenComponent<FontType>(24);
             builder.AddAttribute(25, "Style", FontStyle.paragraph);
-            // The shortened ingress is rendered as raw HTML, so a tag split by the cut reaches the
-            // page unclosed.
+            // The ingress is rendered as raw HTML; a shortened ingress is encoded plain text.
             builder.AddAttribute(26, "ChildContent", (RenderFragment)(text => text.AddContent(27, (MarkupString)ingress)));
             builder.CloseComponent();
         }
