@@ -52,7 +52,7 @@ namespace Components.Prinoria.Component.Blocks
         private string ContainerClassString
         {
             get =>
-                UserClasses + " ContentPuff foppa block-margin" + (Image?.ImageUrl != ""
+                UserClasses + " ContentPuff foppa block-margin" + (!string.IsNullOrEmpty(Image?.ImageUrl)
                     ? " content-image" : "");
         }
 
@@ -86,9 +86,9 @@ namespace Components.Prinoria.Component.Blocks
                 __builder2.AddAttribute(11, "UserClasses", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(UserClassString));
                 #region <PanelIngress>
                 __builder2.AddAttribute(12, "PanelIngress", (RenderFragment)((__builder3) => {
-                    // Ingress defaults to an empty list, but a parent passing null makes this loop
-                    // throw.
-                    foreach (var paragraph in Ingress)
+                    // Ingress defaults to an empty list, and a parent passing null is treated as
+                    // empty.
+                    foreach (var paragraph in Ingress ?? new List<RichTextItem>())
                     {
                         #region <Fonttype>
                         __builder3.OpenComponent<FontType>(13);
