@@ -57,9 +57,9 @@ namespace Components.Prinoria.Component.Blocks
                         #region <FontType>
                     __builder3.OpenComponent<Components.Prinoria.Component.Layout.FontType>(13);
                     __builder3.AddAttribute(14, "LinkHref", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(LinkItem.Href));
-                    // Every target except "_self" uses the item's own TargetEnum; "_self" is
-                    // mapped to _blank, so such links open in a new tab.
-                    __builder3.AddAttribute(15, "LinkTarget", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Models.LinkTargetType>((LinkItem.Target != "_self" ? LinkItem.TargetEnum : LinkTargetType._blank)));
+                    // Every target, "_self" included, uses the item's own TargetEnum, so
+                    // links open where they are configured to.
+                    __builder3.AddAttribute(15, "LinkTarget", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Models.LinkTargetType>(LinkItem.TargetEnum));
                     __builder3.AddAttribute(16, "Style", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Models.FontStyle>(Models.FontStyle.link));
                         #region ChildContent
                     __builder3.AddAttribute(17, "ChildContent", (RenderFragment)((__builder4) => {
