@@ -32,11 +32,11 @@ namespace Components.Prinoria.Component.Blocks
         /// <summary>
         /// Blue is chosen only when CarouselHeader is non-null and CategoryList has at least one
         /// item, which is the same test that renders the carousel below. An empty CarouselHeader
-        /// string still counts as set. CategoryList defaults to null, so reading this with a header
-        /// but no list throws.
+        /// string still counts as set. CategoryList defaults to null, which is treated as having no
+        /// items.
         /// </summary>
         private BackgroundColor SelectBackgroundColor
-            => CarouselHeader != null && CategoryList.Any() ? BackgroundColor.blue : BackgroundColor;
+            => CarouselHeader != null && CategoryList?.Any() == true ? BackgroundColor.blue : BackgroundColor;
         /*=============================================================
 
         MARKUP BUILDER
@@ -281,7 +281,7 @@ namespace Components.Prinoria.Component.Blocks
 
                     // This must stay in step with SelectBackgroundColor, so the blue background
                     // appears exactly when the carousel does.
-                    if (CarouselHeader != null && CategoryList.Any())
+                    if (CarouselHeader != null && CategoryList?.Any() == true)
                     {
 
                         __builder3.OpenComponent(48, typeof(Components.Prinoria.Component.Blocks.Collection_Page.CategoryCarousel));
