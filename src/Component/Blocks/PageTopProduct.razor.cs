@@ -411,9 +411,8 @@ namespace Components.Prinoria.Component.Blocks
             {
                 foreach (var urlParam in urlParameters)
                 {
-                    // ParseQuery returns a dictionary, so Add throws ArgumentException when the
-                    // key is already in the page query. Every caller runs inside a catch.
-                    query.Add(urlParam.Key, new StringValues(urlParam.Value));
+                    // A key already in the page query takes the value from urlParameters.
+                    query[urlParam.Key] = new StringValues(urlParam.Value);
 
                 }
             }
@@ -424,11 +423,11 @@ namespace Components.Prinoria.Component.Blocks
                 foreach (string s in value)
                 {
                     // The first pair follows the bare leading character directly. Every later pair
-                    // gets "&". Values are written as ParseQuery decoded them, without
-                    // re-encoding.
+                    // gets "&". Keys and values are URL-encoded again after ParseQuery decoded
+                    // them.
                     if (startChar.Length > 1)
                         startChar = startChar + "&";
-                    startChar = startChar + key + "=" + s;
+                    startChar = startChar + HttpUtility.UrlEncode(key) + "=" + HttpUtility.UrlEncode(s);
                 }
 
             }
@@ -739,9 +738,9 @@ namespace Components.Prinoria.Component.Blocks
                             // Only the part before the first '?' is kept. The page query and the
                             // response URL's own parameters are then appended, page parameters
                             // first. For a path P with "?id=7" on a page with "?c=a", the result
-                            // is P + "?c=a&id=7". A key present in both makes GetUrlParams throw
-                            // into the catch.
-                            responsecontent = responsecontent.Substring(0, responsecontent.IndexOf("?")) + extraParameters;
+                            // is P + "?c=a&id=7". A key present in both takes the response URL's
+                            // value.
+                            responsecontent = responsecontent.Substring(0, responsecontent.IndexOf("?")) + "?" + extraParameters.Substring(1);
                         }
 
                         NavigationManager.NavigateTo(responsecontent ?? "", false, false);
