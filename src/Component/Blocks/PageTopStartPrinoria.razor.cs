@@ -104,7 +104,7 @@ namespace Components.Prinoria.Component.Blocks
             // FirstOrDefault returns null on an empty list, so this line throws when
             // ProductDropDown holds no items.
             ProductDropDown.FirstOrDefault().Route = sel.Route;
-            var absoluteUri = NavigationManager.BaseUri + sel.Route;
+            var absoluteUri = NavigationManager.BaseUri + sel.Route?.TrimStart('/');
             NavigationManager.NavigateTo(absoluteUri.ToString(), true, true);
 
         }
