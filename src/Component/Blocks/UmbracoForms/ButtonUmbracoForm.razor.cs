@@ -89,7 +89,11 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms
                 // Runs even when the callback throws, so a failed click does not leave the button
                 // permanently ignoring clicks.
                 _clickEventInProgress = false;
-                IsWaiting = false;
+                if (IsWaiting)
+                {
+                    IsWaiting = false;
+                    StateHasChanged();
+                }
             }
         }
 
@@ -110,8 +114,10 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms
           { ButtonType.SecondaryPillerSmall, "btn-secondary btn-secondary-piller btn-secondary-piller-small" },
           { ButtonType.SecondaryPillerLarge, "btn-secondary btn-secondary-piller btn-secondary-piller-large" },
           { ButtonType.LinkPrimary, "btn-link-primary" },
+          { ButtonType.LinkPrimaryPiller, "btn-link-primary btn-link-primary-piller" },
           { ButtonType.LinkPrimaryWithHref, "btn-link-primary" },
           { ButtonType.LinkSecondary, "btn-link-secondary" },
+          { ButtonType.LinkSecondaryPiller, "btn-link-secondary btn-link-secondary-piller" },
           { ButtonType.LinkSecondaryWithHref, "btn-link-secondary btn-link-secondary-withhref" },
           { ButtonType.Remove, "btn-remove" },
           { ButtonType.UnderlineLink, "btn-underline-link" },
