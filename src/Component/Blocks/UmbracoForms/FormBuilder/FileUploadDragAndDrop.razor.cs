@@ -349,7 +349,7 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
                         // file is rejected.
                         if (file.Size == 0
                                 || totalSize + file.Size > MaxAllowedData
-                                    || UploadedFiles.Files.Count() + 1 > TotalUploadFiles)
+                                    || (TotalUploadFiles > 0 && UploadedFiles.Files.Count() + 1 > TotalUploadFiles))
                         {
                             fileData.Uploading = false;
 
