@@ -63,14 +63,14 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
 
         private async Task<FormDefinition> LoadFormDefinitionAsync(string _formApiServiceUrl, string APIKey)
         {
-            // The injected HttpClient may be shared, so its default headers are rewritten before
-            // every call; the key then applies to every later request made through this client.
-            Http.DefaultRequestHeaders.Clear();
-            Http.DefaultRequestHeaders.Add("Api-Key", APIKey);
+            // The injected HttpClient may be shared, so the key is set on this request only
+            // and the client's default headers are left untouched.
             FormDefinition fd = null;
             try
             {
-                var response = await Http.GetAsync(_formApiServiceUrl);
+                using var request = new HttpRequestMessage(HttpMethod.Get, _formApiServiceUrl);
+                request.Headers.Add("Api-Key", APIKey);
+                var response = await Http.SendAsync(request);
 
                 // Ensure a successful response
                 if (response.IsSuccessStatusCode)
