@@ -31,11 +31,16 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
             // Options are rebuilt on every parameter set, so changes to PreValues show up. This
             // also replaces the option objects that earlier selections pointed to.
             setOptions();
-            // A null or blank SelectedValue leaves the current selection as it is.
+            // A null or blank SelectedValue keeps the current selection, moved onto the rebuilt options.
             if (!string.IsNullOrWhiteSpace(SelectedValue.Value?.ToString()))
             {
                 // If no option matches, the selection becomes null and nothing is checked.
                 currentSelectedValue = umbracooptions.Where(uo_ => uo_.Value == this.SelectedValue.Value.ToString()).FirstOrDefault();
+            }
+            else if (currentSelectedValue != null)
+            {
+                var previousValue = currentSelectedValue.Value;
+                currentSelectedValue = umbracooptions.Where(uo_ => uo_.Value == previousValue).FirstOrDefault();
             }
             return base.OnParametersSetAsync();
         }
