@@ -200,10 +200,9 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms
                         content.AddAttribute(12, "value", GetPreValue(SelectedOption));
                         content.AddAttribute(13, "type", "radio");
                         content.AddMultipleAttributes(14, additionalAttributes);
-                        // Blazor drops an attribute whose value is an empty string? No: the
-                        // attribute stays with an empty value, which still counts as checked in
-                        // HTML for every option.
-                        content.AddAttribute(15, "checked", isSelected ? "checked" : "");
+                        // A boolean value lets Blazor omit the checked attribute entirely for
+                        // options that are not selected.
+                        content.AddAttribute(15, "checked", isSelected);
                         content.AddAttribute(16, "style", "visibility:hidden;");
                         content.CloseElement();
                         content.AddMarkupContent(17, "\r\n            ");
