@@ -280,7 +280,25 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms
             __builder.AddAttribute(9, "class", "textbox-text-container");
             __builder.AddContent(10, ChildContent);
             __builder.CloseElement();
-            __builder.AddMarkupContent(11, "\r\n\r\n\r\n        <input type=\"text\" id=\"e13f38d3-c0df-471d-b4a6-ab10e4822327\" class=\"text\" name=\"e13f38d3-c0df-471d-b4a6-ab10e4822327\" data-umb=\"e13f38d3-c0df-471d-b4a6-ab10e4822327\" maxlength=\"255\" data-val=\"true\" value data-val-required=\"you have to enter something\" aria-required=\"true\" aria-describedby=\"e13f38d3-c0df-471d-b4a6-ab10e4822327_description\" placeholder aria-label>\r\n    \r\n        ");
+            __builder.OpenElement(11, "input");
+            __builder.AddMultipleAttributes(28, AdditionalAttributes);
+            __builder.AddAttribute(29, "type", Type);
+            __builder.AddAttribute(30, "id", Id);
+            __builder.AddAttribute(31, "class", "text");
+            __builder.AddAttribute(32, "name", Id);
+            __builder.AddAttribute(33, "data-umb", Id);
+            __builder.AddAttribute(34, "maxlength", "255");
+            __builder.AddAttribute(35, "value", Value);
+            __builder.AddAttribute(36, "aria-required", Required ? "true" : "false");
+            __builder.AddAttribute(37, "aria-describedby", Id + "_description");
+            __builder.AddAttribute(38, "placeholder", placeHolderText);
+            __builder.AddAttribute(39, "aria-label", InputAriaLabel);
+            __builder.AddAttribute(40, "disabled", Disabled);
+            __builder.AddAttribute(41, "readonly", ReadOnly);
+            __builder.AddAttribute(42, "oninput", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>(this, HandleInput));
+            __builder.AddAttribute(43, "onblur", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.FocusEventArgs>(this, HandleBlur));
+            __builder.AddAttribute(44, "onkeyup", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(this, HandleKeyUp));
+            __builder.CloseElement();
 			__builder.OpenElement(12, "div");
             __builder.AddAttribute(13, "class", "floating-label " + _floatinglabelClasses + " " + _inValidClass + "");
             // Each branch uses its own sequence number so the renderer can tell the label forms
