@@ -86,7 +86,7 @@ namespace Components.Prinoria.Component
                 container.AddAttribute(6, "Column2Content", (RenderFragment)RenderHeaderColumn);
                 container.CloseComponent();
 
-                for (int i = 0; i < Items.Count; i++)
+                for (int i = 0; i < (Items?.Count ?? 0); i++)
                 {
                     RenderRow(container, Items[i], i);
                 }
