@@ -310,8 +310,8 @@ namespace Components.Prinoria.Component
                 {
                     Form = (MarkupString)Email.FormHtml;
                 }
-                // An exception from GetPhoneQueue escapes this method, so statuses and panel
-                // ordering are then skipped and every channel keeps its default closed state.
+                // A failed phone fetch leaves its queue null, so that channel keeps its default
+                // closed state while statuses and panel ordering still run.
                 await GetChatQueue();
                 await GetPhoneQueue();
                 await InitializeStatuses();
@@ -381,13 +381,13 @@ namespace Components.Prinoria.Component
             try
             {
                 // If the private fetch throws, the company fetch never runs. The exception is
-                // rethrown, unlike in the chat fetch.
+                // logged, as in the chat fetch.
                 PhoneQueuePrivate = await contactModuleService.GetPhoneQueue(PuzzelSettings, CustomerType.Private); // Fetch private phone queue
                 PhoneQueueCompany = await contactModuleService.GetPhoneQueue(PuzzelSettings, CustomerType.Company); // Fetch company phone queue
             }
-            catch
+            catch (Exception ex)
             {
-                throw;
+                Console.WriteLine("An error occurred while fetching the phone queue: " + ex.Message); // Log any exceptions
             }
             finally
             {
