@@ -63,7 +63,8 @@ namespace Components.Prinoria.Component
                     __builder3.CloseComponent();
                     // Each ingress paragraph gets its own small-paragraph FontType in the header,
                     // so it is visible while the panel is collapsed.
-                    foreach (var paragraph in Email?.Content.Ingress)
+                    if (Email?.Content.Ingress != null)
+                    foreach (var paragraph in Email.Content.Ingress)
                     {
                         __builder3.OpenComponent<Components.Prinoria.Component.Layout.FontType>(12);
                         __builder3.AddAttribute(13, "Style", Components.Prinoria.Models.FontStyle.paragraphSmall);
