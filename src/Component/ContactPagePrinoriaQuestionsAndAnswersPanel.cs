@@ -36,6 +36,7 @@ public class ContactPagePrinoriaQuestionsAndAnswersPanel : ComponentBase
                 ));
                 __builder3.CloseComponent();
                 // Ingress paragraphs go in the header, in source order, below the title.
+                if (QuestionsAndAnswers?.Content.Ingress != null)
                 foreach (var paragraph in QuestionsAndAnswers?.Content.Ingress)
                 {
                     __builder3.OpenComponent<Components.Prinoria.Component.Layout.FontType>(10);
@@ -58,7 +59,7 @@ public class ContactPagePrinoriaQuestionsAndAnswersPanel : ComponentBase
                 __builder3.AddAttribute(19, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
                     // The button label is the link title. If ButtonLink is null the label stays
                     // empty.
-                    __builder4.AddContent(20, QuestionsAndAnswers.ButtonLink?.Title);
+                    __builder4.AddContent(20, QuestionsAndAnswers?.ButtonLink?.Title);
                 }
                 ));
                 __builder3.CloseComponent();
