@@ -186,7 +186,7 @@ namespace Components.Prinoria.Component
         /// <returns>The parsed DateTime value, or null if the input is null or cannot be parsed.</returns>
         public DateTime? ParseDate(string input)
         {
-            string[] dateFormats = { "yyyy-MM-dd", "yyyy/MM/dd", "yy-MM-dd", "yy/MM/dd", "yyyyMMdd", "yyMMdd" };
+            string[] dateFormats = { "yyyy-MM-dd HH:mm", "yyyy-MM-dd", "yyyy/MM/dd", "yy-MM-dd", "yy/MM/dd", "yyyyMMdd", "yyMMdd" };
 
             foreach (var dateFormat in dateFormats)
             {
