@@ -33,10 +33,12 @@ public partial class ExpandableContainer
     [Parameter] public EventCallback<bool> OnExpandContract { get; set; }
 
     /// <summary>
-    /// Shares its backing field with the toggle state, so each time the parent passes this
-    /// parameter it overwrites the state set by clicks.
+    /// Shares its backing field with the toggle state; only the first value passed by the parent
+    /// is applied, so later renders keep the state set by clicks.
     /// </summary>
-    [Parameter] public bool DefaultOpen { get => _IsExpanded; set => _IsExpanded = value; }
+    [Parameter] public bool DefaultOpen { get => _IsExpanded; set { if (!_defaultOpenApplied) { _IsExpanded = value; _defaultOpenApplied = true; } } }
+
+    bool _defaultOpenApplied = false;
 
     bool _IsExpanded = false;
     [Parameter] public bool IsExpandable { get; set; } = false;
