@@ -57,9 +57,9 @@ public partial class ExpandableList
 
         if (firstRender)
         {
-            // Set after the first render without requesting a re-render, so the list shows open
-            // until the next render.
+            // Set after the first render, so a re-render is requested to show the initial state.
             _collapseNavMenu = _closedByDefault;
+            StateHasChanged();
         }
         base.OnAfterRender(firstRender);
     }
