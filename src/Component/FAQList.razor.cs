@@ -83,11 +83,10 @@ public class FAQList : ComponentBase
                 {
                     if (context.Data.accordion != null)
                     {
-                        // The cascaded value is the FaqInFaq this list received, not its own
-                        // TabSet, so every nested level passes on the same outermost reference
-                        // under the name "FaqListReference".
+                        // The cascaded value is this list's own TabSet, so each nested level
+                        // receives its direct parent under the name "FaqListReference".
                         answerBuilder.OpenComponent<CascadingValue<TabSet<AccordionMultiSelect>>>(15);
-                        answerBuilder.AddAttribute(16, "Value", FaqInFaq);
+                        answerBuilder.AddAttribute(16, "Value", FaqListReference);
                         answerBuilder.AddAttribute(17, "Name", "FaqListReference");
                         answerBuilder.AddAttribute(18, "ChildContent", (RenderFragment)(childBuilder =>
                         {
