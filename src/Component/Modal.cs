@@ -193,9 +193,9 @@ namespace Components.Prinoria.Component
             {
                 __builder.OpenElement(24, "div");
                 __builder.AddAttribute(25, "style", "color:black;");
-                // Calls showModal directly, so VisibleChanged is not raised and showHideTask does
-                // not track this open.
-                __builder.AddAttribute(26, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, showModal));
+                // Goes through the Visible setter, so VisibleChanged is raised and showHideTask
+                // tracks this open.
+                __builder.AddAttribute(26, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { Visible = true; }));
                 __builder.AddContent(27, Title);
                 __builder.CloseElement();
             }
