@@ -79,9 +79,9 @@ namespace Components.Prinoria.Component.ProductStart
             __builder.AddAttribute(1, "class", "start-field-container start-field registrationnr");
             __builder.OpenComponent<TextField>(2);
             __builder.AddAttribute(3, "floatingLabelText", (object)"ABC 123");
-            // Six characters leaves no room for a space, so the space removal above only matters
-            // for values set from outside the input.
-            __builder.AddAttribute(4, "maxlength", (object)"6");
+            // Seven characters leaves room for the space shown in the label; the space removal
+            // above brings it back to six before validation.
+            __builder.AddAttribute(4, "maxlength", (object)"7");
             __builder.AddAttribute(5, "UserClasses", (object)"validation-regno");
             __builder.AddAttribute(6, "validationImageUrl", (object)"");
             __builder.AddAttribute(7, "InputAriaLabel", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(((global::WinsureLibrary.RestModels.Models.BaseWSField<global::WinsureLibrary.RestModels.Models.Lookupvalue>)input).description));
