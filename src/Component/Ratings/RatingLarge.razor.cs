@@ -46,9 +46,10 @@ namespace Components.Prinoria.Component.Ratings
         protected override void OnParametersSet()
         {
             // Keeps reviews whose Content is 25 to 150 characters long, inclusive, and then drops
-            // those with the same Title and Content. A null Reviews, Reviews.Reviews or Content
-            // throws here. Review order is kept, and the first of each duplicate wins.
-            DistinctReviews = Reviews.Reviews
+            // those with the same Title and Content. A null Reviews or Reviews.Reviews gives an
+            // empty list; a null Content throws here. Review order is kept, and the first of each
+            // duplicate wins.
+            DistinctReviews = (Reviews?.Reviews ?? Enumerable.Empty<Review>())
                      .Where(review => review.Content.Length >= 25 && review.Content.Length <= 150)
                     .ToList()
                     .Distinct(new ReviewEqualityComparer())
@@ -122,9 +123,11 @@ namespace Components.Prinoria.Component.Ratings
                __builder2.OpenElement(20, "div");
                __builder2.AddAttribute(21, "class", "rating-info");
                __builder2.OpenComponent<AverageScore>(22);
-               // This reads Bottomline without a null check. The null-conditional operators in the
-               // score text below don't prevent a throw here.
-               __builder2.AddAttribute(23, "StarScore", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<double>(Reviews.Bottomline.AverageScore));
+               // StarScore is set only when Bottomline is present, like the score text below.
+               if (Reviews?.Bottomline != null)
+               {
+                   __builder2.AddAttribute(23, "StarScore", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<double>(Reviews.Bottomline.AverageScore));
+               }
                __builder2.AddAttribute(24, "RatingScore", (RenderFragment)((__builder3) =>
                {
                    __builder3.OpenComponent<FontType>(25);
