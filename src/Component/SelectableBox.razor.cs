@@ -18,7 +18,7 @@ public class SelectableBox : ComponentBase
     #pragma warning disable CS1998
 
     /// <summary>
-    /// Sequence numbers are literal and unique across both branches and RenderContent (0 to 40).
+    /// Sequence numbers are literal and unique across both branches and RenderContent (0 to 41).
     /// Blazor's diffing depends on them staying stable.
     /// </summary>
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
@@ -50,6 +50,7 @@ public class SelectableBox : ComponentBase
                 // The label's "for" and the input's "id" both come from the captured element
                 // reference's Id.
                 __builder.AddAttribute(9, "for", checkbox.Id);
+                __builder.AddEventPreventDefaultAttribute(41, "onclick", true);
                 __builder.OpenElement(10, "input");
                 __builder.AddAttribute(11, "type", SelectableTypeStyle == SelectableBox.SelectableType.Checkbox ? "checkbox" : "radio");
                 __builder.AddAttribute(12, "id", checkbox.Id);
