@@ -46,6 +46,7 @@ public class Selectable : ComponentBase
             __builder.AddMarkupContent(10, "\r\n        ");
             __builder.OpenElement(11, "label");
             __builder.AddAttribute(12, "for", "checkbox_" + checkbox.Id);
+            __builder.AddEventPreventDefaultAttribute(30, "onclick", true);
             if (!string.IsNullOrEmpty(CheckboxLabel))
             {
                 __builder.AddContent(13, CheckboxLabel);
@@ -63,6 +64,7 @@ public class Selectable : ComponentBase
             __builder.OpenElement(16, "label");
             __builder.AddAttribute(17, "class", "switch");
             __builder.AddAttribute(18, "for", "checkbox_" + checkbox.Id);
+            __builder.AddEventPreventDefaultAttribute(31, "onclick", true);
             __builder.OpenElement(19, "input");
             __builder.AddAttribute(20, "type", "checkbox");
             __builder.AddAttribute(21, "id", "checkbox_" + checkbox.Id);
