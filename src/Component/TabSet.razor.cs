@@ -77,8 +77,8 @@ namespace Components.Prinoria.Component
                 return tab;
             }).ToList();
 
-            // Throws when Data is empty, since First() needs at least one tab.
-            if (KeepOpenIfOnlyOne && Tabs.First() != ActiveTab)
+            // Only applies when there is exactly one tab, so First() always has a tab to return.
+            if (KeepOpenIfOnlyOne && Tabs.Count() == 1 && Tabs.First() != ActiveTab)
             {
                 Tabs.First().SetActive();
             }
