@@ -231,7 +231,7 @@ namespace Components.Prinoria.Component
                     // method name in callbackMethod.
                     var objRef = DotNetObjectReference.Create(this);
                     // A string is used because the js plugin is used to add listening and closing events. It checks to see if the element is one of the parent or child elements to determine if it should call the invokable method.
-                    await jsRuntime.InvokeAsync<string>("addListenerClosablesWindowListener", Tip, "tooltip-wrapper", callbackMethod, objRef);
+                    await jsRuntime.InvokeAsync<string>("addListenerClosablesWindowListener", TipContainer, "tooltip-wrapper", callbackMethod, objRef);
                 }
                 catch (Exception ex)
                 {
@@ -245,9 +245,9 @@ namespace Components.Prinoria.Component
         [JSInvokable]
         public void OutsideTipSelected()
         {
-            // Closing from outside does not raise IsVisibleChanged, so a bound parent value keeps
-            // its old state.
+            // Closing from outside raises IsVisibleChanged, so a bound parent value stays in sync.
             IsVisible = false;
+            _ = IsVisibleChanged.InvokeAsync(IsVisible);
             // Invoked from JS outside Blazor's event pipeline, so a re-render must be requested
             // explicitly.
             StateHasChanged();
