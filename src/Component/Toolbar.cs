@@ -46,6 +46,10 @@ public class Toolbar<TBItem> : ComponentBase where TBItem : IToolBarButtonData
                 if (ItemTemplate != null && (Items?.Count ?? 0) != 0)
                 {
                     List<TBItem> visibleItems = Items.Where(i => ItemVisible(i)).ToList();
+                    if (visibleItems.Count > buttonReferences.Length)
+                    {
+                        Array.Resize(ref buttonReferences, visibleItems.Count);
+                    }
                     for (int index = 0; index < visibleItems.Count; index++)
                     {
                         // The index is copied so that each click handler and reference capture
@@ -54,9 +58,8 @@ public class Toolbar<TBItem> : ComponentBase where TBItem : IToolBarButtonData
                         __builder.OpenElement(9, "div");
                         __builder.AddAttribute(10, "class", "toolbar__button");
                         __builder.AddAttribute(11, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, (e) => ScrollIntoView(buttonReferences[ci])));
-                        // buttonReferences has MaxButtonCount slots, so more visible items than
-                        // that throw an IndexOutOfRangeException. The catch block then renders the
-                        // exception message in place of the toolbar.
+                        // buttonReferences starts with MaxButtonCount slots and is grown above so
+                        // that every visible item has a slot.
                         __builder.AddElementReferenceCapture(12, (value) => buttonReferences[ci] = value);
                         __builder.AddContent(13, ItemTemplate(visibleItems[ci]));
                         __builder.CloseElement();
