@@ -196,7 +196,14 @@ namespace Components.Prinoria.Component
                 page = 1;
             }
 
-            var searchResult = await umbracoAPI.Search(_searchText, page, PageSize, HostString);
+            var query = _searchText;
+            var searchResult = await umbracoAPI.Search(query, page, PageSize, HostString);
+
+            // A response for text that has since changed is dropped, so it cannot replace newer hits.
+            if (query != _searchText)
+            {
+                return;
+            }
 
             // A null response becomes an empty result, so rendering never dereferences a null
             // _searchResult.
