@@ -33,12 +33,12 @@ namespace Components.Prinoria.Models.Umbraco
                         if (item.content.properties.rubrik is not null)
                         {
                             // Each element with children overwrites rubrik, so the heading comes
-                            // from the last non-empty element, using only its first child's text.
+                            // from the last non-empty element, with the text of all its children.
                             foreach (var element in item.content.properties.rubrik.elements)
                             {
                                 if (element.elements is not null && element.elements.Any())
                                 {
-                                    var text = element.elements.First().text;
+                                    var text = string.Concat(element.elements.Select(e => e.text));
                                     accordion.rubrik = text;
                                 }
                             }
@@ -55,13 +55,13 @@ namespace Components.Prinoria.Models.Umbraco
                                     var qa = new AccordionMultiSelect();
                                     if (question.content.properties.fAQname is not null)
                                     {
-                                        // As with rubrik, the last non-empty element wins and only
-                                        // its first child's text is kept.
+                                        // As with rubrik, the last non-empty element wins with the
+                                        // text of all its children.
                                         foreach (var element in question.content.properties.fAQname.elements)
                                         {
                                             if (element.elements is not null && element.elements.Any())
                                             {
-                                                var text = element.elements.First().text;
+                                                var text = string.Concat(element.elements.Select(e => e.text));
                                                 qa.Title = text;
                                             }
                                         }
@@ -69,23 +69,20 @@ namespace Components.Prinoria.Models.Umbraco
 
                                     if (question.content.properties.answerText is not null)
                                     {
-                                        // The answer is replaced, not appended, for each non-empty
-                                        // element. Only one paragraph survives, and it is always
-                                        // wrapped in a "p" tag.
+                                        // Each non-empty element is appended as its own paragraph,
+                                        // always wrapped in a "p" tag.
+                                        var richtext = new List<RichTextItem>();
                                         foreach (var element in question.content.properties.answerText.elements)
                                         {
                                             if (element.elements is not null && element.elements.Any())
                                             {
-                                                var text = element.elements.First().text;
+                                                var text = string.Concat(element.elements.Select(e => e.text));
 
-                                                var richtext = new List<RichTextItem>
+                                                richtext.Add(new RichTextItem
                                                 {
-                                                    new RichTextItem
-                                                    {
-                                                        Content = text,
-                                                        HtmlTag = "p"
-                                                    }
-                                                };
+                                                    Content = text,
+                                                    HtmlTag = "p"
+                                                });
 
                                                 qa.AcceptedAnswer = new AcceptedAnswer
                                                 {
