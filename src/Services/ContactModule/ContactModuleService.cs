@@ -263,8 +263,8 @@ namespace Components.Prinoria.Services.ContactModule
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
                     var response = await client.GetAsync(apiUrl);
-                    // Returns the response's ToString text, not the response body.
-                    return response.ToString();
+                    // Returns the response body as text.
+                    return await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception e)
