@@ -20,6 +20,8 @@ namespace Components.Prinoria.Services
         /// </summary>
         public string HostName { get; } = "insurance.example";
 
+        private static readonly HttpClient SharedHttpClient = new HttpClient();
+
         public UmbracoAPI(string hostName)
         {
             HostName = hostName;
@@ -36,7 +38,7 @@ namespace Components.Prinoria.Services
                 var req = new HttpRequestMessage();
                 req.RequestUri = RequestUri;
                 req.Method = HttpMethod.Get;
-                var _httpClient = new HttpClient();
+                var _httpClient = SharedHttpClient;
                 var task = await _httpClient.SendAsync(req);
                 return task;
             }
@@ -50,7 +52,7 @@ namespace Components.Prinoria.Services
         {
             try
             {
-                var SearchResult = await SendGetRequest(new Uri($"{hostName}/search/api/{query}/{page}/{count}"));
+                var SearchResult = await SendGetRequest(new Uri($"{hostName}/search/api/{Uri.EscapeDataString(query)}/{page}/{count}"));
                 return await SearchResult.Content.ReadAsAsync<SearchResult>();
             }
             catch
