@@ -118,12 +118,26 @@ public static class Util
 
     public static async void SetPageTitle(this IJSRuntime jsr, string pageTitle)
     {
-        await jsr.InvokeVoidAsync("SetPageTitle", pageTitle);
+        try
+        {
+            await jsr.InvokeVoidAsync("SetPageTitle", pageTitle);
+        }
+        catch (Exception e)
+        {
+            Console.Write(e.Message);
+        }
     }
 
     public static async void SetScrollablePosition(this IJSRuntime jsr, ElementReference ScrollableObject, double scrollTop, double scrollLeft)
     {
-        await jsr.InvokeVoidAsync("SetScrollable", ScrollableObject, scrollTop, scrollLeft);
+        try
+        {
+            await jsr.InvokeVoidAsync("SetScrollable", ScrollableObject, scrollTop, scrollLeft);
+        }
+        catch (Exception e)
+        {
+            Console.Write(e.Message);
+        }
     }
 
     public static async Task<bool> HasClass(this IJSRuntime jsr, ElementReference element, string className)
