@@ -18,6 +18,7 @@ namespace Components.Prinoria
             if (Passive && waitFor != null && !waitFor.IsCompleted)
             {
                 builder.AddMarkupContent(0, "<div style=\"position:fixed;top:0;left:0;bottom:0;right:0;cursor:wait;z-index:100000;\" onclick:stopPropagation=\"true\"></div>");
+                builder.AddContent(5, ChildContent);
             }
             else if (done)
             {
@@ -62,13 +63,19 @@ namespace Components.Prinoria
                 // Reset before awaiting so a render during the wait shows the spinner rather than
                 // stale content.
                 done = false;
-                await waitFor;
+                try
+                {
+                    await waitFor;
+                }
+                catch (Exception)
+                {
+                    // The task status below reports the fault or cancellation, leaving done false.
+                }
 
                 if (ListenForAppStateIsBusy)
                 {
-                    // A faulted or cancelled task rethrows at the await above, so this line is
-                    // reached only after completion; done still needs RanToCompletion and, when
-                    // listening, a false busy flag.
+                    // A faulted or cancelled task is caught at the await above, so done still
+                    // needs RanToCompletion and, when listening, a false busy flag.
                     done = (waitFor.Status == System.Threading.Tasks.TaskStatus.RanToCompletion && AppStateBusy == false);
                 }
                 else
