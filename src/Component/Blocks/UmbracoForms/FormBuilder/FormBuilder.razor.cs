@@ -188,14 +188,12 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
 
                 var content = new StringContent(jsonContent, System.Text.Encoding.UTF8, "application/json");
 
-                // Clear any existing headers and then add the Api Key Header.
-                Http.DefaultRequestHeaders.Clear();
+                // The Api Key Header is set on this request only, so the shared client's default
+                // headers are left untouched.
+                using var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = content };
+                request.Headers.Add("Api-Key", APIKey);
 
-                // Without the Clear above, each submit would add one more Api-Key value to the
-                // same default headers.
-                Http.DefaultRequestHeaders.Add("Api-Key", APIKey);
-
-                var response = await Http.PostAsync(url, content);
+                var response = await Http.SendAsync(request);
 
                 // The body is read and deserialized whatever the status code, so a rejected post
                 // still fills FormResponse with its Errors. A body that is not JSON, including an
