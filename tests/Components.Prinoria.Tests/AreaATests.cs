@@ -84,6 +84,7 @@ public class AreaATests : BunitContext
     public async Task SelectList_and_AutoCompleteField_filter_pick_and_close_on_an_outside_click()
     {
         string breed = null, city = null, asked = null;
+        var bound = new List<string>();
         var list = Render<SelectList<string>>(p => p
             .Add(s => s.SelectionData, new List<string> { "Labrador", "Tax" })
             .Add(s => s.OnSelectValue, v => breed = v)
@@ -99,6 +100,7 @@ public class AreaATests : BunitContext
             .Add(a => a.FilterSelector, c => c)
             .Add(a => a.TextChanged, text => Task.FromResult(asked = text))
             .Add(a => a.OnSelectValue, c => city = c)
+            .Add(a => a.SelectedValueChanged, c => bound.Add(c)).Add(a => a.SelectedValue, "Umeå")
             .Add(a => a.SelectItem, item => b => b.AddContent(0, item)));
         auto.Find("input").Input("lu");
         auto.Find("input").KeyUp(new KeyboardEventArgs { Code = "KeyU" });
@@ -114,6 +116,7 @@ public class AreaATests : BunitContext
         auto.WaitForAssertion(() => Assert.Single(auto.FindAll("li button")), TimeSpan.FromSeconds(3));
         await auto.InvokeAsync(() => auto.Find("li button").Click());
         Assert.Equal("Lund", city);
+        Assert.Equal(new[] { "Lund" }, bound); // a value handed in again by its parent is not reported back
     }
 
     [Fact]
@@ -280,12 +283,14 @@ public class AreaATests : BunitContext
         Assert.Contains("Stöld och brand", container.Markup);
         Assert.Contains("Visa mindre", container.Markup);
 
-        var list = Render<ExpandableList>(p => p.Add(e => e.navItems, new Component.ExpandableContent.NavItems
+        var items = new Component.ExpandableContent.NavItems
         {
             navItems = new[] { new Component.ExpandableContent.NavItem { NavItemName = "Snabblänkar" }, new Component.ExpandableContent.NavItem { NavItemName = "Widgets", Page = "widgets" } }
-        }));
+        };
+        var list = Render<ExpandableList>(p => p.Add(e => e.navItems, items));
         list.Find(".title").Click();
         Assert.Equal("collapse", list.Find("ul").ClassName);
+        Assert.Equal("collapse", Render<ExpandableList>(p => p.Add(e => e.navItems, items).Add(e => e.ClosedByDefault, true)).Find("ul").ClassName);
 
         var stuck = false;
         var sticky = Render<Sticky>(p => p.Add(s => s.StickyChanged, v => stuck = v).Add(s => s.ChildContent, b => b.AddContent(0, "Kontakt")));

@@ -102,6 +102,7 @@ public class FormsTests : BunitContext, IClassFixture<StubServerFixture>
         RenderForm(MoveForm); // a form opened meanwhile has an id of its own
         Submit(cut);
         cut.WaitForAssertion(() => Assert.Contains("Tack! Vi har tagit emot ditt meddelande", cut.Markup));
+        Assert.False(Services.GetRequiredService<HttpClient>().DefaultRequestHeaders.Contains("Api-Key")); // the key goes on the form's own requests only
 
         using var http = new HttpClient();
         var entries = JsonDocument.Parse(await http.GetStringAsync($"{_stub.BaseUrl}/umbraco/forms/api/v1/entries/{ContactForm}")).RootElement;

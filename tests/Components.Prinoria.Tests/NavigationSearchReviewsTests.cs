@@ -208,6 +208,7 @@ public class NavigationSearchReviewsTests : BunitContext, IClassFixture<StubServ
 
         var large = Render<RatingLarge>(p => p.Add(c => c.Reviews, reviews).Add(c => c.Rubrik, "Omdömen"));
         Assert.Equal(2, large.FindAll(".rating-card").Count);
+        Assert.Equal(2, Render<RatingLarge>(p => p.Add(c => c.Reviews, new ResponseContent { Reviews = reviews.Reviews })).FindAll(".rating-card").Count);
 
         var minified = Render<RatingMinified>(p => p.Add(c => c.Reviews, reviews));
         Assert.Equal("/omdomen#rating", minified.Find("a").GetAttribute("href"));
