@@ -1,4 +1,4 @@
-// Stand-in for the CMS's headless API as area E calls it: the navigation (main, footer and additional, per page id),
+// Stand-in for the CMS's headless API as the library calls it: the navigation (main, footer and additional, per page id),
 // the site search over the CMS's pages, and the ratings proxy that filters, sorts and pages the customer reviews and
 // computes their bottom line; answered from data/cms/. /sok stands for the CMS site's search results page and sends
 // the browser on to the site that renders it (setting Cms:SiteUrl).

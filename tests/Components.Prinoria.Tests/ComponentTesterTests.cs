@@ -4,7 +4,7 @@ using Components.Prinoria.Models;
 
 namespace Components.Prinoria.Tests;
 
-/// <summary>The ComponentTester job (issue 2) and the SelectableAttribute rules it rests on.</summary>
+/// <summary>The ComponentTester job and the SelectableAttribute rules it rests on.</summary>
 public class ComponentTesterTests : BunitContext
 {
     public ComponentTesterTests() => JSInterop.Mode = JSRuntimeMode.Loose;

@@ -14,7 +14,7 @@ using UmbracoWeb.Services.ContactModule;
 
 namespace Components.Prinoria.Tests;
 
-/// <summary>Area D: the contact pages, the chat start and the contact centre's queues and hours (issue 7).</summary>
+/// <summary>The contact pages, the chat start and the contact centre's queues and hours.</summary>
 public class ContactTests : BunitContext, IClassFixture<StubServerFixture>
 {
     private readonly StubServerFixture _stub;

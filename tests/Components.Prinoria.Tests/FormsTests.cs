@@ -6,7 +6,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace Components.Prinoria.Tests;
 
-/// <summary>Area B: the CMS forms (issue 5), against the forms in stubs/Servers/data/forms.</summary>
+/// <summary>The CMS forms, against the forms in stubs/Servers/data/forms.</summary>
 public class FormsTests : BunitContext, IClassFixture<StubServerFixture>
 {
     private readonly StubServerFixture _stub;

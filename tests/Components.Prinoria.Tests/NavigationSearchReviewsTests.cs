@@ -11,7 +11,7 @@ using static Components.Prinoria.Models.Reviews.Reviews;
 
 namespace Components.Prinoria.Tests;
 
-/// <summary>Area E: navigation, site search and customer reviews against the stub CMS (issue 8).</summary>
+/// <summary>Navigation, site search and customer reviews against the stub CMS.</summary>
 public class NavigationSearchReviewsTests : BunitContext, IClassFixture<StubServerFixture>
 {
     private readonly StubServerFixture _stub;

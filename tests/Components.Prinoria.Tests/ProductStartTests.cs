@@ -11,7 +11,7 @@ using WinsureLibrary.RestModels.Models;
 
 namespace Components.Prinoria.Tests;
 
-/// <summary>Area C: the product start blocks against the sale system's stand-in (issue 6).</summary>
+/// <summary>The product start blocks against the sale system's stand-in.</summary>
 public class ProductStartTests : BunitContext, IClassFixture<StubServerFixture>
 {
     private const string Mandatory = "Detta fält är obligatoriskt";

@@ -13,10 +13,10 @@ using Radzen;
 
 namespace Components.Prinoria.Tests;
 
-/// <summary>Area A: form inputs, interactive widgets, presentational parts and the small testers (issue 3).</summary>
-public class AreaATests : BunitContext
+/// <summary>Form inputs, interactive widgets, presentational parts and the small testers.</summary>
+public class InputsAndWidgetsTests : BunitContext
 {
-    public AreaATests()
+    public InputsAndWidgetsTests()
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
         Services.AddRadzenComponents();

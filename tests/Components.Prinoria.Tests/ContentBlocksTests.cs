@@ -11,10 +11,10 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace Components.Prinoria.Tests;
 
-/// <summary>Area F: content blocks and article blocks (issue 4).</summary>
-public class AreaFTests : BunitContext
+/// <summary>Content blocks and article blocks.</summary>
+public class ContentBlocksTests : BunitContext
 {
-    public AreaFTests() => JSInterop.Mode = JSRuntimeMode.Loose;
+    public ContentBlocksTests() => JSInterop.Mode = JSRuntimeMode.Loose;
 
     private NavigationManager Nav => Services.GetRequiredService<NavigationManager>();
 
