@@ -62,8 +62,7 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms
         {
             builder.OpenComponent<CheckBoxListUmbracoForm>(0);
             builder.AddAttribute(1, "ContainerMarginBottomStyle", ContainerMarginBottomStyles.none);
-            // Cast to the exact parameter type the list component declares.
-            builder.AddAttribute(2, "Options", (IEnumerable<Option<UmbracoFormsOption>>?)Options);
+            builder.AddAttribute(2, "Options", Options);
             // The same list instance is handed down, so ticks made in the child list show up in
             // SelectedValues here.
             builder.AddAttribute(3, "SelectedValues", SelectedValues);

@@ -80,8 +80,7 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms
             if(attributeProperty != null)
             {
                 var attributeList = (List<KeyValuePair<string, object>>)attributeProperty.GetValue(Option.Value);
-                var attributeDictionary = attributeList.ToDictionary(pair => pair.Key, pair => pair.Value);
-                return attributeDictionary;
+                return attributeList.ToDictionary(pair => pair.Key, pair => pair.Value);
             }
             return null;
         }
@@ -186,18 +185,18 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms
 
                 if (Options != null)
                 {
-                    foreach (var SelectedOption in Options)
+                    foreach (var option in Options)
                     {
-                        var additionalAttributes = GetAdditionalAttributes(SelectedOption);
+                        var additionalAttributes = GetAdditionalAttributes(option);
                         // Equals is called on the option's value, so an option whose Value is null
                         // throws here.
-                        bool isSelected = SelectedOption.Value.Equals(Value);
+                        bool isSelected = option.Value.Equals(Value);
 
                         // A hidden native radio input is written next to each box so the chosen
                         // value and extra attributes are in the markup, while the SelectableBox
                         // handles the visible click.
                         content.OpenElement(11, "input");
-                        content.AddAttribute(12, "value", GetPreValue(SelectedOption));
+                        content.AddAttribute(12, "value", GetPreValue(option));
                         content.AddAttribute(13, "type", "radio");
                         content.AddMultipleAttributes(14, additionalAttributes);
                         // A boolean value lets Blazor omit the checked attribute entirely for
@@ -210,9 +209,9 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms
                         content.OpenComponent<SelectableBox>(18);
                         // The lambda captures this iteration's option, so each box reports its own
                         // value.
-                        content.AddAttribute(19, "OnClick", EventCallback.Factory.Create(this, () => HandleValue(SelectedOption.Value)));
+                        content.AddAttribute(19, "OnClick", EventCallback.Factory.Create(this, () => HandleValue(option.Value)));
                         content.AddAttribute(20, "IsSelected", isSelected);
-                        content.AddAttribute(21, "disabled", Disabled || SelectedOption.Disabled);
+                        content.AddAttribute(21, "disabled", Disabled || option.Disabled);
                         content.AddAttribute(22, "SelectableTypeStyle", SelectableBox.SelectableType.Radio);
                         content.AddAttribute(23, "ChildContent", (RenderFragment)(box =>
                         {
@@ -223,30 +222,30 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms
                                 // When the option has both a heading and a description, the
                                 // heading gets a small bottom margin to separate it from the text;
                                 // a heading alone gets none.
-                                if (!string.IsNullOrEmpty(SelectedOption.Text) && !string.IsNullOrEmpty(SelectedOption.Label))
+                                if (!string.IsNullOrEmpty(option.Text) && !string.IsNullOrEmpty(option.Label))
                                 {
                                     heading.OpenComponent<FontType>(27);
                                     heading.AddAttribute(28, "Style", FontStyle.h2s);
                                     heading.AddAttribute(29, "MarginBottom", MarginBottomStyle.XXS);
-                                    heading.AddAttribute(30, "ChildContent", (RenderFragment)(label => label.AddContent(31, SelectedOption.Label)));
+                                    heading.AddAttribute(30, "ChildContent", (RenderFragment)(label => label.AddContent(31, option.Label)));
                                     heading.CloseComponent();
                                 }
-                                else if (!string.IsNullOrEmpty(SelectedOption.Label))
+                                else if (!string.IsNullOrEmpty(option.Label))
                                 {
                                     heading.OpenComponent<FontType>(32);
                                     heading.AddAttribute(33, "Style", FontStyle.h2s);
                                     heading.AddAttribute(34, "MarginBottom", MarginBottomStyle.zero);
-                                    heading.AddAttribute(35, "ChildContent", (RenderFragment)(label => label.AddContent(36, SelectedOption.Label)));
+                                    heading.AddAttribute(35, "ChildContent", (RenderFragment)(label => label.AddContent(36, option.Label)));
                                     heading.CloseComponent();
                                 }
                             }));
                             box.AddAttribute(37, "TitleText", (RenderFragment)(text =>
                             {
-                                if (!string.IsNullOrEmpty(SelectedOption.Text))
+                                if (!string.IsNullOrEmpty(option.Text))
                                 {
                                     text.OpenComponent<FontType>(38);
                                     text.AddAttribute(39, "Style", FontStyle.paragraphSmall400);
-                                    text.AddAttribute(40, "ChildContent", (RenderFragment)(description => description.AddContent(41, SelectedOption.Text)));
+                                    text.AddAttribute(40, "ChildContent", (RenderFragment)(description => description.AddContent(41, option.Text)));
                                     text.CloseComponent();
                                 }
                             }));

@@ -91,10 +91,9 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms
             {
                 try
                 {
-                    string hasValueClass = _hasValueClass;
                     // Edit-context classes plus " hasValue". Any exception leaves the field with
                     // no classes at all.
-                    return CurrentEditContext?.FieldCssClass(_fieldIdentifier) + hasValueClass;
+                    return CurrentEditContext?.FieldCssClass(_fieldIdentifier) + _hasValueClass;
                 }
                 catch
                 {

@@ -61,14 +61,14 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
             }
         }
 
-        private async Task<FormDefinition> LoadFormDefinitionAsync(string _formApiServiceUrl, string APIKey)
+        private async Task<FormDefinition> LoadFormDefinitionAsync(string formApiServiceUrl, string APIKey)
         {
             // The injected HttpClient may be shared, so the key is set on this request only
             // and the client's default headers are left untouched.
             FormDefinition fd = null;
             try
             {
-                using var request = new HttpRequestMessage(HttpMethod.Get, _formApiServiceUrl);
+                using var request = new HttpRequestMessage(HttpMethod.Get, formApiServiceUrl);
                 request.Headers.Add("Api-Key", APIKey);
                 var response = await Http.SendAsync(request);
 
@@ -86,8 +86,7 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
                                 Converters = { new FieldConverter() }
                             };
 
-                            var formDefinition = JsonSerializer.Deserialize<FormDefinition>(json, options);
-                            fd = formDefinition;
+                            fd = JsonSerializer.Deserialize<FormDefinition>(json, options);
                             // Deserialize can return null for a JSON "null" body; the call here
                             // would then throw and be caught below, leaving fd null.
                             fd.InitializeForm();

@@ -40,8 +40,8 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<DateFieldRadzen<DateTime?>>(0);
-            builder.AddAttribute(1, "MinDate", (DateTime?)MinDate);
-            builder.AddAttribute(2, "MaxDate", (DateTime?)MaxDate);
+            builder.AddAttribute(1, "MinDate", MinDate);
+            builder.AddAttribute(2, "MaxDate", MaxDate);
             builder.AddAttribute(3, "AllowClear", true);
             builder.AddAttribute(4, "floatingLabelText", field.Required ? field.Caption + " *" : field.Caption);
             // IsValid comes from the base class. When it is false, the picker gets the "invalid"

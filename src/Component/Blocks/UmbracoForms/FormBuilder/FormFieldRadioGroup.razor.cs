@@ -35,12 +35,12 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
             if (!string.IsNullOrWhiteSpace(SelectedValue.Value?.ToString()))
             {
                 // If no option matches, the selection becomes null and nothing is checked.
-                currentSelectedValue = umbracooptions.Where(uo_ => uo_.Value == this.SelectedValue.Value.ToString()).FirstOrDefault();
+                currentSelectedValue = umbracooptions.Where(option => option.Value == this.SelectedValue.Value.ToString()).FirstOrDefault();
             }
             else if (currentSelectedValue != null)
             {
                 var previousValue = currentSelectedValue.Value;
-                currentSelectedValue = umbracooptions.Where(uo_ => uo_.Value == previousValue).FirstOrDefault();
+                currentSelectedValue = umbracooptions.Where(option => option.Value == previousValue).FirstOrDefault();
             }
             return base.OnParametersSetAsync();
         }
@@ -70,7 +70,7 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
                 {
                     // OnInitializedAsync runs before the first OnParametersSetAsync. A non-blank
                     // SelectedValue therefore overrides this default.
-                    currentSelectedValue = umbracooptions.Where(uo_ => uo_.Value == field.Settings.DefaultValue).FirstOrDefault();
+                    currentSelectedValue = umbracooptions.Where(option => option.Value == field.Settings.DefaultValue).FirstOrDefault();
                 }
             }
             return base.OnInitializedAsync();

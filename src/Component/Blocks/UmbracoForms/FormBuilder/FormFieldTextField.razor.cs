@@ -20,8 +20,7 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
         /// </summary>
         public string LabelText(Field field)
         {
-            var LabelText = !string.IsNullOrEmpty(field.Settings.Placeholder) ? field.Settings.Placeholder : field.Caption;
-            return LabelText;
+            return !string.IsNullOrEmpty(field.Settings.Placeholder) ? field.Settings.Placeholder : field.Caption;
         }
     }
 }
