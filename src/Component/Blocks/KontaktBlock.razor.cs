@@ -91,12 +91,12 @@ namespace Components.Prinoria.Component.Blocks
             __builder.OpenComponent<Panel>(0);
             // BackgroundColorKontakt is cast straight to BackgroundColor, so the two enums must
             // keep matching underlying values.
-            __builder.AddAttribute(1, "PanelBackgroundColor", (object)(BackgroundColor)backgroundColor);
+            __builder.AddAttribute(1, "PanelBackgroundColor", (BackgroundColor)backgroundColor);
             // A null UserClasses only leaves a trailing space in the class string.
-            __builder.AddAttribute(2, "UserClasses", (object)("kontaktblock block-margin " + UserClasses));
-            __builder.AddAttribute(3, "PillVisible", (object)PillVisible);
-            __builder.AddAttribute(4, "PanelPillText", (object)PillText);
-            __builder.AddAttribute(5, "PanelPillColor", (object)PillColor);
+            __builder.AddAttribute(2, "UserClasses", "kontaktblock block-margin " + UserClasses);
+            __builder.AddAttribute(3, "PillVisible", PillVisible);
+            __builder.AddAttribute(4, "PanelPillText", PillText);
+            __builder.AddAttribute(5, "PanelPillColor", PillColor);
             __builder.AddAttribute(6, "PanelHeaderContent", (RenderFragment)((headerBuilder) => {
                 headerBuilder.OpenComponent<Title>(7);
                 headerBuilder.AddAttribute(8, "TitleHeadingText", (RenderFragment)((headingBuilder) => {
@@ -105,12 +105,12 @@ namespace Components.Prinoria.Component.Blocks
                     if (IconImage?.IconImageUrl != null && HasIcon)
                     {
                         headingBuilder.OpenComponent<Icon>(9);
-                        headingBuilder.AddAttribute(10, "ImgUrl", (object)IconImage?.IconImageUrl);
-                        headingBuilder.AddAttribute(11, "ImgAltTag", (object)IconImage?.IconImageAltText);
+                        headingBuilder.AddAttribute(10, "ImgUrl", IconImage?.IconImageUrl);
+                        headingBuilder.AddAttribute(11, "ImgAltTag", IconImage?.IconImageAltText);
                         headingBuilder.CloseComponent();
                     }
                     headingBuilder.OpenComponent<FontType>(12);
-                    headingBuilder.AddAttribute(13, "Style", (object)FontStyle.h2mGreen);
+                    headingBuilder.AddAttribute(13, "Style", FontStyle.h2mGreen);
                     headingBuilder.AddAttribute(14, "ChildContent", (RenderFragment)((titleBuilder) => {
                         // An empty title still renders the FontType wrapper, just with no text.
                         if (!string.IsNullOrEmpty(TitleText))
@@ -128,8 +128,8 @@ namespace Components.Prinoria.Component.Blocks
                 foreach (var paragraph in IngressText)
                 {
                     ingressBuilder.OpenComponent<FontType>(17);
-                    ingressBuilder.AddAttribute(18, "Style", (object)FontStyle.paragraphWhite);
-                    ingressBuilder.AddAttribute(19, "MarginBottom", (object)MarginBottomStyle.L);
+                    ingressBuilder.AddAttribute(18, "Style", FontStyle.paragraphWhite);
+                    ingressBuilder.AddAttribute(19, "MarginBottom", MarginBottomStyle.L);
                     ingressBuilder.AddAttribute(20, "ChildContent", (RenderFragment)((paragraphBuilder) => {
                         paragraphBuilder.AddContent(21, paragraph.ContentAsMarkup);
                     }));
@@ -153,10 +153,10 @@ namespace Components.Prinoria.Component.Blocks
                     else if (!string.IsNullOrEmpty(KontaktButton.Title))
                     {
                         buttonBuilder.OpenComponent<Button>(25);
-                        buttonBuilder.AddAttribute(26, "ButtonHrefLink", (object)KontaktButton);
-                        buttonBuilder.AddAttribute(27, "Type", (object)Button.ButtonType.Secondary);
-                        buttonBuilder.AddAttribute(28, "ButtonText", (object)KontaktButton.Title);
-                        buttonBuilder.AddAttribute(29, "positionButton", (object)Button.ButtonPosition.center);
+                        buttonBuilder.AddAttribute(26, "ButtonHrefLink", KontaktButton);
+                        buttonBuilder.AddAttribute(27, "Type", Button.ButtonType.Secondary);
+                        buttonBuilder.AddAttribute(28, "ButtonText", KontaktButton.Title);
+                        buttonBuilder.AddAttribute(29, "positionButton", Button.ButtonPosition.center);
                         buttonBuilder.CloseComponent();
                     }
                 }

@@ -52,7 +52,7 @@ namespace Components.Prinoria.Component.Blocks
                     // content comes from the lambda below, which receives the item as LinkItem.
                     __builder2.OpenComponent<LinkList<Components.Prinoria.Models.prinoria.se.LinkWithPillTextItem>>(9);
                     __builder2.AddAttribute(10, "Virtualize", false);
-                    __builder2.AddAttribute(11, "LinkItemList", (ICollection<Components.Prinoria.Models.prinoria.se.LinkWithPillTextItem>)Links);
+                    __builder2.AddAttribute(11, "LinkItemList", Links);
                     __builder2.AddAttribute(12, "ChildContent", (RenderFragment<Components.Prinoria.Models.prinoria.se.LinkWithPillTextItem>)((Components.Prinoria.Models.prinoria.se.LinkWithPillTextItem LinkItem) => (__builder3) => {
                         #region <FontType>
                     __builder3.OpenComponent<Components.Prinoria.Component.Layout.FontType>(13);

@@ -135,24 +135,24 @@ namespace Components.Prinoria.Component.Blocks
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
             __builder.OpenComponent<Container>(0);
-            __builder.AddAttribute(1, "UserClasses", (object)ContainerClassString);
+            __builder.AddAttribute(1, "UserClasses", ContainerClassString);
             // This background comes from the BlockSize setter; setting BackgroundColorBlock
             // directly is overridden whenever BlockSize is set after it.
-            __builder.AddAttribute(2, "ContainerBackgroundColorStyle", (object)BackgroundColorBlock);
+            __builder.AddAttribute(2, "ContainerBackgroundColorStyle", BackgroundColorBlock);
             __builder.AddAttribute(3, "ChildContent", (RenderFragment)((containerBuilder) => {
                 containerBuilder.OpenComponent<Panel>(4);
-                containerBuilder.AddAttribute(5, "PanelHeadingText", (object)ContentItem.HeadingText);
-                containerBuilder.AddAttribute(6, "PanelHeadingSize", (object)FontStyle.h2l);
-                containerBuilder.AddAttribute(7, "PanelBackgroundColor", (object)BackgroundColorContent);
-                containerBuilder.AddAttribute(8, "ImageObj", (object)Image);
-                containerBuilder.AddAttribute(9, "SplashImageObj", (object)(ShowSplashButton ? SplashImage : null));
-                containerBuilder.AddAttribute(10, "UserClasses", (object)UserClassString);
+                containerBuilder.AddAttribute(5, "PanelHeadingText", ContentItem.HeadingText);
+                containerBuilder.AddAttribute(6, "PanelHeadingSize", FontStyle.h2l);
+                containerBuilder.AddAttribute(7, "PanelBackgroundColor", BackgroundColorContent);
+                containerBuilder.AddAttribute(8, "ImageObj", Image);
+                containerBuilder.AddAttribute(9, "SplashImageObj", ShowSplashButton ? SplashImage : null);
+                containerBuilder.AddAttribute(10, "UserClasses", UserClassString);
                 containerBuilder.AddAttribute(11, "PanelIngress", (RenderFragment)((ingressBuilder) => {
                     // ContentItem and its RichTextItems must not be null.
                     foreach (var paragraph in ContentItem.RichTextItems)
                     {
                         ingressBuilder.OpenComponent<FontType>(12);
-                        ingressBuilder.AddAttribute(13, "Style", (object)FontStyle.paragraph);
+                        ingressBuilder.AddAttribute(13, "Style", FontStyle.paragraph);
                         ingressBuilder.AddAttribute(14, "ChildContent", (RenderFragment)((paragraphBuilder) => {
                             paragraphBuilder.AddContent(15, paragraph.ContentAsMarkup);
                         }));
@@ -163,8 +163,8 @@ namespace Components.Prinoria.Component.Blocks
                     if (hasCitat)
                     {
                         citatBuilder.OpenComponent<FontType>(17);
-                        citatBuilder.AddAttribute(18, "Style", (object)FontStyle.paragraph);
-                        citatBuilder.AddAttribute(19, "UserClasses", (object)"citat");
+                        citatBuilder.AddAttribute(18, "Style", FontStyle.paragraph);
+                        citatBuilder.AddAttribute(19, "UserClasses", "citat");
                         citatBuilder.AddAttribute(20, "ChildContent", (RenderFragment)((citatTextBuilder) => {
                             // The quote is cast to MarkupString, so its content renders as raw
                             // HTML without encoding.
@@ -179,9 +179,9 @@ namespace Components.Prinoria.Component.Blocks
                     if (!string.IsNullOrEmpty(LinkButton.Href))
                     {
                         buttonBuilder.OpenComponent<Button>(23);
-                        buttonBuilder.AddAttribute(24, "ButtonHrefLink", (object)LinkButton);
-                        buttonBuilder.AddAttribute(25, "Type", (object)PanelLinkButtonStyle);
-                        buttonBuilder.AddAttribute(26, "ButtonText", (object)LinkButton.Title);
+                        buttonBuilder.AddAttribute(24, "ButtonHrefLink", LinkButton);
+                        buttonBuilder.AddAttribute(25, "Type", PanelLinkButtonStyle);
+                        buttonBuilder.AddAttribute(26, "ButtonText", LinkButton.Title);
                         buttonBuilder.CloseComponent();
                     }
                 }));

@@ -54,12 +54,12 @@ namespace Components.Prinoria.Component.Blocks
 
 
             //Build Attributes
-            __builder.AddAttribute(1, "PanelBackgroundColor", (object)SelectBackgroundColor);
-            __builder.AddAttribute(2, "PanelSize", (object)Panel.PanelSizeStyle.full);
-            __builder.AddAttribute(3, "UserClasses", (object)"pagetop large pagetop-margin");
-            __builder.AddAttribute(4, "SplashImageObj", (object)SplashImage);
-            __builder.AddAttribute(5, "ImageObj", (object)Image);
-            __builder.AddAttribute(6, "ImageTitle", (object)ImageTitle);
+            __builder.AddAttribute(1, "PanelBackgroundColor", SelectBackgroundColor);
+            __builder.AddAttribute(2, "PanelSize", Panel.PanelSizeStyle.full);
+            __builder.AddAttribute(3, "UserClasses", "pagetop large pagetop-margin");
+            __builder.AddAttribute(4, "SplashImageObj", SplashImage);
+            __builder.AddAttribute(5, "ImageObj", Image);
+            __builder.AddAttribute(6, "ImageTitle", ImageTitle);
             // The sequence numbers 0 to 51 are fixed per source position, not per render. Blazor
             // diffs on them, so a branch keeps its own numbers whether or not it runs, and new
             // content needs new unique numbers rather than reused ones.
@@ -79,7 +79,7 @@ namespace Components.Prinoria.Component.Blocks
                         __builder3.OpenComponent(10, typeof(Components.Prinoria.Component.Blocks.Navigation.Breadcrumb));
 
 
-                        __builder3.AddAttribute(11, "BreadcrumbData", (object)Breadcrumb);
+                        __builder3.AddAttribute(11, "BreadcrumbData", Breadcrumb);
 
 
                         __builder3.CloseComponent();
@@ -93,7 +93,7 @@ namespace Components.Prinoria.Component.Blocks
                         __builder3.OpenComponent(12, typeof(Component.Layout.Container));
 
 
-                        __builder3.AddAttribute(13, "UserClasses", (object)"pagetop-date");
+                        __builder3.AddAttribute(13, "UserClasses", "pagetop-date");
 
 
                         __builder3.AddAttribute(14, "ChildContent", (RenderFragment)(__builder4 =>
@@ -102,7 +102,7 @@ namespace Components.Prinoria.Component.Blocks
                             __builder4.OpenComponent(15, typeof(Component.Layout.FontType));
 
 
-                            __builder4.AddAttribute(16, "Style", (object)FontStyle.paragraphSmall);
+                            __builder4.AddAttribute(16, "Style", FontStyle.paragraphSmall);
 
 
                             __builder4.AddAttribute(17, "ChildContent", (RenderFragment)(__builder5 =>
@@ -125,7 +125,7 @@ namespace Components.Prinoria.Component.Blocks
                     __builder3.OpenComponent(19, typeof(Component.Layout.Container));
 
 
-                    __builder3.AddAttribute(20, "UserClasses", (object)"pagetopheading");
+                    __builder3.AddAttribute(20, "UserClasses", "pagetopheading");
 
 
                     __builder3.AddAttribute(21, "ChildContent", (RenderFragment)(__builder4 =>
@@ -140,7 +140,7 @@ namespace Components.Prinoria.Component.Blocks
                             __builder4.OpenComponent(22, typeof(Component.Layout.Container));
 
 
-                            __builder4.AddAttribute(23, "UserClasses", (object)"heading-logo");
+                            __builder4.AddAttribute(23, "UserClasses", "heading-logo");
 
 
                             __builder4.AddAttribute(24, "ChildContent", (RenderFragment)(__builder5 =>
@@ -149,7 +149,7 @@ namespace Components.Prinoria.Component.Blocks
                                 __builder5.OpenComponent(25, typeof(Component.Layout.FontType));
 
 
-                                __builder5.AddAttribute(26, "Style", (object)FontStyle.h1);
+                                __builder5.AddAttribute(26, "Style", FontStyle.h1);
 
 
                                 __builder5.AddAttribute(27, "ChildContent", (RenderFragment)(__builder6 =>
@@ -201,7 +201,7 @@ namespace Components.Prinoria.Component.Blocks
                             __builder4.OpenComponent(36, typeof(Component.Layout.FontType));
 
 
-                            __builder4.AddAttribute(37, "Style", (object)FontStyle.h1);
+                            __builder4.AddAttribute(37, "Style", FontStyle.h1);
 
 
                             __builder4.AddAttribute(38, "ChildContent", (RenderFragment)(__builder5 =>
@@ -226,7 +226,7 @@ namespace Components.Prinoria.Component.Blocks
                             __builder4.OpenComponent(40, typeof(Component.Layout.FontType));
 
 
-                            __builder4.AddAttribute(41, "Style", (object)FontStyle.preamble);
+                            __builder4.AddAttribute(41, "Style", FontStyle.preamble);
 
 
                             __builder4.AddAttribute(42, "ChildContent", (RenderFragment)(__builder5 =>
@@ -254,7 +254,7 @@ namespace Components.Prinoria.Component.Blocks
                                 __builder4.OpenComponent(44, typeof(Component.Layout.FontType));
 
 
-                                __builder4.AddAttribute(45, "Style", (object)FontStyle.preamble);
+                                __builder4.AddAttribute(45, "Style", FontStyle.preamble);
 
 
                                 __builder4.AddAttribute(46, "ChildContent", (RenderFragment)(__builder5 =>
@@ -287,13 +287,13 @@ namespace Components.Prinoria.Component.Blocks
                         __builder3.OpenComponent(48, typeof(Components.Prinoria.Component.Blocks.Collection_Page.CategoryCarousel));
 
 
-                        __builder3.AddAttribute(49, "Header", (object)CarouselHeader);
+                        __builder3.AddAttribute(49, "Header", CarouselHeader);
 
 
-                        __builder3.AddAttribute(50, "HeaderSize", (object)FontStyle.h3Green);
+                        __builder3.AddAttribute(50, "HeaderSize", FontStyle.h3Green);
 
 
-                        __builder3.AddAttribute(51, "CategoryList", (object)CategoryList);
+                        __builder3.AddAttribute(51, "CategoryList", CategoryList);
 
 
                         __builder3.CloseComponent();

@@ -444,9 +444,7 @@ namespace Components.Prinoria.Component.Blocks
             var query = HttpUtility.ParseQueryString(uri.Query);
             // Parts without '=' have a null key and are dropped. The NameValueCollection indexer
             // joins repeated keys with commas.
-            var queryParams = query.AllKeys.Where(key => key != null).ToDictionary(key => key, key => query[key]);
-
-            return queryParams;
+            return query.AllKeys.Where(key => key != null).ToDictionary(key => key, key => query[key]);
         }
 
 
@@ -474,9 +472,9 @@ namespace Components.Prinoria.Component.Blocks
                 if (!ps.CheckForMandatoryErrors())
                 { 
 
-                    InputValue organizationNr = Inputs?.Where(c => c.InputField.fieldname == "organizationtype").FirstOrDefault();
+                    InputValue organizationType = Inputs?.Where(c => c.InputField.fieldname == "organizationtype").FirstOrDefault();
 
-                    if (IsDrone && ProductForm != null && IsDrone && organizationNr.value == "C")
+                    if (IsDrone && ProductForm != null && IsDrone && organizationType.value == "C")
                     {
                         // forceLoad is true, so the browser does a full page load of the form URL.
                         NavigationManager.NavigateTo(GetURL(null), true);
@@ -540,7 +538,7 @@ namespace Components.Prinoria.Component.Blocks
 
                                 var postParams = GetUrlParams(urlParams);
 
-                                var url = (string)(FormPostRedirectUrl + postParams);
+                                var url = FormPostRedirectUrl + postParams;
                                 // This is a client-side navigation without a forced reload. It
                                 // adds a history entry rather than replacing one.
                                 NavigationManager.NavigateTo(url, false, false);

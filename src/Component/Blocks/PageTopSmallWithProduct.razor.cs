@@ -105,7 +105,7 @@ namespace Components.Prinoria.Component.Blocks
                         ingress.AddAttribute(23, "Type", Button.ButtonType.SecondaryPiller);
                         ingress.AddAttribute(24, "UserClasses", "arrow");
                         // Opening the slide-in only sets KöpVisible. Modal reads it through
-                        // Visible at 131.
+                        // Visible.
                         ingress.AddAttribute(25, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => KöpVisible = true));
                         ingress.CloseComponent();
                     }));
@@ -150,7 +150,7 @@ namespace Components.Prinoria.Component.Blocks
                     }
 
                     // Once ErrorMessageString is set (every catch below sets it), the form panel
-                    // is no longer rendered and only the message at 134 remains.
+                    // is no longer rendered and only the message remains.
                     if (string.IsNullOrWhiteSpace(ErrorMessageString))
                     {
                         modal.OpenComponent<Panel>(44);
@@ -360,9 +360,9 @@ namespace Components.Prinoria.Component.Blocks
                 {
                     // This looks up the "organizationtype" field. With IsDrone set and no such
                     // field, the null access throws and the catch shows the generic error.
-                    var organizationNr = Inputs?.Where(c => c.InputField.fieldname == "organizationtype")?.FirstOrDefault();
+                    var organizationType = Inputs?.Where(c => c.InputField.fieldname == "organizationtype")?.FirstOrDefault();
 
-                    if (IsDrone && ProductForm != null && IsDrone && organizationNr.value == "C")
+                    if (IsDrone && ProductForm != null && IsDrone && organizationType.value == "C")
                     {
                         // GetURL(null) is ProductForm.Href plus the current page query. forceLoad
                         // makes a full page load.
@@ -392,12 +392,12 @@ namespace Components.Prinoria.Component.Blocks
                 {
                     // Dashes are stripped before validation, so "556677-8899" becomes
                     // "5566778899".
-                    var organizationMr = Inputs?.Where(c => c.InputField.fieldname == "organizationno")?.FirstOrDefault();
+                    var organizationNo = Inputs?.Where(c => c.InputField.fieldname == "organizationno")?.FirstOrDefault();
 
                     /*OM produktens ska skickas till extern sida ska det göras här*/
                     if (IsCompany)
                     {
-                        var orgnr = organizationMr.value.Replace("-", "");
+                        var orgnr = organizationNo.value.Replace("-", "");
                         if (IsValidSwedishOrgnr(orgnr))
                         {
                             try
@@ -497,9 +497,7 @@ namespace Components.Prinoria.Component.Blocks
         {
             Uri uri = NavigationManager.ToAbsoluteUri(NavigationManager.Uri);
 
-            var ParseQuery = QueryHelpers.ParseQuery(uri.Query);
-
-            var ExistingParameters = ParseQuery;
+            var ExistingParameters = QueryHelpers.ParseQuery(uri.Query);
 
             string page = "";
             if(ProductForm != null)
@@ -516,7 +514,7 @@ namespace Components.Prinoria.Component.Blocks
                 {
                     // ParseQuery returns a Dictionary, so Add throws when the current page URL
                     // already has a parameter with the same key (for example "o" or
-                    // "affiliateId"). In the company path the inner catch at 384 then only logs,
+                    // "affiliateId"). In the company path the inner catch then only logs,
                     // and no navigation happens.
                     ExistingParameters.Add(param.Key, param.Value);
                 }
@@ -549,10 +547,9 @@ namespace Components.Prinoria.Component.Blocks
 
             // ParseQueryString puts parameters without "=" (such as "?flag") under a null key, and
             // ToDictionary cannot take a null key, so those are dropped.
-            var parameters = query.AllKeys
+            return query.AllKeys
                 .Where(key => key != null)
                 .ToDictionary(key => key, key => query[key]);
-            return parameters;
         }
 
         private string GetURL(Dictionary<string, string>? urlParameters)
@@ -562,8 +559,6 @@ namespace Components.Prinoria.Component.Blocks
             var ParseQuery = QueryHelpers.ParseQuery(uri.Query);
 
             string page = this.ProductForm.Href;
-
-            var ExistingParameters = ParseQuery;
 
             return page + GetUrlParams(urlParameters);
         }

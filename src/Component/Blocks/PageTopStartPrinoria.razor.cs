@@ -74,7 +74,7 @@ namespace Components.Prinoria.Component.Blocks
                     // The list stays open when the filter matches nothing, so that the
                     // NoFilterResults message with the contact number can be seen.
                     panel.AddAttribute(17, "ShowEvenIfNoFilteredSelection", true);
-                    panel.AddAttribute(18, "SelectionData", (IEnumerable<Models.Umbraco.Products>)distinctProducts);
+                    panel.AddAttribute(18, "SelectionData", distinctProducts);
                     panel.AddAttribute(19, "OnSelectValue", EventCallback.Factory.Create<Models.Umbraco.Products>(this, OnValueSelected));
                     panel.AddAttribute(20, "isDisabled", false);
                     panel.AddAttribute(21, "FilterSelector", (Func<Models.Umbraco.Products, string>)(product => product.Name));

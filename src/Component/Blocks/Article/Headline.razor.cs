@@ -20,16 +20,16 @@ namespace Components.Prinoria.Component.Blocks.Article
             if (!string.IsNullOrEmpty(PillerText))
             {
                 __builder.OpenComponent<Piller>(2);
-                __builder.AddAttribute(3, "PillColor", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(PillColour.red));
-                __builder.AddAttribute(4, "ChildContent", (MulticastDelegate)new RenderFragment((RenderTreeBuilder __builder2) =>
+                __builder.AddAttribute(3, "PillColor", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(PillColour.red));
+                __builder.AddAttribute(4, "ChildContent", new RenderFragment((RenderTreeBuilder __builder2) =>
                 {
                     __builder2.AddContent(5, PillerText);
                 }));
                 __builder.CloseComponent();
             }
             __builder.OpenComponent<FontType>(6);
-            __builder.AddAttribute(7, "Style", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(HeaderStyle));
-            __builder.AddAttribute(8, "ChildContent", (MulticastDelegate)new RenderFragment((RenderTreeBuilder __builder2) =>
+            __builder.AddAttribute(7, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(HeaderStyle));
+            __builder.AddAttribute(8, "ChildContent", new RenderFragment((RenderTreeBuilder __builder2) =>
             {
                 // HeadlineText goes in as markup rather than encoded text, so inline HTML in it is
                 // rendered as elements.

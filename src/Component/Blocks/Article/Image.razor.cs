@@ -27,8 +27,8 @@ namespace Components.Prinoria.Component.Blocks.Article
             if (!string.IsNullOrEmpty(ImageText))
             {
                 __builder.OpenComponent<FontType>(7);
-                __builder.AddAttribute(8, "Style", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(FontStyle.paragraphSmall));
-                __builder.AddAttribute(9, "ChildContent", (MulticastDelegate)new RenderFragment((RenderTreeBuilder __builder2) =>
+                __builder.AddAttribute(8, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(FontStyle.paragraphSmall));
+                __builder.AddAttribute(9, "ChildContent", new RenderFragment((RenderTreeBuilder __builder2) =>
                 {
                     __builder2.AddContent(10, ImageText);
                 }));

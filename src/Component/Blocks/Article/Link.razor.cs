@@ -14,13 +14,13 @@ namespace Components.Prinoria.Component.Blocks.Article
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
             __builder.OpenComponent<Button>(0);
-            __builder.AddAttribute(1, "Type", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Button.ButtonType> (ButtonType.LinkPrimary));
+            __builder.AddAttribute(1, "Type", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Button.ButtonType> (ButtonType.LinkPrimary));
             // LinkItem must be set: its Title is read when the child content renders, so a null
             // item throws there.
-            __builder.AddAttribute(2, "ButtonHrefLink", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Components.Prinoria.LinkItem>(this.LinkItem));
+            __builder.AddAttribute(2, "ButtonHrefLink", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Components.Prinoria.LinkItem>(this.LinkItem));
             // No positioning class is applied, so the link follows normal flow.
-            __builder.AddAttribute(3, "positionButton", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Button.ButtonPosition> (ButtonPosition.none));
-            __builder.AddAttribute(4, "ChildContent", (MulticastDelegate)new RenderFragment((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder2) =>
+            __builder.AddAttribute(3, "positionButton", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Button.ButtonPosition> (ButtonPosition.none));
+            __builder.AddAttribute(4, "ChildContent", new RenderFragment((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder2) =>
             {
                 __builder2.AddContent(5, this.LinkItem.Title);
             }));

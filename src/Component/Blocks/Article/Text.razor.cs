@@ -25,8 +25,8 @@ namespace Components.Prinoria.Component.Blocks.Article
                         // Each branch uses its own fixed sequence numbers, so the renderer can
                         // tell the branches apart when an item's tag changes between renders.
                         __builder.OpenComponent<FontType>(0);
-                        __builder.AddAttribute(1, "Style", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(FontStyle.h2m));
-                        __builder.AddAttribute(2, "ChildContent", (MulticastDelegate)new RenderFragment((RenderTreeBuilder __builder2) =>
+                        __builder.AddAttribute(1, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(FontStyle.h2m));
+                        __builder.AddAttribute(2, "ChildContent", new RenderFragment((RenderTreeBuilder __builder2) =>
                         {
                             __builder2.AddContent(3, item.ContentAsMarkup);
                         }));
@@ -35,8 +35,8 @@ namespace Components.Prinoria.Component.Blocks.Article
                     case "h3":
                         __builder.OpenComponent<FontType>(4);
                         // An h3 item gets the h2s style, not a separate h3 style.
-                        __builder.AddAttribute(5, "Style", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(FontStyle.h2s));
-                        __builder.AddAttribute(6, "ChildContent", (MulticastDelegate)new RenderFragment((RenderTreeBuilder __builder2) =>
+                        __builder.AddAttribute(5, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(FontStyle.h2s));
+                        __builder.AddAttribute(6, "ChildContent", new RenderFragment((RenderTreeBuilder __builder2) =>
                         {
                             __builder2.AddContent(7, item.ContentAsMarkup);
                         }));
@@ -47,8 +47,8 @@ namespace Components.Prinoria.Component.Blocks.Article
                     case "ul":
                     case "ol":
                         __builder.OpenComponent<FontType>(8);
-                        __builder.AddAttribute(9, "Style", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(FontStyle.paragraph));
-                        __builder.AddAttribute(10, "ChildContent", (MulticastDelegate)new RenderFragment((RenderTreeBuilder __builder2) =>
+                        __builder.AddAttribute(9, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(FontStyle.paragraph));
+                        __builder.AddAttribute(10, "ChildContent", new RenderFragment((RenderTreeBuilder __builder2) =>
                         {
                             __builder2.AddContent(11, item.ContentAsMarkup);
                         }));

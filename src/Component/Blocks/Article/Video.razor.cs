@@ -45,7 +45,7 @@ namespace Components.Prinoria.Component.Blocks.Article
                 __builder.AddAttribute(1, "class", "video-container");
                 __builder.AddAttribute(2, "b-06m5qgjui1");
                 __builder.OpenElement(3, "iframe");
-                __builder.AddAttribute(4, "id", (string)$"ytplayer_{Id}");
+                __builder.AddAttribute(4, "id", $"ytplayer_{Id}");
                 __builder.AddAttribute(5, "type", "text/html");
                 __builder.AddAttribute(6, "allowfullscreen");
                 __builder.AddAttribute(7, "allow", "fullscreen");

@@ -66,7 +66,7 @@ namespace Components.Prinoria.Component.Blocks.Collection_Page
                 // newest first. The list shown follows the same value, because FilteredArticles
                 // reads selectedYear.
                 panelContent.OpenComponent<SelectList<string>>(10);
-                panelContent.AddAttribute(11, "SelectionData", (IEnumerable<string>)DistinctYears);
+                panelContent.AddAttribute(11, "SelectionData", DistinctYears);
                 panelContent.AddAttribute(12, "SelectedValue", selectedYear);
                 panelContent.AddAttribute(13, "OnSelectValue", EventCallback.Factory.Create<string>(this, OnValueSelected));
                 panelContent.AddAttribute(14, "isDisabled", false);
