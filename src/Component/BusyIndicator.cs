@@ -72,7 +72,6 @@ namespace Components.Prinoria.Component
             // delay, applies at once. With Delay 70, busy appears only after 0.07s.
             if (Delay > 0 & isBusy & !IsDelayed)
             {
-                bool localBusy = isBusy;
                 IsDelayed = true;
                 Task.Delay(_delay)
                     .ContinueWith(t => InvokeAsync(() =>
@@ -84,7 +83,7 @@ namespace Components.Prinoria.Component
                             if (IsDelayed)
                             {
                                 IsDelayed = false;
-                                IsBusy = localBusy;
+                                IsBusy = isBusy;
                                 OnTrigger.InvokeAsync(IsBusy);
                                 StateHasChanged();
                             }

@@ -47,7 +47,7 @@ namespace Components.Prinoria.Component
         /// Indexes of rows whose description is open. Kept in the order they were opened, which
         /// RenderRow uses to decide which expanded row is the last one.
         /// </summary>
-        private List<int> HideModalInfo { get; set; } = new List<int>();
+        private List<int> OpenRowIndexes { get; set; } = new List<int>();
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
@@ -58,13 +58,13 @@ namespace Components.Prinoria.Component
         /// </summary>
         private void ToggleCoverData(int ind)
         {
-            if(HideModalInfo.Contains(ind))
+            if(OpenRowIndexes.Contains(ind))
             {
-                HideModalInfo.Remove(ind);
+                OpenRowIndexes.Remove(ind);
             }
             else
             {
-                HideModalInfo.Add(ind); 
+                OpenRowIndexes.Add(ind); 
             }
         }
 
@@ -99,7 +99,7 @@ namespace Components.Prinoria.Component
             builder.OpenComponent<FontType>(0);
             builder.AddAttribute(1, "Style", FontStyle.h2s);
             builder.AddAttribute(2, "MarginBottom", MarginBottomStyle.M);
-            builder.AddAttribute(3, "ChildContent", (RenderFragment)(title => title.AddContent(4, (object)Header)));
+            builder.AddAttribute(3, "ChildContent", (RenderFragment)(title => title.AddContent(4, Header)));
             builder.CloseComponent();
         }
 
@@ -160,10 +160,10 @@ namespace Components.Prinoria.Component
 
         private void RenderRow(RenderTreeBuilder builder, TRowItem item, int index)
         {
-            bool expanded = HideModalInfo.Any(x => x == index);
+            bool expanded = OpenRowIndexes.Any(x => x == index);
             // True when the row is the most recently expanded one. A row that is not expanded
             // gives IndexOf -1, which is true only when the list is empty.
-            bool isLastExpanded = HideModalInfo.IndexOf(index) == HideModalInfo.Count - 1;
+            bool isLastExpanded = OpenRowIndexes.IndexOf(index) == OpenRowIndexes.Count - 1;
 
             builder.OpenElement(20, "button");
             // Expanded rows drop their underline except the most recently opened one, which keeps
@@ -196,7 +196,7 @@ namespace Components.Prinoria.Component
             builder.CloseElement();
 
             builder.OpenElement(30, "div");
-            builder.AddAttribute(31, "class", "modal-description " + (HideModalInfo.Contains(index) ? "visible" : "hidden"));
+            builder.AddAttribute(31, "class", "modal-description " + (OpenRowIndexes.Contains(index) ? "visible" : "hidden"));
             builder.AddContent(32, ComparisonDescriptionTemplate(item));
             builder.CloseElement();
         }

@@ -15,7 +15,6 @@ namespace Components.Prinoria.Component
         {
             if (typeof(TComponentType) == typeof(Panel))
             {
-                Type xForType = this.Component.GetType();
                 var method = this.Component.GetType().GetMethod(PropertyName + "Switch");
                 method.Invoke(this.Component, null);
 

@@ -207,7 +207,7 @@ namespace Components.Prinoria.Component
         /// </summary>
         private List<RenderFragment> GetPanels()
         {
-            var renderFragments = new List<RenderFragment>
+            return new List<RenderFragment>
             {
                 //telephone private
                 builder =>
@@ -283,8 +283,6 @@ namespace Components.Prinoria.Component
                     builder.CloseComponent();
                 },
             };
-
-            return renderFragments;
         }
 
         // Lifecycle method that is called after the component is rendered for the first time

@@ -111,12 +111,7 @@ namespace Components.Prinoria.Component
         /// <returns></returns>
         protected string UserMessage()
         {
-            var ret = GetPropValue(FieldIdent.Model, "UserMessage") as string;
-            if (ret != null)
-            {
-                return ret;
-            }
-            return null;
+            return GetPropValue(FieldIdent.Model, "UserMessage") as string;
         }
 
         private static object? GetPropValue(object src, string propName)

@@ -133,8 +133,7 @@ namespace Components.Prinoria.Component
         {
             if (tUnderlyingType == null)
             {
-                Type type = typeof(TValue);
-                tUnderlyingType = Nullable.GetUnderlyingType(type);
+                tUnderlyingType = Nullable.GetUnderlyingType(typeof(TValue));
             }
             if (tUnderlyingType != null || dateTime != null)
             {

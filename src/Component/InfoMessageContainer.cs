@@ -68,21 +68,22 @@ namespace Components.Prinoria.Component
         }
         /// <summary>
         /// Holds the private AdjustmentRule field found by reflection. It is set only between
-        /// BeginCreateSystemTimeZones and EndCreateSystemTimeZones, and R relies on it being
-        /// non-null.
+        /// BeginCreateSystemTimeZones and EndCreateSystemTimeZones, and BuildAdjustmentRule relies on
+        /// it being non-null.
         /// </summary>
         static FieldInfo BaseUtcOffsetDeltaField;
         private static TimeZoneInfo GetStockholmTimeZone()
         {
             
 
-            // This must run before TZ and R are called, because R writes through
-            // BaseUtcOffsetDeltaField and would throw on null otherwise.
+            // This must run before BuildTimeZone and BuildAdjustmentRule are called, because
+            // BuildAdjustmentRule writes through BaseUtcOffsetDeltaField and would throw on null
+            // otherwise.
             BeginCreateSystemTimeZones();
             // All tick values are in 100 ns units. For example, 36000000000 ticks is one hour,
             // giving UTC+1 as the base offset and one hour of daylight saving. The start time of
             // 72000000000 ticks is 02:00, and the end time of 108000000000 ticks is 03:00.
-            TimeZoneInfo stockholmTimeZone = TZ(
+            TimeZoneInfo stockholmTimeZone = BuildTimeZone(
                                      // TimeZoneInfo id
                                      "W. Europe Standard Time",
                                      // baseUtcOffset
@@ -96,7 +97,7 @@ namespace Components.Prinoria.Component
                                      // TimeZoneInfo.AdjustmentRule[]
                                      new TimeZoneInfo.AdjustmentRule[]
                                      {
-                                            R(
+                                            BuildAdjustmentRule(
                                                  // dateStart
                                                  0,
                                                  // dateEnd
@@ -104,7 +105,7 @@ namespace Components.Prinoria.Component
                                                  // daylightDelta
                                                  36000000000,
                                                  // daylightTransitionStart
-                                                 T(
+                                                 BuildTransitionTime(
                                                      // timeOfDay
                                                      72000000000,
                                                      // month
@@ -115,7 +116,7 @@ namespace Components.Prinoria.Component
                                                      DayOfWeek.Sunday
                                                  ),
                                                  // daylightTransitionEnd
-                                                 T(
+                                                 BuildTransitionTime(
                                                      // timeOfDay
                                                      108000000000,
                                                      // month
@@ -163,7 +164,7 @@ namespace Components.Prinoria.Component
         /// (3, 5, Sunday) is the last Sunday of March. The time of day must have no date part,
         /// which DateTime.FromBinary gives for small tick values.
         /// </summary>
-        static TimeZoneInfo.TransitionTime T(
+        static TimeZoneInfo.TransitionTime BuildTransitionTime(
                 long timeOfDay, int month, int week, DayOfWeek dayOfWeek)
         {
             return TimeZoneInfo.TransitionTime.CreateFloatingDateRule(
@@ -172,7 +173,7 @@ namespace Components.Prinoria.Component
         /// <summary>
         /// The final false keeps daylight saving enabled, so the adjustment rules are applied.
         /// </summary>
-        static TimeZoneInfo TZ(string id, long baseUtcOffset, string displayName,
+        static TimeZoneInfo BuildTimeZone(string id, long baseUtcOffset, string displayName,
             string standardName, string daylightName,
             TimeZoneInfo.AdjustmentRule[] rules)
         {
@@ -185,7 +186,7 @@ namespace Components.Prinoria.Component
         /// CreateAdjustmentRule has no public parameter for the offset delta, so it is set
         /// afterwards through reflection on the rule it just created.
         /// </summary>
-        static TimeZoneInfo.AdjustmentRule R(
+        static TimeZoneInfo.AdjustmentRule BuildAdjustmentRule(
                 long dateStart, long dateEnd, long daylightDelta,
                 TimeZoneInfo.TransitionTime daylightTransitionStart,
                 TimeZoneInfo.TransitionTime daylightTransitionEnd,

@@ -99,7 +99,7 @@ namespace Components.Prinoria.Component
                 builder.AddAttribute(21, "Type", _componentType);
                 // DynamicComponent sets every entry as a parameter. A key that does not match a
                 // [Parameter] on TComponent makes rendering throw.
-                builder.AddAttribute(22, "Parameters", (IDictionary<string, object>)_componentParameters);
+                builder.AddAttribute(22, "Parameters", _componentParameters);
                 builder.CloseComponent();
                 builder.AddMarkupContent(23, "<hr>");
                 builder.AddMarkupContent(24, "<h4>Test form:</h4>\r\n    ");

@@ -312,7 +312,7 @@ namespace Components.Prinoria.Component
                     await FixZIndex();
                     var objRef = DotNetObjectReference.Create(this);
                     // addListenerSelectListWindowListener must be defined in the page's scripts.
-                    bool isSet = await jsRuntime.InvokeAsync<bool>("addListenerSelectListWindowListener", selectListElement, objRef);
+                    await jsRuntime.InvokeAsync<bool>("addListenerSelectListWindowListener", selectListElement, objRef);
                     StateHasChanged();
                 }
             }
@@ -323,10 +323,9 @@ namespace Components.Prinoria.Component
         /// </summary>
         public async Task SetValue(TItem ValueToSet)
         {
-            TItem SelectedItem = ValueToSet;
-            if (SelectedItem != null)
+            if (ValueToSet != null)
             {
-                await SelectValue(SelectedItem);
+                await SelectValue(ValueToSet);
             }
         }
 
@@ -351,8 +350,7 @@ namespace Components.Prinoria.Component
                 if (IsFilterable)
                 {
                     // FilterSelector is required when IsFilterable is set.
-                    string filterValue = FilterSelector(SelectedValue);
-                    currentFilterValue = filterValue;
+                    currentFilterValue = FilterSelector(SelectedValue);
                 }
                 StateHasChanged();
             }
@@ -414,8 +412,7 @@ namespace Components.Prinoria.Component
 
         public async Task<bool> fixZIndex()
         {
-            bool zindexFixed = false;
-            return zindexFixed = await Util.fixZIndexForSelectListParent(jsRuntime, selectListElement);
+            return await Util.fixZIndexForSelectListParent(jsRuntime, selectListElement);
         }
 
         public async Task<bool> unFixZIndex()

@@ -172,8 +172,8 @@ public class SelectableBox : ComponentBase
         {
 
             __builder3.OpenComponent<Container>(22);
-            __builder3.AddAttribute(23, "ContainerBackgroundColorStyle", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Models.BackgroundColor>(Components.Prinoria.Models.BackgroundColor.white));
-            __builder3.AddAttribute(24, "ContainerBoxShadowStyle", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Models.BoxShadow>(Components.Prinoria.Models.BoxShadow.grey));
+            __builder3.AddAttribute(23, "ContainerBackgroundColorStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Models.BackgroundColor>(Components.Prinoria.Models.BackgroundColor.white));
+            __builder3.AddAttribute(24, "ContainerBoxShadowStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Models.BoxShadow>(Components.Prinoria.Models.BoxShadow.grey));
             __builder3.AddAttribute(25, "ChildContent", (RenderFragment)((__builder4) =>
             {
 

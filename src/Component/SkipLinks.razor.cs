@@ -36,11 +36,10 @@ namespace Components.Prinoria.Component
         private void OnLocationChanged(object? sender, LocationChangedEventArgs e)
         {
             Uri uri = new Uri(_navigation.Uri);
-            var fullPathTest = uri.AbsolutePath;
 
             // The current path goes before the fragment so the link stays on this page, e.g.
             // "/bil" + "#main" gives "/bil#main". AbsolutePath drops any query string.
-            anchorLinkContent = fullPathTest + SkipToContentHref.Href;
+            anchorLinkContent = uri.AbsolutePath + SkipToContentHref.Href;
             // Needed because this handler runs outside Blazor's UI events, so no re-render happens
             // on its own.
             StateHasChanged();
@@ -51,9 +50,8 @@ namespace Components.Prinoria.Component
             _navigation.LocationChanged += OnLocationChanged;
 
             Uri uri = new Uri(_navigation.Uri);
-            var fullPathTest = uri.AbsolutePath;
 
-            anchorLinkContent = fullPathTest + SkipToContentHref.Href;
+            anchorLinkContent = uri.AbsolutePath + SkipToContentHref.Href;
 
             return base.OnInitializedAsync();
         }

@@ -55,7 +55,7 @@ namespace Components.Prinoria.Component
                 var obj = DotNetObjectReference.Create(this);
                 // Registered once, after the first render, because StickyContainer is only bound
                 // to the element once that render has happened.
-                var result = JSRuntime.InvokeAsync<bool>("menuStickyHandler", StickyContainer, obj);
+                _ = JSRuntime.InvokeAsync<bool>("menuStickyHandler", StickyContainer, obj);
             }
             return base.OnAfterRenderAsync(firstRender);
         }

@@ -23,35 +23,35 @@ namespace Components.Prinoria.Component
         
         [Parameter] public bool Virtualize { get; set; } = false;
 
-        protected override void BuildRenderTree(RenderTreeBuilder seq)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             if (HeaderTemplate != null)
-                seq.AddContent(0, HeaderTemplate);
+                builder.AddContent(0, HeaderTemplate);
 
             if (Virtualize)
             {
                 // The built-in Virtualize component renders only the rows currently in view, which
                 // is why List must be an ICollection.
-                seq.OpenComponent<Microsoft.AspNetCore.Components.Web.Virtualization.Virtualize<TItem>>(1);
+                builder.OpenComponent<Microsoft.AspNetCore.Components.Web.Virtualization.Virtualize<TItem>>(1);
 
-                seq.AddAttribute(2, "Items", List);
+                builder.AddAttribute(2, "Items", List);
 
                 // Wraps ItemTemplate so Virtualize can call it per row; sequence 4 belongs to this
                 // inner builder, not the outer one.
-                seq.AddAttribute(3, "ItemContent", new RenderFragment<TItem>(context => __builder => 
+                builder.AddAttribute(3, "ItemContent", new RenderFragment<TItem>(context => __builder => 
                     __builder.AddContent(4, ItemTemplate(context))));
                 
-                seq.CloseComponent();
+                builder.CloseComponent();
             }
             else
             {
                 // Throws if List is null; an empty List renders only header and footer.
                 foreach (TItem item in List)
-                    seq.AddContent(5, ItemTemplate(item));
+                    builder.AddContent(5, ItemTemplate(item));
             }
 
             // Unlike the header, no null check: a null FooterTemplate adds nothing.
-            seq.AddContent(6, FooterTemplate);
+            builder.AddContent(6, FooterTemplate);
         }
     }
 }

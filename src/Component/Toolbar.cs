@@ -295,8 +295,7 @@ public class Toolbar<TBItem> : ComponentBase where TBItem : IToolBarButtonData
 
     public async Task<bool> StopScrolling()
     {
-        bool scrollingStopped = false;
-        return scrollingStopped = await Util.RemoveClass(jsRuntime, ToolBarContainer, "scrolling");
+        return await Util.RemoveClass(jsRuntime, ToolBarContainer, "scrolling");
     }
 
     public async Task<bool> IsScrolling()
