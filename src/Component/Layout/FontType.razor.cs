@@ -41,8 +41,8 @@ namespace Components.Prinoria.Component.Layout
         
         private string GetMarginBottomStyle()
         {
-            var isNode = (uint)MarginBottom;
-            if (isNode != 0) // Not MarginBottomStyle.none
+            var marginBottomValue = (uint)MarginBottom;
+            if (marginBottomValue != 0) // Not MarginBottomStyle.none
             {
                 return MarginBottomStyleDic[MarginBottom];
             }
@@ -104,113 +104,92 @@ namespace Components.Prinoria.Component.Layout
         private string generateClassList(FontStyle fontStyle)
         {
             var fontStyleClassStr = Enum.GetName(typeof(FontStyle), fontStyle);
-            var result = "";
             
             if (fontStyleClassStr.StartsWith("h1"))
             {
-                result = $"font-type-h1{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-h1{getClassData(fontStyleClassStr)}";
             }
             if (fontStyleClassStr.StartsWith("h2l200Color"))
             {
-                result = $"font-type-h2-l-200{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-h2-l-200{getClassData(fontStyleClassStr)}";
             }
             if (fontStyleClassStr.StartsWith("h2l"))
             {
-                result = $"font-type-h2-l{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-h2-l{getClassData(fontStyleClassStr)}";
             }
             if (fontStyleClassStr.StartsWith("h2m"))
             {
-                result = $"font-type-h2-m{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-h2-m{getClassData(fontStyleClassStr)}";
             }
             if (fontStyleClassStr.StartsWith("h2s"))
             {
-                result = $"font-type-h2-s{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-h2-s{getClassData(fontStyleClassStr)}";
             }
             if (fontStyleClassStr.StartsWith("h3"))
             {
-                result = $"font-type-h3{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-h3{getClassData(fontStyleClassStr)}";
             }
 
             if (fontStyleClassStr.StartsWith("paragraphItalic"))
             {
-                result = $"font-type-paragraph-italic{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-paragraph-italic{getClassData(fontStyleClassStr)}";
             }
             if (fontStyleClassStr.StartsWith("paragraphLink"))
             {
-                result = $"font-type-paragraph-link{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-paragraph-link{getClassData(fontStyleClassStr)}";
             }
             if (fontStyleClassStr.StartsWith("paragraphSmallLink"))
             {
-                result = $"font-type-paragraph-small link{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-paragraph-small link{getClassData(fontStyleClassStr)}";
             }
             if (fontStyleClassStr.StartsWith("paragraphSmall"))
             {
-                result = $"font-type-paragraph-small{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-paragraph-small{getClassData(fontStyleClassStr)}";
             }
             if (fontStyleClassStr.StartsWith("paragraph500Color"))
             {
-                result = $"font-type-paragraph-500{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-paragraph-500{getClassData(fontStyleClassStr)}";
             }
             if (fontStyleClassStr.StartsWith("paragraph"))
             {
-                result = $"font-type-paragraph{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-paragraph{getClassData(fontStyleClassStr)}";
             }
 
             if (fontStyleClassStr.StartsWith("preambleItalic"))
             {
-                result = $"font-type-preamble-italic{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-preamble-italic{getClassData(fontStyleClassStr)}";
             }            
             if (fontStyleClassStr.StartsWith("preamble"))
             {
-                result = $"font-type-preamble{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-preamble{getClassData(fontStyleClassStr)}";
             }
 
             if (fontStyleClassStr.StartsWith("error"))
             {
-                result = $"font-type-error{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-error{getClassData(fontStyleClassStr)}";
             }
 
             if (fontStyleClassStr.StartsWith("miniLink"))
             {
-                result = $"font-type-mini-link{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-mini-link{getClassData(fontStyleClassStr)}";
             }
             if (fontStyleClassStr.StartsWith("miniItalic"))
             {
-                result = $"font-type-mini-italic{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-mini-italic{getClassData(fontStyleClassStr)}";
             }
             if (fontStyleClassStr.StartsWith("mini"))
             {
-                result = $"font-type-mini{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-mini{getClassData(fontStyleClassStr)}";
             }
 
             if (fontStyleClassStr.StartsWith("pill"))
             {
-                result = $"font-type-pill{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-pill{getClassData(fontStyleClassStr)}";
             }
 
             if (fontStyleClassStr.StartsWith("manus"))
             {
-                result = $"font-type-manus{getClassData(fontStyleClassStr)}";
-                return result;
+                return $"font-type-manus{getClassData(fontStyleClassStr)}";
             }
 
             return "";

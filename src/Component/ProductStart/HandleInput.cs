@@ -29,13 +29,13 @@ namespace Components.Prinoria.Component.ProductStart
                 { lookupvalues : var values } when values.Count() == 2 && (this.ProductStart.Saleprocess.name.ToLower().Contains("bil") || this.ProductStart.Saleprocess.name.ToLower().Contains("vagn")) =>
                     RenderCheckBox,
                 { lookupvalues: var values } when values.Count() == 2  =>
-                    RenderInput,
+                    RenderRadioGroup,
                 { lookupvalues: var values } when values.Any() =>
                     RenderLookupValues,
                 {Data_type : WSDatatype.BOOLEAN } => 
                     RenderBoolean,
                 {Data_type : WSDatatype.CHAR } => 
-                    RederCharacter,
+                    RenderCharacter,
                 {Data_type : WSDatatype.INTEGER } =>
                     RenderInteger,
                 {Data_type : WSDatatype.DATE } =>
@@ -89,7 +89,7 @@ namespace Components.Prinoria.Component.ProductStart
             render.CloseComponent();
         };
 
-        private RenderFragment RenderInput => render =>
+        private RenderFragment RenderRadioGroup => render =>
         {
             render.OpenComponent<ProductStartRadioGroup>(0);
             render.AddAttribute(1, "Input", Input);
@@ -122,7 +122,7 @@ namespace Components.Prinoria.Component.ProductStart
             render.AddAttribute(2, "Input", Input);
             render.CloseComponent();
         };
-        private RenderFragment RederCharacter => render =>
+        private RenderFragment RenderCharacter => render =>
         {
             render.OpenComponent<ProductStartCharacter>(0);
             render.AddAttribute(1, "GotFocus", EventCallback.Factory.Create<bool>(this, HandleGotFocus));

@@ -11,7 +11,7 @@ namespace Components.Prinoria.Component.ProductStart
             ? "Drönaren ägs av ett företag"
             : "Fordonet ägs av ett företag";
 
-        private Selectable s { get; set; }
+        private Selectable selectable { get; set; }
 
         protected bool IsSelected
         {

@@ -124,10 +124,10 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
                         __builder3.CloseComponent();
                     }
                     ));
-                    // ps is set only when ProductStart is rendered. CheckMandatory and
-                    // StartProcess read ps, so they depend on the form being present.
+                    // productStart is set only when ProductStart is rendered. CheckMandatory and
+                    // StartProcess read productStart, so they depend on the form being present.
                     __builder2.AddComponentReferenceCapture(39, (__value) => {
-                        ps = (ProductStart)__value;
+                        productStart = (ProductStart)__value;
                     }
                     );
                     __builder2.CloseComponent();
@@ -165,7 +165,7 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
     /// Renders a red error box. The text is added as a MarkupString, so any HTML tags in the
     /// message are rendered as markup, not shown as text.
     /// </summary>
-    RenderFragment ErrorMessage(string ErrorMessage) => __builder => {
+    RenderFragment ErrorMessage(string message) => __builder => {
         __builder.OpenComponent<global::Components.Prinoria.Component.Layout.Container>(50);
         __builder.AddAttribute(51, "UserClasses", "mt-20 information-message-container message-type-error red-bg");
         __builder.AddAttribute(52, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
@@ -176,7 +176,7 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
                 __builder3.OpenComponent<global::Components.Prinoria.Component.Layout.FontType>(57);
                 __builder3.AddAttribute(58, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Components.Prinoria.Models.FontStyle>(Components.Prinoria.Models.FontStyle.paragraph));
                 __builder3.AddAttribute(59, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
-                    __builder4.AddContent(60, (Microsoft.AspNetCore.Components.MarkupString)ErrorMessage);
+                    __builder4.AddContent(60, (Microsoft.AspNetCore.Components.MarkupString)message);
                 }
                 ));
                 __builder3.CloseComponent();
@@ -218,7 +218,7 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
         await base.OnInitializedAsync();
     }
 
-    private ProductStart ps { get; set; }
+    private ProductStart productStart { get; set; }
     
     /// <summary>
     /// Called by ProductStart whenever an answer changes. For drone products the button text is
@@ -239,14 +239,14 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
     {
         // CheckForMandatoryErrors returns true when a mandatory answer is missing. In that case
         // nothing happens here.
-        if (!ps.CheckForMandatoryErrors())
+        if (!productStart.CheckForMandatoryErrors())
         { 
             // Looks up the organization type answer by field name. It is null when Inputs is null
             // or the field is absent.
-            var organizationNr = Inputs?.Where(c => c.InputField.fieldname == "organizationtype").FirstOrDefault();
+            var organizationType = Inputs?.Where(c => c.InputField.fieldname == "organizationtype").FirstOrDefault();
             // Only drone products with a configured ProductForm and organization type "C" leave
             // the normal offer flow. All other cases start an offer.
-            if (IsDrone && ProductForm != null && IsDrone && organizationNr?.value == "C")
+            if (IsDrone && ProductForm != null && IsDrone && organizationType?.value == "C")
             {
                 // forceLoad true makes a full page load of the form link instead of client-side
                 // routing.
@@ -269,7 +269,7 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
 
         try
         {
-            var response = await ProductPickerHelper.PostData(WinsureOfferStartApiUrl,ps.Inputs, GetQueryParameters());
+            var response = await ProductPickerHelper.PostData(WinsureOfferStartApiUrl,productStart.Inputs, GetQueryParameters());
             if (response.IsSuccessStatusCode)
             {
                 var responsecontent = await response.Content.ReadAsStringAsync();
@@ -314,19 +314,19 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
     private async Task<HttpResponseMessage> PostData(Uri WinsureStartInsuranceApiUrl)
     {
         HttpClient client = new HttpClient();
-        return await client.PostAsJsonAsync(WinsureStartInsuranceApiUrl, ps.Inputs);
+        return await client.PostAsJsonAsync(WinsureStartInsuranceApiUrl, productStart.Inputs);
     }
 
     /// <summary>
     /// Returns null instead of throwing when the request fails, so the caller decides the fallback.
     /// </summary>
-    private async Task<HttpResponseMessage> ClosedForMaintenance(Uri WinsureMaintenanaceApiUrl, string salesprocess)
+    private async Task<HttpResponseMessage> ClosedForMaintenance(Uri maintenanceApiUrl, string salesprocess)
     {
         HttpClient client = new HttpClient();
         HttpResponseMessage response = null;
         try
         {
-            response = await client.GetAsync(WinsureMaintenanaceApiUrl + $"/isclosed?closeWhat={WinsureLibrary.RestModels.Models.Maintenance.CloseWhat.All}&purchProcess={salesprocess}");
+            response = await client.GetAsync(maintenanceApiUrl + $"/isclosed?closeWhat={WinsureLibrary.RestModels.Models.Maintenance.CloseWhat.All}&purchProcess={salesprocess}");
         }
         catch (Exception e)
         {

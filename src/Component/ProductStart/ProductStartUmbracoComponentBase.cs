@@ -113,11 +113,11 @@ public class ProductStartUmbracoComponentBase : ComponentBase
     
     public void CustomButtonTextForDrone()
     {
-        var isCompanyInput = Inputs.Where(c => c.InputField.fieldname == "organizationtype")
+        var organizationType = Inputs.Where(c => c.InputField.fieldname == "organizationtype")
             .FirstOrDefault();
 
         // Throws if no "organizationtype" input exists.
-        if (isCompanyInput.value == "C")
+        if (organizationType.value == "C")
         {
             ButtonText = "Begär offert";
         }

@@ -78,28 +78,28 @@ namespace Components.Prinoria.Component.ProductStart
             __builder.OpenElement(0, "div");
             __builder.AddAttribute(1, "class", "start-field-container start-field registrationnr");
             __builder.OpenComponent<TextField>(2);
-            __builder.AddAttribute(3, "floatingLabelText", (object)"ABC 123");
+            __builder.AddAttribute(3, "floatingLabelText", "ABC 123");
             // Seven characters leaves room for the space shown in the label; the space removal
             // above brings it back to six before validation.
-            __builder.AddAttribute(4, "maxlength", (object)"7");
-            __builder.AddAttribute(5, "UserClasses", (object)"validation-regno");
-            __builder.AddAttribute(6, "validationImageUrl", (object)"");
-            __builder.AddAttribute(7, "InputAriaLabel", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(((global::WinsureLibrary.RestModels.Models.BaseWSField<global::WinsureLibrary.RestModels.Models.Lookupvalue>)input).description));
-            __builder.AddAttribute(8, "IsValid", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(isValid));
-            __builder.AddAttribute(9, "Required", (object)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((true)));
-            __builder.AddAttribute(10, "ShouldDoValidation", (object)new Func<string, bool>(ValidateSwedishCarRegistrationNumber));
-            __builder.AddAttribute(11, "ValidateAfterBlur", (object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(valOnBlur)));
-            __builder.AddAttribute(12, "GotFocus", (object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<bool>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, new Action<bool>(HandleGotFocus)))));
-            __builder.AddAttribute(13, "ValidationReset", (object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, new Action(ResetValidation)))));
-            __builder.AddAttribute(14, "value", (object)Input.value);
-            __builder.AddAttribute(15, "valueChanged", (object)(global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<string>(this, (__value) => Input.value = __value, Input.value)));
+            __builder.AddAttribute(4, "maxlength", "7");
+            __builder.AddAttribute(5, "UserClasses", "validation-regno");
+            __builder.AddAttribute(6, "validationImageUrl", "");
+            __builder.AddAttribute(7, "InputAriaLabel", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(((global::WinsureLibrary.RestModels.Models.BaseWSField<global::WinsureLibrary.RestModels.Models.Lookupvalue>)input).description));
+            __builder.AddAttribute(8, "IsValid", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(isValid));
+            __builder.AddAttribute(9, "Required", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((true)));
+            __builder.AddAttribute(10, "ShouldDoValidation", new Func<string, bool>(ValidateSwedishCarRegistrationNumber));
+            __builder.AddAttribute(11, "ValidateAfterBlur", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(valOnBlur));
+            __builder.AddAttribute(12, "GotFocus", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<bool>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, new Action<bool>(HandleGotFocus))));
+            __builder.AddAttribute(13, "ValidationReset", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, new Action(ResetValidation))));
+            __builder.AddAttribute(14, "value", Input.value);
+            __builder.AddAttribute(15, "valueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<string>(this, (__value) => Input.value = __value, Input.value));
             __builder.AddAttribute(16, "CustomError", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                 // When isValid is true nothing renders; isValid is false only when an error
                 // description exists, so ErrorMessage in the else branch below is never reached.
                 if (!isValid)
                 {
                     __builder2.OpenComponent<ValidationMessage>(17);
-                    __builder2.AddAttribute(18, "UserClasses", (object)"error");
+                    __builder2.AddAttribute(18, "UserClasses", "error");
                     __builder2.AddAttribute(19, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                         if (hasErrorDescription)
                         {

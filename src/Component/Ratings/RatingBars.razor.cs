@@ -88,7 +88,7 @@ namespace Components.Prinoria.Component.Ratings
             builder.CloseRegion();
         }
 
-        private double CalculatePercentage(int totalReviews, int total)
+        private double CalculatePercentage(int starCount, int total)
         {
             // No reviews gives a zero-width bar instead of a division by zero.
             if (total == 0)
@@ -96,7 +96,7 @@ namespace Components.Prinoria.Component.Ratings
 
             // The cast comes before the division to keep the fraction. Integer division would give
             // 0 for every level that holds fewer than all reviews.
-            return ((double)totalReviews / total) * 100;
+            return ((double)starCount / total) * 100;
         }
     }
 }

@@ -89,16 +89,16 @@ namespace Components.Prinoria.Component.Ratings
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
             __builder.OpenComponent<Panel>(0);
-            __builder.AddAttribute(1, "SplashImageObj", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<ImageObject>(this.Medalj));
-            __builder.AddAttribute(2, "UserClasses", (object)"rating-large block-margin");
-            __builder.AddAttribute(3, "PanelBackgroundColor", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<BackgroundColor>(BackgroundColor.grey));
-            __builder.AddAttribute(4, "PanelSize", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Panel.PanelSizeStyle>(Panel.PanelSizeStyle.full));
-            __builder.AddAttribute(5, "panelHeaderStyle", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Panel.PanelHeaderStyle>(Panel.PanelHeaderStyle.Centered));
+            __builder.AddAttribute(1, "SplashImageObj", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<ImageObject>(this.Medalj));
+            __builder.AddAttribute(2, "UserClasses", "rating-large block-margin");
+            __builder.AddAttribute(3, "PanelBackgroundColor", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<BackgroundColor>(BackgroundColor.grey));
+            __builder.AddAttribute(4, "PanelSize", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Panel.PanelSizeStyle>(Panel.PanelSizeStyle.full));
+            __builder.AddAttribute(5, "panelHeaderStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Panel.PanelHeaderStyle>(Panel.PanelHeaderStyle.Centered));
            __builder.AddAttribute(6, "PanelHeaderContent", (RenderFragment)((__builder2) =>
            {
                __builder2.OpenComponent<FontType>(7);
-               __builder2.AddAttribute(8, "Style", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FontStyle>(FontStyle.h2l));
-               __builder2.AddAttribute(9, "MarginBottom", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<MarginBottomStyle>(MarginBottomStyle.M));
+               __builder2.AddAttribute(8, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FontStyle>(FontStyle.h2l));
+               __builder2.AddAttribute(9, "MarginBottom", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<MarginBottomStyle>(MarginBottomStyle.M));
                __builder2.AddAttribute(10, "ChildContent", (RenderFragment)((__builder3) =>
                {
                    // The heading is rendered as raw markup, so any HTML tags in Rubrik are emitted
@@ -111,7 +111,7 @@ namespace Components.Prinoria.Component.Ratings
                __builder2.AddAttribute(14, "ChildContent", (RenderFragment)((__builder3) =>
                {
                    __builder3.OpenComponent<FontType>(15);
-                   __builder3.AddAttribute(16, "Style", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FontStyle>(FontStyle.errorBlack));
+                   __builder3.AddAttribute(16, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FontStyle>(FontStyle.errorBlack));
                    __builder3.AddAttribute(17, "ChildContent", (RenderFragment)((__builder4) =>
                    {
                        __builder4.AddMarkupContent(18, "\r\n                Vi är stolta över våra höga betyg på kundnöjdhet! Så här hanterar vi kundomdömen: Alla kunder som haft en skada får ranka oss och ge ett omdöme vilka märks med ”verifierad kund”. Omärkta omdömen har lämnats direkt på webben och behöver inte vara gjorda av kunder. Samtliga omdömen granskas innan publicering och stötande eller kränkande innehåll tas bort, men antalet stjärnor behålls.\r\n            ");
@@ -126,30 +126,30 @@ namespace Components.Prinoria.Component.Ratings
                // StarScore is set only when Bottomline is present, like the score text below.
                if (Reviews?.Bottomline != null)
                {
-                   __builder2.AddAttribute(23, "StarScore", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<double>(Reviews.Bottomline.AverageScore));
+                   __builder2.AddAttribute(23, "StarScore", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<double>(Reviews.Bottomline.AverageScore));
                }
                __builder2.AddAttribute(24, "RatingScore", (RenderFragment)((__builder3) =>
                {
                    __builder3.OpenComponent<FontType>(25);
-                   __builder3.AddAttribute(26, "Style", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FontStyle>(FontStyle.h2s));
+                   __builder3.AddAttribute(26, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FontStyle>(FontStyle.h2s));
                    __builder3.AddAttribute(27, "ChildContent", (RenderFragment)((__builder4) =>
                    {
                        // The average uses one decimal place with the invariant culture, always
                        // with a dot, for example 4.56 shows as "4.6".
-                       __builder4.AddContent(28, (object)Reviews?.Bottomline?.AverageScore.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture));
+                       __builder4.AddContent(28, Reviews?.Bottomline?.AverageScore.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture));
                    }));
                    __builder3.CloseComponent();
                }));
                __builder2.AddAttribute(29, "RatingText", (RenderFragment)((__builder3) =>
                {
                    __builder3.OpenComponent<FontType>(30);
-                   __builder3.AddAttribute(31, "Style", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FontStyle>(FontStyle.mini));
+                   __builder3.AddAttribute(31, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FontStyle>(FontStyle.mini));
                    __builder3.AddAttribute(32, "ChildContent", (RenderFragment)((__builder4) =>
                    {
                        __builder4.AddMarkupContent(33, "<span>Baserat på </span>\r\n                        ");
                        // The count is rendered as is. If Bottomline is null, the text shows no
                        // number.
-                       __builder4.AddContent(34, (object)Reviews?.Bottomline?.TotalReview);
+                       __builder4.AddContent(34, Reviews?.Bottomline?.TotalReview);
                        __builder4.AddMarkupContent(35, "\r\n                        omdömen\r\n                    ");
                    }));
                    __builder3.CloseComponent();
@@ -161,13 +161,13 @@ namespace Components.Prinoria.Component.Ratings
            {
                __builder2.OpenComponent<Carousel<Review>>(37);
                // The "nearest" value is passed through to Carousel unchanged.
-               __builder2.AddAttribute(38, "InputVal", (object)"nearest");
-               __builder2.AddAttribute(39, "CarouselItems", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<List<Review>>(DistinctReviews));
+               __builder2.AddAttribute(38, "InputVal", "nearest");
+               __builder2.AddAttribute(39, "CarouselItems", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<List<Review>>(DistinctReviews));
                // Each carousel item is a RatingCard with the default non-page styling.
-               __builder2.AddAttribute(40, "ItemTemplate", (RenderFragment<Components.Prinoria.Models.Reviews.Reviews.Review>)((R) => (__builder3) =>
+               __builder2.AddAttribute(40, "ItemTemplate", (RenderFragment<Components.Prinoria.Models.Reviews.Reviews.Review>)((review) => (__builder3) =>
                {
                    __builder3.OpenComponent<RatingCard>(41);
-                   __builder3.AddAttribute(42, "Review", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Review>(R));
+                   __builder3.AddAttribute(42, "Review", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Review>(review));
                    __builder3.CloseComponent();
                }));
                __builder2.CloseComponent();
@@ -176,10 +176,10 @@ namespace Components.Prinoria.Component.Ratings
                if (LinkButton.Title != null)
                {
                    __builder2.OpenComponent<Button>(43);
-                   __builder2.AddAttribute(44, "Type", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Button.ButtonType>(Button.ButtonType.Secondary));
-                   __builder2.AddAttribute(45, "ButtonHrefLink", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<LinkItem>(LinkButton));
-                   __builder2.AddAttribute(46, "positionButton", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Button.ButtonPosition>(Button.ButtonPosition.center));
-                   __builder2.AddAttribute(47, "ButtonText", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(LinkButton.Title));
+                   __builder2.AddAttribute(44, "Type", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Button.ButtonType>(Button.ButtonType.Secondary));
+                   __builder2.AddAttribute(45, "ButtonHrefLink", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<LinkItem>(LinkButton));
+                   __builder2.AddAttribute(46, "positionButton", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Button.ButtonPosition>(Button.ButtonPosition.center));
+                   __builder2.AddAttribute(47, "ButtonText", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(LinkButton.Title));
                    __builder2.CloseComponent();
                }
            }));

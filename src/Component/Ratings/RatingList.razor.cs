@@ -59,9 +59,9 @@ namespace Components.Prinoria.Component.Ratings
                     foreach (Review review in this.FilteredReviews.Reviews)
                     {
                         __builder2.OpenComponent<RatingCard>(2);
-                        __builder2.AddAttribute(3, "RatingPage", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
-                        __builder2.AddAttribute(4, "UserClasses", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>("wide"));
-                        __builder2.AddAttribute(5, "Review", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Review>(review));
+                        __builder2.AddAttribute(3, "RatingPage", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
+                        __builder2.AddAttribute(4, "UserClasses", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>("wide"));
+                        __builder2.AddAttribute(5, "Review", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Review>(review));
                         __builder2.CloseComponent();
                     }
                     // CurrentPaginatedList may still be null here if Pagination was missing while

@@ -18,7 +18,7 @@ namespace Components.Prinoria.Component.Utils
         /// <summary>
         /// This holds a reference to the rendered DynamicComponent.
         /// </summary>
-        DynamicComponent dynamicC {get;set;}
+        DynamicComponent dynamicComponent {get;set;}
 
 public ComponentTesterSetters<TComponent>? componentTesterSetter{ get; set; }
 
@@ -255,10 +255,10 @@ public ComponentTesterSetters<TComponent>? componentTesterSetter{ get; set; }
                             }
                             else if (propertyType == typeof(string))
                             {
-                                var x = typeof(TComponent).GetProperties().Where(x => x.Name == kvp.Key).FirstOrDefault();
+                                var matchingProperty = typeof(TComponent).GetProperties().Where(x => x.Name == kvp.Key).FirstOrDefault();
                                 // String properties shown as TrueFalse switches are left out.
-                                if(x == null || x?.GetCustomAttribute<SelectableAttribute>()?.Display != SelectableAttribute.DisplayType.TrueFalse){
-                                    if(x?.GetCustomAttribute<SelectableAttribute>()?.ValueForComponentTester != ""){
+                                if(matchingProperty == null || matchingProperty?.GetCustomAttribute<SelectableAttribute>()?.Display != SelectableAttribute.DisplayType.TrueFalse){
+                                    if(matchingProperty?.GetCustomAttribute<SelectableAttribute>()?.ValueForComponentTester != ""){
                                         newLookParams.Add(kvp.Value);
                                     }
                                 }
@@ -364,28 +364,28 @@ public ComponentTesterSetters<TComponent>? componentTesterSetter{ get; set; }
             {
                 foreach (var property in _selectableProperties)
                 {
-                    var attribute = property.GetCustomAttribute<SelectableAttribute>()?.ValueForComponentTester;
+                    var testerValue = property.GetCustomAttribute<SelectableAttribute>()?.ValueForComponentTester;
                     Type typeselectable = property.GetCustomAttribute<SelectableAttribute>().type;
                     try
                     {                        
                         // An empty or null ValueForComponentTester leaves the value read from the
                         // instance unchanged.
-                        if (!string.IsNullOrEmpty(attribute) && defaultParams.ContainsKey(property.Name))
+                        if (!string.IsNullOrEmpty(testerValue) && defaultParams.ContainsKey(property.Name))
                         {
                             if(property.GetCustomAttribute<SelectableAttribute>()?.Display == SelectableAttribute.DisplayType.TrueFalse)
                             {
                                 // Only the text "true", compared case-insensitively, gives true.
                                 // Any other non-empty ValueForComponentTester gives false.
-                                defaultParams[property.Name] = attribute.ToString().ToLower() == "true"? true : false;
+                                defaultParams[property.Name] = testerValue.ToString().ToLower() == "true"? true : false;
                             }
                             else if(
                                 property.GetCustomAttribute<SelectableAttribute>()?.Display == SelectableAttribute.DisplayType.RadioGroup ||
                                 property.GetCustomAttribute<SelectableAttribute>()?.Display == SelectableAttribute.DisplayType.RadioGroupColor)
                                 {
-                                    defaultParams[property.Name] = attribute;
+                                    defaultParams[property.Name] = testerValue;
                                 }
                             else{
-                                defaultParams[property.Name] = attribute;
+                                defaultParams[property.Name] = testerValue;
                             }
                         }
                     }

@@ -42,8 +42,8 @@ namespace Components.Prinoria.Component.Utils
             foreach (var option in GetEnumValues())
             {
                 builder.OpenElement(7, "option");
-                builder.AddAttribute(8, "value", (object)option);
-                builder.AddContent(9, (object)option);
+                builder.AddAttribute(8, "value", option);
+                builder.AddContent(9, option);
                 builder.CloseElement();
             }
 
