@@ -192,8 +192,7 @@ namespace Components.Prinoria
             req.RequestUri = RequestUri;
             req.Method = HttpMethod.Get;
             var _httpClient = new HttpClient();
-            var task = await _httpClient.SendAsync(req);
-            return task;
+            return await _httpClient.SendAsync(req);
         }
 
         /// <summary>
@@ -204,15 +203,15 @@ namespace Components.Prinoria
         {
             try
             {
-                var MainNavigation = await SendGetRequest(new System.Uri($"https://{hostname}/umbraco/api/Headless/GetMainNavigation"));
+                var response = await SendGetRequest(new System.Uri($"https://{hostname}/umbraco/api/Headless/GetMainNavigation"));
                 // ReadAsAsync comes from System.Net.Http.Formatting and picks a formatter from the
                 // response content type.
-                var nav = await MainNavigation.Content.ReadAsAsync<List<NavigationSection>>();
+                var nav = await response.Content.ReadAsAsync<List<NavigationSection>>();
                 return FixHostNames(nav, hostname);
             }
             catch
             {
-                return await Task.FromResult<List<NavigationSection>>(null);
+                return null;
             }
         }
 
@@ -224,12 +223,12 @@ namespace Components.Prinoria
         {
             try
             {
-                var FooterNavigationSection = await SendGetRequest(new System.Uri($"https://{hostname}/umbraco/api/Headless/GetFooterNavigation?PageId={PageId}"));
-                return FixHostNames(await FooterNavigationSection.Content.ReadAsAsync<List<NavigationSection>>(), hostname);
+                var response = await SendGetRequest(new System.Uri($"https://{hostname}/umbraco/api/Headless/GetFooterNavigation?PageId={PageId}"));
+                return FixHostNames(await response.Content.ReadAsAsync<List<NavigationSection>>(), hostname);
             }
             catch
             {
-                return await Task.FromResult<List<NavigationSection>>(null);
+                return null;
             }
         }
 
@@ -240,12 +239,12 @@ namespace Components.Prinoria
         {
             try
             {
-                var AdditionalNavigation = await SendGetRequest(new System.Uri($"https://{hostname}/umbraco/api/Headless/GetAdditionalNavigation?PageId={PageId}"));
-                return FixHostNames(await AdditionalNavigation.Content.ReadAsAsync<List<NavigationSection>>(), hostname);
+                var response = await SendGetRequest(new System.Uri($"https://{hostname}/umbraco/api/Headless/GetAdditionalNavigation?PageId={PageId}"));
+                return FixHostNames(await response.Content.ReadAsAsync<List<NavigationSection>>(), hostname);
             }
             catch
             {
-                return await Task.FromResult<List<NavigationSection>>(null);
+                return null;
             }
         }
 
@@ -295,7 +294,7 @@ namespace Components.Prinoria
 
             };
 
-            return await Task.FromResult(navigationSection);
+            return navigationSection;
 
         }
 

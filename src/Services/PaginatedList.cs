@@ -39,9 +39,7 @@ namespace Components.Prinoria.Services
             if (list != null && list.Any())
             {
                 var currentPage = PaginationHelper.GetCurrentPageFromQuery(url);
-                var pagination = PaginatedList<T>.Create(list, currentPage, pageSize);
-
-                return pagination;
+                return PaginatedList<T>.Create(list, currentPage, pageSize);
             }
 
             return null;

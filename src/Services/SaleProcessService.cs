@@ -35,10 +35,7 @@ namespace Components.Prinoria.Services
             public async Task<List<Saleprocess>> GetSaleprocessesAsync(HttpClient _httpClient, string WinsureProductApiUrl)
             {
                 var response = await _httpClient.GetAsync(WinsureProductApiUrl); 
-                var saleprocesses = await response.Content.ReadAsAsync<List<Saleprocess>>();
-
-
-                return saleprocesses;
+                return await response.Content.ReadAsAsync<List<Saleprocess>>();
 
             }
         }

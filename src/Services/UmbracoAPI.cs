@@ -38,13 +38,11 @@ namespace Components.Prinoria.Services
                 var req = new HttpRequestMessage();
                 req.RequestUri = RequestUri;
                 req.Method = HttpMethod.Get;
-                var _httpClient = SharedHttpClient;
-                var task = await _httpClient.SendAsync(req);
-                return task;
+                return await SharedHttpClient.SendAsync(req);
             }
             catch (Exception)
             {
-                return await System.Threading.Tasks.Task.FromResult<HttpResponseMessage>(null);
+                return null;
             }
         }
 
@@ -52,12 +50,12 @@ namespace Components.Prinoria.Services
         {
             try
             {
-                var SearchResult = await SendGetRequest(new Uri($"{hostName}/search/api/{Uri.EscapeDataString(query)}/{page}/{count}"));
-                return await SearchResult.Content.ReadAsAsync<SearchResult>();
+                var response = await SendGetRequest(new Uri($"{hostName}/search/api/{Uri.EscapeDataString(query)}/{page}/{count}"));
+                return await response.Content.ReadAsAsync<SearchResult>();
             }
             catch
             {
-                return await System.Threading.Tasks.Task.FromResult<SearchResult>(null);
+                return null;
             }
         }
 
@@ -70,7 +68,7 @@ namespace Components.Prinoria.Services
             }
             catch
             {
-                return await System.Threading.Tasks.Task.FromResult<Field>(null);
+                return null;
             }
         }
 
@@ -87,7 +85,7 @@ namespace Components.Prinoria.Services
             }
             catch
             {
-                return await System.Threading.Tasks.Task.FromResult<Dictionary<object, string>>(null);
+                return null;
             }
         }
     }

@@ -429,8 +429,7 @@ namespace Components.Prinoria.Services.ContactModule
                         // Strips escaped and plain quotes so a JSON string value comes back as
                         // bare text.
                         timeModuleResponse = timeModuleResponse.Replace("\\\"", "");
-                        timeModuleResponse = timeModuleResponse.Replace("\"", "");
-                        return timeModuleResponse;
+                        return timeModuleResponse.Replace("\"", "");
                     }
                     catch (JsonException jsonEx)
                     {

@@ -210,7 +210,7 @@ public class FormDefinition
     {
         get
         {
-            return Pages?.Where(fldSet => fldSet.Condition != null).ToList();
+            return Pages?.Where(page => page.Condition != null).ToList();
         }
 
 
@@ -221,11 +221,11 @@ public class FormDefinition
     public void HidePagesThatDontMatchCondition()
     {
         // The properties return null when Pages is null, so these methods expect Pages to be set.
-        var Pages = PagesWithConditions;
+        var pagesWithConditions = PagesWithConditions;
 
-        if (Pages.Count() > 0)
+        if (pagesWithConditions.Count() > 0)
         {
-            foreach (var page in Pages)
+            foreach (var page in pagesWithConditions)
             {
                 page.ConditionallyVisible = CheckCondition(page);
             }
@@ -235,11 +235,11 @@ public class FormDefinition
 
     public void HideFieldsThatDontMatchCondition()
     {
-        var FieldsWithConditions = this.FieldsWithConditions;
+        var fieldsWithConditions = this.FieldsWithConditions;
 
-        if (FieldsWithConditions.Count() > 0)
+        if (fieldsWithConditions.Count() > 0)
         {
-            foreach (var field in FieldsWithConditions)
+            foreach (var field in fieldsWithConditions)
             {
                 field.ConditionallyVisible = CheckCondition(field);
             }
@@ -248,18 +248,18 @@ public class FormDefinition
     }
     public void HideFieldsetsThatDontMatchCondition()
     {
-        var FieldSetsWithConditions = FieldsetsWithConditions;
+        var fieldsetsWithConditions = FieldsetsWithConditions;
 
-        if(FieldSetsWithConditions.Count() > 0)
+        if(fieldsetsWithConditions.Count() > 0)
         {
-            SetFieldsetsThatDontMatchCondition(FieldSetsWithConditions);
+            SetFieldsetsThatDontMatchCondition(fieldsetsWithConditions);
         }
     }
 
 
-    private void SetFieldsetsThatDontMatchCondition(List<Fieldset> FieldSetsWithConditions)
+    private void SetFieldsetsThatDontMatchCondition(List<Fieldset> fieldsetsWithConditions)
     {
-        foreach(var fldSet in FieldSetsWithConditions)
+        foreach(var fldSet in fieldsetsWithConditions)
         {
             fldSet.ConditionallyVisible = CheckCondition(fldSet);
         }
@@ -403,21 +403,21 @@ public class FormDefinition
             foreach (var rule in fieldSet.Condition?.Rules)
             {
 
-                var ruleField = new Guid(rule.Field);
-                var conditionField = PostData.GetValue(ruleField);
+                var ruleFieldId = new Guid(rule.Field);
+                var fieldValue = PostData.GetValue(ruleFieldId);
 
 
-                var field = GetField(ruleField);
-                if (field == null)
+                var conditionField = GetField(ruleFieldId);
+                if (conditionField == null)
                 {
                     result.Add(false);
                     continue;
                 }
                 string fieldin = null;
-                if (conditionField != null && conditionField.Count() > 0 && field.ConditionallyVisible) {
-                    fieldin = conditionField.First().Value.ToString();
-                   if(conditionField.First().Value.GetType() == typeof(List<string>)) {
-                        fieldin = string.Join(",", (List<string>)conditionField.First().Value);
+                if (fieldValue != null && fieldValue.Count() > 0 && conditionField.ConditionallyVisible) {
+                    fieldin = fieldValue.First().Value.ToString();
+                   if(fieldValue.First().Value.GetType() == typeof(List<string>)) {
+                        fieldin = string.Join(",", (List<string>)fieldValue.First().Value);
 
 
 
@@ -425,7 +425,7 @@ public class FormDefinition
                 }
                 else
                 {
-                    fieldin = field.Settings?.DefaultValue; // Set to the  default value
+                    fieldin = conditionField.Settings?.DefaultValue; // Set to the  default value
 
                 }
 
@@ -435,7 +435,7 @@ public class FormDefinition
                 {
 
 
-                    var evalResult = EvaluateCondition(rule.Operator, fieldin, rule.Value, field.Type.Name);
+                    var evalResult = EvaluateCondition(rule.Operator, fieldin, rule.Value, conditionField.Type.Name);
 
 
                     result.Add(evalResult);
@@ -478,22 +478,22 @@ public class FormDefinition
             foreach (var rule in page.Condition?.Rules)
             {
 
-                var ruleField = new Guid(rule.Field);
-                var conditionField = PostData.GetValue(ruleField);
+                var ruleFieldId = new Guid(rule.Field);
+                var fieldValue = PostData.GetValue(ruleFieldId);
 
 
-                var field = GetField(ruleField);
-                if (field == null)
+                var conditionField = GetField(ruleFieldId);
+                if (conditionField == null)
                 {
                     result.Add(false);
                     continue;
                 }
                 string fieldin = null;
-                if (conditionField != null && conditionField.Count() > 0 && field.ConditionallyVisible) {
-                    fieldin = conditionField.First().Value.ToString();
+                if (fieldValue != null && fieldValue.Count() > 0 && conditionField.ConditionallyVisible) {
+                    fieldin = fieldValue.First().Value.ToString();
 
-                   if(conditionField.First().Value.GetType() == typeof(List<string>)) {
-                       fieldin = string.Join(",", (List<string>)conditionField.First().Value);
+                   if(fieldValue.First().Value.GetType() == typeof(List<string>)) {
+                       fieldin = string.Join(",", (List<string>)fieldValue.First().Value);
 
 
 
@@ -501,14 +501,14 @@ public class FormDefinition
                 }
                 else
                 {
-                    fieldin = field.Settings?.DefaultValue; // Set to the  default value
+                    fieldin = conditionField.Settings?.DefaultValue; // Set to the  default value
 
                 }
 
 
                 if (!string.IsNullOrEmpty(fieldin))
                 {
-                    var evalResult = EvaluateCondition(rule.Operator, fieldin, rule.Value, field.Type.Name);
+                    var evalResult = EvaluateCondition(rule.Operator, fieldin, rule.Value, conditionField.Type.Name);
 
 
 
@@ -569,7 +569,7 @@ public class FormDefinition
 
     public List<string> GetRequiredFieldsThatArentVisible() {
 
-        var invisibleFLDs = Pages?
+        var invisibleFields = Pages?
             .SelectMany(page => page.Fieldsets)
             .SelectMany(fieldset => fieldset.Columns)
             .SelectMany(column => column.Fields)
@@ -578,8 +578,8 @@ public class FormDefinition
 
 
         // These two sets only narrow the first one: each also requires the field's own condition
-        // to be false, so the union adds nothing beyond invisibleFLDs.
-        var invisibleFldsInvisibleFieldsets = Pages?
+        // to be false, so the union adds nothing beyond invisibleFields.
+        var invisibleFieldsInInvisibleFieldsets = Pages?
             .SelectMany(page => page.Fieldsets.Where(flds => flds.ConditionallyVisible == false))
             .SelectMany(fieldset => fieldset.Columns)
             .SelectMany(column => column.Fields)
@@ -587,7 +587,7 @@ public class FormDefinition
             .Select(field => field.Alias);
 
 
-        var invisibleFldstInvisiblePages = Pages?.Where(p => p.ConditionallyVisible == false)
+        var invisibleFieldsOnInvisiblePages = Pages?.Where(p => p.ConditionallyVisible == false)
             .SelectMany(page => page.Fieldsets)
             .SelectMany(fieldset => fieldset.Columns)
             .SelectMany(column => column.Fields)
@@ -595,9 +595,9 @@ public class FormDefinition
             .Select(field => field.Alias);
 
 
-        invisibleFLDs = invisibleFLDs.Union(invisibleFldsInvisibleFieldsets).Union(invisibleFldstInvisiblePages);
+        invisibleFields = invisibleFields.Union(invisibleFieldsInInvisibleFieldsets).Union(invisibleFieldsOnInvisiblePages);
 
-        return invisibleFLDs.ToList();
+        return invisibleFields.ToList();
 
 
 
@@ -616,10 +616,8 @@ public class FormDefinition
 
 
 
-        var missingfields = fields.Where(field => field.Required && (!PostData.Values.ContainsKey(field.Alias) || IsValueEmpty(PostData.Values[field.Alias])))
+        return fields.Where(field => field.Required && (!PostData.Values.ContainsKey(field.Alias) || IsValueEmpty(PostData.Values[field.Alias])))
                        .Select(field => field.Alias).ToList();
-
-        return missingfields;
     }
 
     private bool IsValueEmpty(object value)
@@ -645,13 +643,10 @@ public class FormDefinition
 
         // Patterns are checked only on required fields that hold a non-empty value; an optional
         // field is never matched against its pattern.
-        var invalidfields = allFields.Where(field => field.Required && PostData.Values.ContainsKey(field.Alias) && !IsValueEmpty(PostData.Values[field.Alias]))
+        return allFields.Where(field => field.Required && PostData.Values.ContainsKey(field.Alias) && !IsValueEmpty(PostData.Values[field.Alias]))
         .Select(field => new { field.Alias, field.Pattern, Value = PostData.Values[field.Alias]?.ToString() })
         .Where(field => !string.IsNullOrEmpty(field.Pattern) && !Regex.IsMatch(field.Value, field.Pattern))
         .Select(field => field.Alias).ToList();
-
-
-        return invalidfields; 
     }
 
 }

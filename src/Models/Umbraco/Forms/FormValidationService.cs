@@ -32,12 +32,10 @@ public static class FormValidationService
         .SelectMany(fieldSet => fieldSet.Columns)
         .SelectMany(column => column.Fields);
     
-        var missingOrEmptyRequiredFields = allFields
+        return allFields
             .Where(field => field.Required && (!formPost.Values.ContainsKey(field.Alias) || IsValueEmpty(formPost.Values[field.Alias])))
             .Select(field => field.Alias)
             .ToList();
-    
-        return missingOrEmptyRequiredFields;
     }
     
     private static bool IsValueEmpty(object value)
@@ -68,7 +66,7 @@ public static class FormValidationService
             .SelectMany(fieldSet => fieldSet.Columns)
             .SelectMany(column => column.Fields);
 
-        var invalidPatternFields = allFields
+        return allFields
             .Where(field => field.Required && formPost.Values.ContainsKey(field.Alias) && !IsValueEmpty(formPost.Values[field.Alias]))
             .Select(field => new
             {
@@ -79,8 +77,6 @@ public static class FormValidationService
             .Where(field => !string.IsNullOrEmpty(field.Pattern) && !Regex.IsMatch(field.Value, field.Pattern))
             .Select(field => field.Alias)
             .ToList();
-
-        return invalidPatternFields;
     }
     
 }

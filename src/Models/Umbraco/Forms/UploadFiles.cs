@@ -34,8 +34,7 @@ namespace Components.Prinoria.Models.Umbraco.Forms
                 {
                     // Rebuilds the data URL using the file's declared Type instead of the prefix
                     // originally sent.
-                    string encodedContent = "data:" + file.Type + ";base64," + Convert.ToBase64String(stream.ToArray());
-                    return encodedContent;
+                    return "data:" + file.Type + ";base64," + Convert.ToBase64String(stream.ToArray());
                 }
             });
         }
@@ -43,9 +42,7 @@ namespace Components.Prinoria.Models.Umbraco.Forms
         public static List<UploadFileData> GetUploadFileData(JsonElement filesData)
         {
             // Returns null when the JSON is a literal null.
-            List<UploadFileData> deserializedFileData = JsonSerializer.Deserialize<List<UploadFileData>>(filesData);
-
-            return deserializedFileData;
+            return JsonSerializer.Deserialize<List<UploadFileData>>(filesData);
         }
     }
 }
