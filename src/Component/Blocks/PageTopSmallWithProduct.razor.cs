@@ -460,7 +460,7 @@ namespace Components.Prinoria.Component.Blocks
 
                     if (responsecontent.Contains("?") && extraParameters != "")
                     {
-                        responsecontent = responsecontent.Substring(0, responsecontent.IndexOf("?")) + extraParameters;
+                        responsecontent = responsecontent.Substring(0, responsecontent.IndexOf("?")) + "?" + extraParameters.Substring(1);
                     }
 
                     NavigationManager.NavigateTo(responsecontent ?? "", false, false);
@@ -512,11 +512,9 @@ namespace Components.Prinoria.Component.Blocks
             {
                 foreach (var param in urlParameters)
                 {
-                    // ParseQuery returns a Dictionary, so Add throws when the current page URL
-                    // already has a parameter with the same key (for example "o" or
-                    // "affiliateId"). In the company path the inner catch then only logs,
-                    // and no navigation happens.
-                    ExistingParameters.Add(param.Key, param.Value);
+                    // A key already in the page URL (for example "o" or "affiliateId") takes the
+                    // value from urlParameters.
+                    ExistingParameters[param.Key] = param.Value;
                 }
             }
 
@@ -528,10 +526,10 @@ namespace Components.Prinoria.Component.Blocks
                     {
                         // "&" goes in only after the first pair, because params_ starts one
                         // character long. {a:1, b:2} gives "?a=1&b=2", and no parameters give just
-                        // "?".
+                        // "?". Keys and values are URL-encoded again after ParseQuery decoded them.
                         if (params_.Length > 1)
                             params_ += "&";
-                        params_ += item.Key + "=" + s;
+                        params_ += System.Web.HttpUtility.UrlEncode(item.Key) + "=" + System.Web.HttpUtility.UrlEncode(s);
                     }
                 }
             }
