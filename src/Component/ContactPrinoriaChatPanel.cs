@@ -117,7 +117,8 @@ public string MaxWaitTimeText { get; set; }
             __builder2.AddAttribute(20, "Content", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                 // In this panel the ingress goes in the expandable body, not the header, so the
                 // header can hold the status line.
-                foreach (var paragraph in ContactBlockItem?.Content.Ingress)
+                if (ContactBlockItem?.Content.Ingress != null)
+                foreach (var paragraph in ContactBlockItem.Content.Ingress)
                 {
                     __builder3.OpenComponent<Components.Prinoria.Component.Layout.FontType>(21);
                     __builder3.AddAttribute(22, "Style", Components.Prinoria.Models.FontStyle.paragraphSmall);
@@ -128,6 +129,7 @@ public string MaxWaitTimeText { get; set; }
                     __builder3.CloseComponent();
                 }
                 // Footnotes come after the ingress and use the smallest "mini" style.
+                if (ContactBlockItem?.Footnote != null)
                 foreach (var paragraph in ContactBlockItem.Footnote)
                 {
                     __builder3.OpenComponent<Components.Prinoria.Component.Layout.FontType>(25);
@@ -147,7 +149,7 @@ public string MaxWaitTimeText { get; set; }
                 __builder3.AddAttribute(33, "QueueKey", QueueKey);
                 // The chat button text comes from the block's link title, not from a separate
                 // parameter.
-                __builder3.AddAttribute(34, "ChatButtonText", ContactBlockItem.ButtonLink.Title);
+                __builder3.AddAttribute(34, "ChatButtonText", ContactBlockItem?.ButtonLink?.Title);
                 __builder3.CloseComponent();
             }
             ));

@@ -69,7 +69,8 @@ public Models.ContactBlockItem CallBusiness { get; set; }
             ));
             __builder2.AddAttribute(19, "Content", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                 // The ingress goes in the body here, leaving the header for title and status.
-                foreach (var paragraph in CallBusiness?.Content.Ingress)
+                if (CallBusiness?.Content.Ingress != null)
+                foreach (var paragraph in CallBusiness.Content.Ingress)
                 {
                     __builder3.OpenComponent<Components.Prinoria.Component.Layout.FontType>(20);
                     __builder3.AddAttribute(21, "Style", Components.Prinoria.Models.FontStyle.paragraphSmall);
@@ -80,6 +81,7 @@ public Models.ContactBlockItem CallBusiness { get; set; }
                     __builder3.CloseComponent();
                 }
                 // Footnotes follow the ingress in the small "mini" style.
+                if (CallBusiness?.Footnote != null)
                 foreach (var paragraph in CallBusiness.Footnote)
                 {
                     __builder3.OpenComponent<Components.Prinoria.Component.Layout.FontType>(24);
@@ -96,11 +98,11 @@ public Models.ContactBlockItem CallBusiness { get; set; }
                 __builder3.AddAttribute(29, "UserClasses", !isPhoneCompanyVisible ? "disabled" : "");
                 __builder3.AddAttribute(30, "Type", Components.Prinoria.Component.Button.ButtonType.Secondary);
                 __builder3.AddAttribute(31, "positionButton", Components.Prinoria.Component.Button.ButtonPosition.center);
-                __builder3.AddAttribute(32, "ButtonHrefLink", CallBusiness.ButtonLink);
+                __builder3.AddAttribute(32, "ButtonHrefLink", CallBusiness?.ButtonLink);
                 __builder3.AddAttribute(33, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
                     // Falls back to a fixed label when the link has no title, so the button never
                     // renders empty.
-                    __builder4.AddContent(34, CallBusiness.ButtonLink.Title != null ? CallBusiness.ButtonLink.Title : "Ring oss");
+                    __builder4.AddContent(34, CallBusiness?.ButtonLink?.Title != null ? CallBusiness.ButtonLink.Title : "Ring oss");
                 }
                 ));
                 __builder3.CloseComponent();

@@ -65,9 +65,9 @@ namespace Components.Prinoria.Component
                 }));
                 panel.AddAttribute(19, "Content", (RenderFragment)(content =>
                 {
-                    // CallPrivate, its Content and both Ingress and Footnote must be non-null
-                    // before rendering, because iterating a null list throws.
-                    foreach (RichTextItem paragraph in CallPrivate?.Content.Ingress)
+                    // A null CallPrivate, Ingress or Footnote is left out, as an empty list would be.
+                    if (CallPrivate?.Content.Ingress != null)
+                    foreach (RichTextItem paragraph in CallPrivate.Content.Ingress)
                     {
                         content.OpenComponent<FontType>(20);
                         content.AddAttribute(21, "Style", Components.Prinoria.Models.FontStyle.paragraphSmall);
@@ -79,6 +79,7 @@ namespace Components.Prinoria.Component
                     }
 
                     // Footnotes come after the ingress, in the smaller mini style.
+                    if (CallPrivate?.Footnote != null)
                     foreach (RichTextItem paragraph in CallPrivate.Footnote)
                     {
                         content.OpenComponent<FontType>(24);
@@ -96,12 +97,12 @@ namespace Components.Prinoria.Component
                     content.AddAttribute(29, "UserClasses", !isPhonePrivateVisible ? "disabled" : "");
                     content.AddAttribute(30, "Type", Button.ButtonType.Secondary);
                     content.AddAttribute(31, "positionButton", Button.ButtonPosition.center);
-                    content.AddAttribute(32, "ButtonHrefLink", CallPrivate.ButtonLink);
+                    content.AddAttribute(32, "ButtonHrefLink", CallPrivate?.ButtonLink);
                     content.AddAttribute(33, "ChildContent", (RenderFragment)(label =>
                     {
                         // The fallback label is used only when Title is null. An empty Title
                         // renders an empty label.
-                        label.AddContent(34, CallPrivate.ButtonLink.Title != null ? CallPrivate.ButtonLink.Title : "Ring oss");
+                        label.AddContent(34, CallPrivate?.ButtonLink?.Title != null ? CallPrivate.ButtonLink.Title : "Ring oss");
                     }));
                     content.CloseComponent();
                 }));
