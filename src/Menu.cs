@@ -183,7 +183,7 @@ namespace Components.Prinoria
         }
 
         /// <summary>
-        /// Sends a plain GET with a new HttpClient and returns the response whatever its status
+        /// Sends a plain GET with the shared HttpClient and returns the response whatever its status
         /// code. Callers try to read the body even for error responses.
         /// </summary>
         private static async Task<HttpResponseMessage> SendGetRequest(System.Uri RequestUri)
@@ -191,8 +191,7 @@ namespace Components.Prinoria
             var req = new HttpRequestMessage();
             req.RequestUri = RequestUri;
             req.Method = HttpMethod.Get;
-            var _httpClient = new HttpClient();
-            return await _httpClient.SendAsync(req);
+            return await httpClient.SendAsync(req);
         }
 
         /// <summary>
