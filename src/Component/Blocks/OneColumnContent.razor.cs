@@ -91,7 +91,7 @@ namespace Components.Prinoria.Component.Blocks
         /// <summary>
         /// Class string for Container
         /// </summary>
-        private string ContainerClassString => $" container-{BlockSize}  {UserClasses} ContentPuff  block-margin {(Image?.ImageUrl != "" ? $" content-image " : "" )}";
+        private string ContainerClassString => $" container-{BlockSize}  {UserClasses} ContentPuff  block-margin {(!string.IsNullOrEmpty(Image?.ImageUrl) ? $" content-image " : "" )}";
 
         /// <summary>
         /// Sätter även BackgroundColorBlock beroende på BlockSize.
