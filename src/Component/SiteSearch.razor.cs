@@ -144,7 +144,15 @@ namespace Components.Prinoria.Component
                     var response =              await httpClient.GetAsync(HostString + "/search/api/" + Uri.EscapeDataString(_searchText));                   
                     // ReadAsAsync comes from System.Net.Http.Formatting and deserialises the body
                     // into SearchResult.
-                    _searchResult =             await response.Content.ReadAsAsync<SearchResult>();
+                    var searchResult = await response.Content.ReadAsAsync<SearchResult>();
+
+                    // A response for text that has since changed is dropped, so it cannot replace
+                    // newer hits.
+                    if (value != _searchText)
+                    {
+                        return;
+                    }
+                    _searchResult = searchResult;
 
                     // The loader stays up for at least one second after the response arrives.
                     await Task.Delay(1000);
