@@ -246,8 +246,12 @@ namespace Components.Prinoria.Component
         public void OutsideTipSelected()
         {
             // Closing from outside raises IsVisibleChanged, so a bound parent value stays in sync.
-            IsVisible = false;
-            _ = IsVisibleChanged.InvokeAsync(IsVisible);
+            // The listener hears every click on the page, so a closed tip reports nothing.
+            if (IsVisible)
+            {
+                IsVisible = false;
+                _ = IsVisibleChanged.InvokeAsync(IsVisible);
+            }
             // Invoked from JS outside Blazor's event pipeline, so a re-render must be requested
             // explicitly.
             StateHasChanged();
