@@ -124,6 +124,10 @@ namespace Components.Prinoria.Component
         {
             await OnLogoutClick.InvokeAsync();
         }
+        public async Task DoLogin()
+        {
+            await OnLoginClick.InvokeAsync();
+        }
 
         /// <summary>
         /// Once the cascaded state reports an authenticated user, any pending "logging in"

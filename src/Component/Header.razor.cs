@@ -88,9 +88,8 @@ namespace Components.Prinoria.Component
                 {
                     right.OpenElement(39, "div");
                     right.AddAttribute(40, "class", "navigation-link");
-                    // Goes to the fixed claims route, not FocusPageRightLinkUrl; that URL only
-                    // decides whether the link is shown.
-                    right.AddAttribute(41, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _navigation.NavigateTo("/skadeanmalan")));
+                    // Navigates by AbsoluteUri, as the left link does.
+                    right.AddAttribute(41, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _navigation.NavigateTo(FocusPageRightLinkUrl.AbsoluteUri)));
                     right.AddContent(42, FocusPageRightLinkText);
                     right.CloseElement();
                 }
@@ -108,11 +107,14 @@ namespace Components.Prinoria.Component
                 right.AddAttribute(50, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _navigation.NavigateTo(ContactLinkUrl.ToString())));
                 right.CloseElement();
 
-                // The login placeholder shows only in the idle state; the three blocks below are
+                // The login element shows only in the idle state; the three blocks below are
                 // shown by the two flags and can overlap if both are true.
                 if (!IsLoggedIn && !_isLoggingIn)
                 {
-                    right.AddMarkupContent(51, "<div class=\"authentication-status--login-ut--login\"></div>");
+                    right.OpenElement(51, "div");
+                    right.AddAttribute(56, "class", "authentication-status--login-ut--login");
+                    right.AddAttribute(57, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, DoLogin));
+                    right.CloseElement();
                 }
                 if (IsLoggedIn)
                 {

@@ -58,26 +58,44 @@ namespace Components.Prinoria.Component
                 right.OpenElement(26, "div");
                 right.AddAttribute(27, "class", "authentication-status--contact contact");
                 right.OpenComponent<Button>(28);
-                // A ContactLink set to null would throw on ContactLink.Title below; the default
-                // keeps it non-null.
-                right.AddAttribute(29, "ButtonHrefLink", ContactLink);
+                // A wired OnContactClick takes the click, so the link then renders as a button.
+                // A null ContactLink, as MenuBlockSolreren hands on when it has none, leaves the
+                // button without text.
+                right.AddAttribute(29, "ButtonHrefLink", OnContactClick.HasDelegate ? null : ContactLink);
+                right.AddAttribute(56, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, NavigateToContact));
                 right.AddAttribute(30, "UserClasses", "white");
                 right.AddAttribute(31, "Type", Button.ButtonType.Invisible);
-                right.AddAttribute(32, "ChildContent", (RenderFragment)(content => content.AddContent(33, ContactLink.Title)));
+                right.AddAttribute(32, "ChildContent", (RenderFragment)(content => content.AddContent(33, ContactLink?.Title)));
                 right.CloseComponent();
                 right.CloseElement();
 
                 right.AddMarkupContent(34, "\r\n                    ");
                 right.OpenElement(35, "div");
-                right.AddAttribute(36, "class", "authentication-status--login-ut--login login-ut--login");
-                right.OpenComponent<Button>(37);
-                right.AddAttribute(38, "ButtonHrefLink", LoginLink);
-                right.AddAttribute(39, "Type", Button.ButtonType.Invisible);
-                right.AddAttribute(40, "UserClasses", "white");
-                // The default LoginLink has no Title, so the button renders with no text unless
-                // the caller supplies one.
-                right.AddAttribute(41, "ChildContent", (RenderFragment)(content => content.AddContent(42, LoginLink.Title)));
-                right.CloseComponent();
+                // As in Header, a signed-in user gets the logout element instead of the login.
+                if (!IsLoggedIn)
+                {
+                    right.AddAttribute(36, "class", "authentication-status--login-ut--login login-ut--login");
+                    right.OpenComponent<Button>(37);
+                    // A wired OnLoginClick takes the click, as with the contact link above.
+                    right.AddAttribute(38, "ButtonHrefLink", OnLoginClick.HasDelegate ? null : LoginLink);
+                    right.AddAttribute(57, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, DoLogin));
+                    right.AddAttribute(39, "Type", Button.ButtonType.Invisible);
+                    right.AddAttribute(40, "UserClasses", "white");
+                    // The default LoginLink has no Title, so the button renders with no text unless
+                    // the caller supplies one.
+                    right.AddAttribute(41, "ChildContent", (RenderFragment)(content => content.AddContent(42, LoginLink.Title)));
+                    right.CloseComponent();
+                }
+                else
+                {
+                    right.AddAttribute(58, "class", "authentication-status--login-ut--logout login-ut--logout");
+                    right.OpenComponent<Button>(59);
+                    right.AddAttribute(60, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, DoLogout));
+                    right.AddAttribute(61, "Type", Button.ButtonType.Invisible);
+                    right.AddAttribute(62, "UserClasses", "white");
+                    right.AddAttribute(63, "ButtonText", "Logga ut");
+                    right.CloseComponent();
+                }
                 right.CloseElement();
 
                 right.AddMarkupContent(43, "\r\n                    ");

@@ -39,13 +39,20 @@ public class NavigationSearchReviewsTests : BunitContext, IClassFixture<StubServ
     }
 
     [Fact]
-    public async Task Solreren_menu_from_the_stub_opens_by_the_burger_and_closes_when_a_link_is_followed()
+    public async Task Solreren_menu_from_the_stub_opens_by_the_burger_and_closes_when_a_link_is_followed_and_its_header_logs_in_and_out()
     {
         var sections = await Sections("/umbraco/api/Headless/GetMainNavigation");
         var cut = Render<MenuBlockSolreren>(p => p
             .Add(c => c.Model, sections)
-            .Add(c => c.ContactLink, new LinkItem { Title = "Kontakt", Href = "/kontakt" }));
+            .Add(c => c.ContactLink, new LinkItem { Title = "Kontakt", Href = "/kontakt" })
+            .Add(c => c.LoginLink, new LinkItem { Title = "Logga in", Href = "/login" }));
         Assert.Empty(cut.FindAll(".menu-and-search"));
+        // The header's login goes through the block's own handler.
+        cut.Find(".login-ut--login button").Click();
+        Assert.EndsWith("/login", Services.GetRequiredService<NavigationManager>().Uri);
+        var loggedOut = false;
+        Render<HeaderSolreren>(p => p.Add(c => c.IsLoggedIn, true).Add(c => c.OnLogoutClick, () => loggedOut = true)).Find(".login-ut--logout button").Click();
+        Assert.True(loggedOut);
 
         cut.Find(".menu-button button").Click();
         Assert.Equal(3, cut.FindAll(".menu-and-search .menu-link-list").Count);
@@ -67,14 +74,21 @@ public class NavigationSearchReviewsTests : BunitContext, IClassFixture<StubServ
     }
 
     [Fact]
-    public void Header_opens_the_menu_by_its_Meny_title_with_one_toggle()
+    public void Header_opens_the_menu_by_its_Meny_title_with_one_toggle_and_starts_login_and_its_right_link()
     {
         var states = new List<bool>();
-        var cut = Render<Header>(p => p.Add(c => c.ToggleMenuCallback, open => states.Add(open)));
+        var loginClicked = false;
+        var cut = Render<Header>(p => p.Add(c => c.ToggleMenuCallback, open => states.Add(open)).Add(c => c.OnLoginClick, () => loginClicked = true)
+            .Add(c => c.FocusPageRightLinkText, "Omdömen").Add(c => c.FocusPageRightLinkUrl, new Uri("http://localhost/reviews")));
 
         cut.Find(".menuToggle-title").Click();
         Assert.Equal(new[] { true }, states);
         Assert.True(cut.Find("#menuToggle input").HasAttribute("checked"));
+
+        cut.Find(".authentication-status--login-ut--login").Click();
+        Assert.True(loginClicked);
+        cut.Find(".produkt-nav--right .navigation-link").Click();
+        Assert.EndsWith("/reviews", Services.GetRequiredService<NavigationManager>().Uri);
     }
 
     [Fact]
