@@ -200,7 +200,7 @@ namespace Components.Prinoria.Component
         /// AllowMultiClick is set. The finally block clears both flags even when the callback
         /// throws.
         /// </summary>
-        protected async void DoOnClick(MouseEventArgs args)
+        protected async Task DoOnClick(MouseEventArgs args)
         {
             if (_clickEventInProgress && !AllowMultiClick)
                 return;

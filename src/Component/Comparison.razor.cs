@@ -204,14 +204,13 @@ namespace Components.Prinoria.Component
         /// <summary>
         /// Maps a full level name to a short column label, ignoring case. Exact names are checked
         /// before the substring rules, because "helförsäkring xl" also contains "hel". Unmatched
-        /// names give an empty label. ProductCategory is dereferenced only for the XL case, so
-        /// there it must not be null.
+        /// names give an empty label. Without a ProductCategory, XL keeps its own label.
         /// </summary>
         private string GetShortHeader(string FullHeader)
         {
             if (FullHeader.ToLower() == "helförsäkring l")
                 return "L";
-            else if (FullHeader.ToLower() == "helförsäkring xl" && (ProductCategory.ToLower().Contains("mc") || ProductCategory.ToLower().Contains("snöskoter")))
+            else if (FullHeader.ToLower() == "helförsäkring xl" && ProductCategory != null && (ProductCategory.ToLower().Contains("mc") || ProductCategory.ToLower().Contains("snöskoter")))
                 return "Hel";
             else if (FullHeader.ToLower() == "helförsäkring xl")
                 return "XL";

@@ -33,8 +33,10 @@ namespace Components.Prinoria.Component
             }
             set
             {
-                // Assigning new data drops any filter. The filtered view goes back to the whole
-                // set and the filter text is cleared.
+                // New data drops any filter. The filtered view goes back to the whole set and the
+                // filter text is cleared. The same data handed in again by a re-rendering parent
+                // keeps them.
+                if (value == _selectionData) return;
                 _selectionData = value;
                 _filteredSelectionData = value;
                 FilterTextStringValue = "";
@@ -151,8 +153,9 @@ namespace Components.Prinoria.Component
                 builder.OpenComponent<TextField>(10);
                 builder.AddAttribute(11, "GotFocus", EventCallback.Factory.Create<bool>(this, HandleGotFocus));
                 builder.AddAttribute(12, "floatingLabel", GetFloatingLabelTextRenderFragment);
-                // Enter handling receives FilterTextStringValue rather than the text box value.
-                builder.AddAttribute(13, "KeyPressed", EventCallback.Factory.Create<KeyboardEventArgs>(this, k => CheckForEnterKeySelect(k, FilterTextStringValue)));
+                // With Debounce the box raises no KeyPressed, so Enter comes through EnterKeyPressed,
+                // after the box has handed on its text; the match uses that typed text.
+                builder.AddAttribute(13, "EnterKeyPressed", EventCallback.Factory.Create<bool>(this, () => CheckForEnterKeySelect(new KeyboardEventArgs { Code = "Enter" }, currentFilterValue ?? "")));
                 builder.AddAttribute(14, "Debounce", true);
                 // Filtering runs on the debounced text, not on every keystroke.
                 builder.AddAttribute(15, "TextChangedOnDebounceCallback", EventCallback.Factory.Create<string>(this, FilterSelectionData));
@@ -391,9 +394,9 @@ namespace Components.Prinoria.Component
             {
                 // Swaps SelectedValue for the equal element from the data, so later Equals checks
                 // compare against the list's own instance. A value that is not in the data is
-                // kept.
+                // kept; with nothing selected, DefaultToFirst takes the first item.
                 TItem selectedItem = _selectionData.Where(x => x.Equals(SelectedValue)).FirstOrDefault();
-                SelectedValue = selectedItem ?? SelectedValue;
+                SelectedValue = selectedItem ?? (isSelected ? SelectedValue : _selectionData.First());
                 if (FilterSelector != null)  currentFilterValue = FilterSelector(SelectedValue);
             }
             return base.OnParametersSetAsync();

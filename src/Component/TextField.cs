@@ -148,6 +148,8 @@ namespace Components.Prinoria.Component
 
         // Flag to precent unnecessary renders and validation 
         bool _isModified = false;
+        // Set by each edit and cleared once the debounce has handed the text on.
+        bool _hasUnreportedText = false;
 
         bool _isFocused { get; set; } = false;
         bool _isHovering { get; set; } = false;
@@ -358,7 +360,7 @@ namespace Components.Prinoria.Component
         {
             // Trimmed before validating and storing, so "  ab " is kept as "ab".
             string tempValue = args.Value.ToString().Trim();
-            _isModified = true;
+            _isModified = _hasUnreportedText = true;
             _value = tempValue;
 
             if (!Debounce)
@@ -461,13 +463,14 @@ namespace Components.Prinoria.Component
         }
         private async Task HandOnText()
         {
-            if (_isModified)
+            if (_isModified && _hasUnreportedText)
             {
                 Value = _value;
                 await TextChangedOnDebounceCallback.InvokeAsync(_value);
                 StateHasChanged();
-                // Reset after reporting, so a later elapse without new input does nothing.
-                _isModified = false;
+                // Reset after reporting, so a later elapse without new input does nothing, while
+                // _isModified stays set for the blur's validation and onblur.
+                _hasUnreportedText = false;
             }
         }
         private bool _hasFloatingLabelText => !string.IsNullOrWhiteSpace(floatingLabelText) || floatingLabel != null;
@@ -492,7 +495,7 @@ namespace Components.Prinoria.Component
 
             //Received the filtered string
             string cleanedValue = await JSRuntime.InvokeAsync<string>("removeNonDigitCharacters", inputElement);
-            _isModified = true;
+            _isModified = _hasUnreportedText = true;
 
             //Setting the Component's value to the filtered value
             _value = cleanedValue;

@@ -21,10 +21,10 @@ public class ToolbarButton : ComponentBase
         Util.ScrollIntoView(jsRuntime, buttonElement, "nearest", "center");
     }
     /// <summary>
-    /// Being async void, exceptions from ButtonClicked are not surfaced to the caller; scrolling
-    /// happens only after the callback completes.
+    /// Scrolling happens only after the callback completes; an exception from ButtonClicked
+    /// reaches the renderer through the returned task.
     /// </summary>
-    public async void OnButtonClicked(MouseEventArgs evt)
+    public async Task OnButtonClicked(MouseEventArgs evt)
     {
         await ButtonClicked.InvokeAsync(evt);
         ScrollIntoView();

@@ -40,7 +40,7 @@ public class ToolbarMenuButton : ComponentBase
         Util.ScrollIntoView(jsRuntime, buttonElement, "nearest", "center");
     }
 
-    public async void OnButtonClicked(MouseEventArgs evt)
+    public async Task OnButtonClicked(MouseEventArgs evt)
     {
         // The parent handler is awaited first, so the scroll happens after whatever the click
         // changed in the toolbar.
@@ -56,7 +56,7 @@ public class ToolbarMenuButton : ComponentBase
         {
             __builder.OpenElement(0, "button");
 
-            __builder.AddAttribute(1, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new System.Action<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(OnButtonClicked)));
+            __builder.AddAttribute(1, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new System.Func<Microsoft.AspNetCore.Components.Web.MouseEventArgs, System.Threading.Tasks.Task>(OnButtonClicked)));
             __builder.AddElementReferenceCapture(2, __value => { buttonElement = __value; });
             __builder.AddContent(3, ChildContent);
             __builder.CloseElement();

@@ -78,6 +78,17 @@ public class InputsAndWidgetsTests : BunitContext
 
         cut.Find("#phone").Input("070-123 4");
         Assert.Equal("0701234", model.Phone);
+
+        // A debounced field still reports its blur after its text was handed on.
+        string handedOn = null;
+        var blurred = false;
+        var debounced = Render<TextField>(p => p.Add(t => t.Debounce, true)
+            .Add(t => t.TextChangedOnDebounceCallback, text => handedOn = text).Add(t => t.onblur, () => blurred = true));
+        debounced.Find("input").Input("abc");
+        debounced.Find("input").KeyUp(new KeyboardEventArgs { Code = "KeyC" });
+        debounced.WaitForAssertion(() => Assert.Equal("abc", handedOn), TimeSpan.FromSeconds(3));
+        debounced.Find("input").Blur();
+        Assert.True(blurred);
     }
 
     [Fact]
@@ -94,6 +105,8 @@ public class InputsAndWidgetsTests : BunitContext
         await list.InvokeAsync(() => list.FindAll("li button")[1].Click());
         Assert.Equal("Tax", breed);
         Assert.Empty(list.FindAll("li"));
+        Assert.Equal("Labrador", Render<SelectList<string>>(p => p.Add(s => s.SelectionData, new List<string> { "Labrador", "Tax" })
+            .Add(s => s.DefaultToFirst, true).Add(s => s.SelectItem, item => b => b.AddContent(0, item))).Find(".chosen").TextContent);
 
         var auto = Render<AutoCompleteField<string>>(p => p
             .Add(a => a.SelectionData, new List<string> { "Luleå", "Lund", "Umeå" })
@@ -106,6 +119,8 @@ public class InputsAndWidgetsTests : BunitContext
         auto.Find("input").KeyUp(new KeyboardEventArgs { Code = "KeyU" });
         auto.WaitForAssertion(() => Assert.Equal(new[] { "Luleå", "Lund" }, auto.FindAll("li button").Select(b => b.TextContent)), TimeSpan.FromSeconds(3));
         Assert.Equal("lu", asked);
+        auto.Render(p => p.Add(a => a.UserClasses, "city")); // the parent renders again: the filter stays
+        Assert.Equal(2, auto.FindAll("li button").Count);
 
         var inner = auto.FindComponent<SelectList<string>>();
         await inner.InvokeAsync(inner.Instance.OutsideDropDownSelected);
@@ -114,8 +129,8 @@ public class InputsAndWidgetsTests : BunitContext
         auto.Find("input").Input("lun");
         auto.Find("input").KeyUp(new KeyboardEventArgs { Code = "KeyN" });
         auto.WaitForAssertion(() => Assert.Single(auto.FindAll("li button")), TimeSpan.FromSeconds(3));
-        await auto.InvokeAsync(() => auto.Find("li button").Click());
-        Assert.Equal("Lund", city);
+        auto.Find("input").KeyUp(new KeyboardEventArgs { Code = "Enter" }); // Enter picks the one match
+        auto.WaitForAssertion(() => Assert.Equal("Lund", city));
         Assert.Equal(new[] { "Lund" }, bound); // a value handed in again by its parent is not reported back
     }
 
@@ -347,10 +362,13 @@ public class InputsAndWidgetsTests : BunitContext
         Assert.Equal("Vagnskada", cut.FindAll(".comparisontable-info")[1].TextContent.Trim());
         cut.FindAll("button.comparisontable-info-container")[1].Click();
         Assert.Equal(new[] { "hidden", "visible" }, cut.FindAll(".modal-description").Select(d => d.ClassList[1]));
+
+        // Outside the CMS a table may have no product category; its XL level keeps its label.
+        Assert.Contains("XL", Render<Comparison<string, MomentObject>>(p => p.Add(c => c.CoverHeaders, new List<string> { "Helförsäkring XL" }).Add(c => c.Items, new List<MomentObject>())).Markup);
     }
 
     [Fact]
-    public void Button_shows_its_wait_spinner_and_ignores_a_second_click_while_busy()
+    public async Task Button_shows_its_wait_spinner_and_ignores_a_second_click_while_busy()
     {
         var done = new TaskCompletionSource();
         var clicks = 0;
@@ -365,6 +383,11 @@ public class InputsAndWidgetsTests : BunitContext
         Assert.Equal(1, clicks);
         done.SetResult();
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".button-spinner")));
+
+        // A callback that fails after an await reaches the renderer.
+        var failing = Render<Button>(p => p.Add(b => b.onclick, async (MouseEventArgs _) => { await Task.Yield(); throw new InvalidOperationException("Nej"); }));
+        await failing.Find("button").ClickAsync(new MouseEventArgs());
+        Assert.Equal("Nej", (await Renderer.UnhandledException.WaitAsync(TimeSpan.FromSeconds(3))).Message);
     }
 
     [Fact]
@@ -390,6 +413,7 @@ public class InputsAndWidgetsTests : BunitContext
         var picker = Render<EnumPropertyPicker<MessageStyle>>(p => p.Add(e => e.OnValueChanged, v => picked = v));
         picker.Find("select").Change("blueInfo");
         Assert.Equal(MessageStyle.blueInfo, picked);
+        Assert.Equal("error", Render<EnumPropertyPicker<MessageStyle>>(p => p.Add(e => e.SelectedValue, MessageStyle.error)).Find("select").GetAttribute("value"));
 
         object size = null;
         var selector = Render<FilterableParameterSelector>(p => p.Add(f => f.Options, new object[] { 1, 2, 3 }).Add(f => f.OnValueChanged, v => size = v));

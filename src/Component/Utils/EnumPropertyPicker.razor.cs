@@ -73,8 +73,10 @@ namespace Components.Prinoria.Component.Utils
 
         protected override void OnInitialized()
         {
-            // Starts at the first declared member, or default(TEnum) when the enum has no members.
-            SelectedValue = Enum.GetValues(typeof(TEnum)).Cast<TEnum>().FirstOrDefault();
+            // Without a value from the parent, starts at the first declared member, or
+            // default(TEnum) when the enum has no members.
+            if (EqualityComparer<TEnum>.Default.Equals(SelectedValue, default))
+                SelectedValue = Enum.GetValues(typeof(TEnum)).Cast<TEnum>().FirstOrDefault();
         }
     }
 }

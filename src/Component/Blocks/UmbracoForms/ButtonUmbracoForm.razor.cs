@@ -20,7 +20,7 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms
             // position and colour parts are empty strings, which leaves extra spaces around "btn
             // btn-primary ripple".
             __builder.AddAttribute(1, "class", ButtonRightImageDic[RightImage] + " " + ButtonPositionDic[positionButton] + " " + ButtonLeftImageDic[LeftImage] + " " + ButtonLinkColorDic[LinkColor] + " " + ClassString + " " + UserClasses + " " + (IsWaiting ? " waiting " : ""));
-            __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(2, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this.DoOnClick)));
+            __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(2, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Func<Microsoft.AspNetCore.Components.Web.MouseEventArgs, Task>(this.DoOnClick)));
             // Always rendered as "submit", whether or not onclick is set.
             __builder.AddAttribute(3, "type", "submit");
             __builder.AddAttribute(4, "disabled", Disabled);
@@ -61,7 +61,7 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms
         /// The flag check runs before any await, so a second click arriving while onclick is still
         /// awaited returns early unless AllowMultiClick is set.
         /// </summary>
-        protected async void DoOnClick(MouseEventArgs args)
+        protected async Task DoOnClick(MouseEventArgs args)
         {
             if (_clickEventInProgress && !AllowMultiClick)
                 return;
