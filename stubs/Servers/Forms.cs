@@ -49,7 +49,7 @@ public static partial class StubServer
             entry["id"] = entryId.ToString();
             entry["apiKey"] = request.Headers["Api-Key"].ToString();
             entries.GetOrAdd(id, _ => new ConcurrentQueue<JsonNode>()).Enqueue(entry);
-            return Results.Json(new { id = entryId }, statusCode: 202);
+            return Results.StatusCode(202); // accepted, with no body
         });
 
         // The entries posted to a form, to read back what was stored.

@@ -136,6 +136,12 @@ public class FormsTests : BunitContext, IClassFixture<StubServerFixture>
 
         form.UpdateFormData(FieldOf(form, "callMe"), "off");
         Assert.False(FieldOf(form, "phone").ConditionallyVisible);
+
+        // "Is" on a multiple choice answer matches any one of the chosen options.
+        FieldOf(form, "policyNumber").Condition = new Condition { ActionType = "Show", LogicType = "All",
+            Rules = new() { new Rule { Field = FieldOf(form, "insurances").Id.ToString(), Operator = "Is", Value = "bil" } } };
+        form.UpdateFormData(FieldOf(form, "insurances"), new List<string> { "hem", "bil" });
+        Assert.True(FieldOf(form, "policyNumber").ConditionallyVisible);
     }
 
     [Fact]

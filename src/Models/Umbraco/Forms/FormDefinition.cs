@@ -297,8 +297,8 @@ public class FormDefinition
                     if (singleFieldValue is List<string> stringList)
                     {
                         // Multi-select answers are joined with commas, e.g. ["a","b"] becomes
-                        // "a,b", so Contains and Is work on the joined text rather than on each
-                        // item.
+                        // "a,b", so Contains works on the joined text; Is and IsNot on a multiple
+                        // choice source split it again and look at each item.
                         fieldin = string.Join(",", stringList);
                     }
                     else {
@@ -364,13 +364,12 @@ public class FormDefinition
                 return fieldValue.EndsWith(ruleValue, operatorType == "EndsWithIgnoreCase" ? StringComparison.InvariantCultureIgnoreCase : StringComparison.InvariantCulture);
 
             case "Is":
-                // For a multiple choice source, "Is" checks whether the rule value contains the
-                // answer text as a substring, so an answer "a,b" matches only if the rule value
-                // holds that exact run of characters.
-                return fieldType.Equals("multiple choice", StringComparison.InvariantCultureIgnoreCase) ? ruleValue.Contains(fieldValue) : fieldValue == ruleValue;
+                // For a multiple choice source, "Is" checks whether the rule value is one of the
+                // chosen answers, so an answer "a,b" matches the rule values "a" and "b".
+                return fieldType.Equals("multiple choice", StringComparison.InvariantCultureIgnoreCase) ? fieldValue.Split(',').Contains(ruleValue) : fieldValue == ruleValue;
 
             case "IsNot":
-                return fieldType.Equals("multiple choice", StringComparison.InvariantCultureIgnoreCase) ? !ruleValue.Contains(fieldValue) : fieldValue != ruleValue;
+                return fieldType.Equals("multiple choice", StringComparison.InvariantCultureIgnoreCase) ? !fieldValue.Split(',').Contains(ruleValue) : fieldValue != ruleValue;
 
             case "LessThen":
                 // Both sides must parse as int; a decimal or non-numeric value makes the

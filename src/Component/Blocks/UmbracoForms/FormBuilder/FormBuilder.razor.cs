@@ -196,13 +196,14 @@ namespace Components.Prinoria.Component.Blocks.UmbracoForms.FormBuilder
                 var response = await Http.SendAsync(request);
 
                 // The body is read and deserialized whatever the status code, so a rejected post
-                // still fills FormResponse with its Errors. A body that is not JSON, including an
-                // empty one, makes Deserialize throw. Control then goes to the catch block and
-                // FormResponse keeps its earlier value.
+                // still fills FormResponse with its Errors. An empty body, as an accepted entry
+                // may have, leaves no FormResponse. Any other body that is not JSON makes
+                // Deserialize throw. Control then goes to the catch block and FormResponse keeps
+                // its earlier value.
                 var json = await response.Content.ReadAsStringAsync();
                 ResponseText = $"{(int)response.StatusCode} {json}";
 
-                FormResponse = System.Text.Json.JsonSerializer.Deserialize<FormResponse>(json);
+                FormResponse = string.IsNullOrWhiteSpace(json) ? null : System.Text.Json.JsonSerializer.Deserialize<FormResponse>(json);
 
                 if (response.IsSuccessStatusCode)
                 {
