@@ -105,6 +105,12 @@ public class ProductStartTests : BunitContext, IClassFixture<StubServerFixture>
         cut.Find("button.btn-primary").Click();
         cut.WaitForAssertion(() => Assert.Contains("Ange ett värde mellan 10 och 1000", cut.Find(".message-type-error").TextContent), TimeSpan.FromSeconds(5));
         Assert.Equal("Ange ett värde mellan 10 och 1000", cut.FindComponent<ProductStart>().Instance.Inputs.Single(i => i.InputField.fieldname == "livingarea").InputField.errordescription);
+
+        // An answer that is no error list shows the generic message.
+        var failing = await Block<ProductStartKompact>(104, "?personalno=8507099805&postcode=11122&persons=2&livingarea=50");
+        failing.Render(p => p.Add(b => b.WinsureOfferStartApiUrl, new Uri(_stub.BaseUrl + "/sale/no-such-address")));
+        failing.Find("button.btn-primary").Click();
+        failing.WaitForAssertion(() => Assert.Contains("Ett tekniskt fel har inträffat", failing.Find(".message-type-error").TextContent), TimeSpan.FromSeconds(5));
     }
 
     [Fact]

@@ -298,11 +298,10 @@ public class ProductStartKompact : ProductStartUmbracoComponentBase
         catch (Exception exc)
         {
             Console.WriteLine(exc.Message);
-            // The generic message is set before rethrowing. The exception still reaches the
-            // caller.
+            // The generic message takes the exception's place, as in PageTopProduct; the click's
+            // render after the handler shows it.
             InsuranceErrorMessage =
                 "Ett tekniskt fel har inträffat, var vänlig försök om en stund igen eller kontakta kundtjänst";
-            throw;
         }
         finally
         {
